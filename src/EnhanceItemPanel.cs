@@ -68,8 +68,8 @@ public class EnhanceItemPanel : MonoBehaviour
 			EngineCSV_Data temp = GameManager.instance.GetComponent<EngineManager>().getCurEngineData();
 			if(temp != null)
             {
-				legendproperty *= temp.attack_percent;
-				premiumproperty *= temp.attack_percent;
+				legendproperty *= (1f + temp.attack_percent);
+				premiumproperty *= (1f + temp.attack_percent);
 			}
 
 			int x = GameManager.instance.player.get_Cur_LevelUpPumping_GoalLevel(false);

@@ -2,9 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using BackEnd;
-using SimpleJSON;
-using DG.Tweening;
 /// <summary>
 /// One row of the gear table. grade 6 limits ownership to one copy in GearSave.Update_GearAmount,
 /// and weapone_number is kept as text.

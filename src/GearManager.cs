@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SimpleJSON;
-using BackEnd;
 
 [System.Serializable]
 public class LuckyGearSpec

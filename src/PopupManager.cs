@@ -7,8 +7,10 @@ public class PopupManager : MonoBehaviour {
     public GameObject popup_PotionEffectExplain;
     public GameObject popup_Quest_Complete_Alert;
     public GameObject popup_Exit;
+    public GameObject popup_GoldCarriage;
     /// <summary>
-    /// Indices used by setPopup and closePopup: 0 is the new-weapon popup and 1 is the exit popup.
+    /// Indices used by setPopup and closePopup: 0 is the new-weapon popup, 1 is the exit popup and
+    /// 2 is the gold carriage.
     /// The other serialized popups are not tracked here.
     /// </summary>
     List<GameObject> list_popup;
@@ -18,6 +20,7 @@ public class PopupManager : MonoBehaviour {
         list_popup = new List<GameObject>();
         list_popup.Add(popup_NewWeaponeGet);
         list_popup.Add(popup_Exit);
+        list_popup.Add(popup_GoldCarriage);
         AllHide();
 
     }
@@ -31,7 +34,7 @@ public class PopupManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// No bounds check: tagNumber must be 0 or 1.
+    /// No bounds check: tagNumber must be 0, 1 or 2.
     /// </summary>
     public GameObject setPopup(int tagNumber)
     {

@@ -150,15 +150,14 @@ public class QuestConditionSaveData
     }
 
     /// <summary>
-    /// Returns gradeNumber when a record exists, not its gradeFailCount; it returns 0 when there is
-    /// none.
+    /// Returns the record's gradeFailCount, or 0 when there is none.
     /// </summary>
     public int GetGradeUpFailCount(int gradeNumber)
     {
         var weaponeGradeUpFailData = GetWeaponeGradeUpFailData(gradeNumber);
         if(weaponeGradeUpFailData != null)
         {
-            return gradeNumber;
+            return weaponeGradeUpFailData.gradeFailCount;
         }
 
         return 0;

@@ -112,7 +112,11 @@ public class RewardManager : MonoBehaviour {
          Get_Weapone_Reward_animation(temp_reward_gold, weaponeNumber, temp_grade);
     }
     public void getDungeonReward() {
-        Get_WeaponeReward(false, 0);
+        if (Random.Range(0.0f, 1.0f) < get_GoldCarriagePercent()) {
+            GameManager.instance.popupManager.setPopup(2).GetComponent<popup_gold_carriage>().set_Weapone_Rewards();
+        } else {
+            Get_WeaponeReward(false, 0);
+        }
     }
     public void Get_Weapone_Reward_animation(float p_gold, int p_weapone_number, int p_future_grade) {
 

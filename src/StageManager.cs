@@ -5,34 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>
-/// Serialized as JSON to StageSaveData.gd; a new instance starts with both fields at 0 until
-/// initCurStage runs.
-/// </summary>
-[Serializable]
-public class StageSaveData
-{
-	public int CurStage;
-	public int ClearStage;
-	public void initCurStage()
-	{
-		CurStage = 1;
-		ClearStage = 1;
-	}
-	/// <summary>
-	/// ClearStage is the highest stage ever reached and never decreases here; e.g. CurStage 4,
-	/// ClearStage 9 becomes 5 and 9, while 9 and 9 becomes 10 and 10.
-	/// </summary>
-	public void updateStage()
-	{
-		CurStage++;
-		if (CurStage > ClearStage)
-		{
-			ClearStage = CurStage;
-		}
-	}
-}
-
 public class StageManager : MonoBehaviour {
 	StringBuilder _stringBuilder = new StringBuilder();
 	public float setMonster_Term = 0.2f;

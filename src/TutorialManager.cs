@@ -101,6 +101,7 @@ public class TutorialManager : MonoBehaviour
 		if(_saveData == null)
 		{
 			_saveData = new TutorSaveData();
+			SaveTutorialData();
 		}
 		
 		list_button_tutor_setup = new List<Button_Tutor_SetUp>();
@@ -273,7 +274,7 @@ public class TutorialManager : MonoBehaviour
 		
 		GameManager.instance.uiManager.HideUi(GameManager.instance.uiManager.UI_Tutor_Screen_Black);
 		
-		GameManager.instance.resourceManager.updateJewel(_curTutorData.reward_jewel);
+		GameManager.instance.resourceManager.updateJewel(_curTutorData.reward_jewel, true);
 		Transform _popupDia =	Instantiate(GameManager.instance.uiManager.Popup_Jewel_Reward);
 		_popupDia.GetComponent<popup_jewel_reward>().set_Popup_JewelReward(2,_curTutorData.reward_jewel, _tutor_TransButton.transform.parent, _tutor_TransButton.transform.position);
 

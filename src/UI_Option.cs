@@ -137,7 +137,7 @@ public class UI_Option : MonoBehaviour {
 	}
 
 	public void OnClick_GameLoad() {
-		GameManager.instance.GetComponent<CloudSaveManager>().StartCoroutine("Download_Data_From_Server");
+		GameManager.instance.GetComponent<CloudSaveManager>().Check_Id_And_Save_Code(GameManager.instance.networkManager._saveData._id, GameManager.instance.networkManager._saveData._SaveCode);
 	}
 
 	public void OnClick_GoPublicCafe() {

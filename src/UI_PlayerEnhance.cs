@@ -75,9 +75,8 @@ public class UI_PlayerEnhance : MonoBehaviour {
 		txt_player_fever_remain_time.text = GameManager.instance.player.fever_active_time_limit.ToString() + "초";
 
 		txt_potion_attack_percent.text = NumberChanger.Get_Percentage_number(GameManager.instance.player.effect_potion1);
-		txt_potion_gold_percent.text = NumberChanger.Get_Percentage_number(GameManager.instance.player.effect_potion3);
-		// The hyper text reads the second potion effect and the gold text the third.
-		txt_potion_hyper_percent.text = NumberChanger.Get_Percentage_number(GameManager.instance.player.effect_potion2);
+		txt_potion_gold_percent.text = NumberChanger.Get_Percentage_number(GameManager.instance.player.effect_potion2);
+		txt_potion_hyper_percent.text = NumberChanger.Get_Percentage_number(GameManager.instance.player.effect_potion3);
 	}
 
 	public void OnClickBuyEngineButton() {

@@ -41,7 +41,7 @@ public class UI_mainScreen : MonoBehaviour {
 	// 강화 Level에 따라 최대치를 변경합니다.
 	private float getFeverActiveTime() {
 		float time = init_FeverActiveTime;
-		time += GameManager.instance.player.fever_active_time_limit;
+		time += (float)GameManager.instance.player.fever_active_time_limit;
 
 		return time;
 	}

@@ -769,7 +769,7 @@ public class WeaponeManager : MonoBehaviour
 sealed class SaveDataBinder : SerializationBinder
 {
     /// <summary>
-    /// Only this game's assembly, mscorlib, System and System.Core are accepted. Any delegate type
+    /// Only this game's assembly, the core library, System and System.Core are accepted. Any delegate type
     /// or DelegateSerializationHolder throws even from those assemblies. A name that does not
     /// resolve returns null.
     /// </summary>
@@ -783,7 +783,7 @@ sealed class SaveDataBinder : SerializationBinder
 
         string asm = type.Assembly.GetName().Name;
         bool allowedAssembly = asm == typeof(WeaponeManager).Assembly.GetName().Name
-                               || asm == "mscorlib" || asm == "System" || asm == "System.Core";
+                               || type.Assembly == typeof(object).Assembly || asm == "System" || asm == "System.Core";
 
         if (!allowedAssembly
             || typeof(Delegate).IsAssignableFrom(type)

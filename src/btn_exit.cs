@@ -1,4 +1,3 @@
-using DoozyUI;
 using UnityEngine;
 
 public class btn_exit : MonoBehaviour

@@ -1,4 +1,3 @@
-using Mopsicus;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -33,10 +33,11 @@ public class list_item_gold_carriage_reward : MonoBehaviour
 
     public void onClick_GetReward()
     {
+        if (premium == true && !GameManager.instance.resourceManager.updateJewel(get_GradeUpgradeFee(), false))
+            return;
         GameManager.instance.popupManager.AllHide();
         if (premium == true)
         {
-            GameManager.instance.resourceManager.updateJewel(get_GradeUpgradeFee(), false);
             GameManager.instance.GetComponent<RewardManager>().Get_WeaponeReward(premium, _dungeonDropItem.weaponeNumber);
         }
         else

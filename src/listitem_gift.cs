@@ -77,7 +77,7 @@ public class listitem_gift : MonoBehaviour
         {
 			for(int i=0;i<_data.spec_sub;i++)
             {
-				GameManager.instance.potionManager.updatePotion(_data.spec_main,true);
+				GameManager.instance.potionManager.updatePotion(_data.spec_main - 1,true);
             }
         }
         else if(_data.type==6)

@@ -37,7 +37,7 @@ public class panel_gift : MonoBehaviour
 	public void init()
     {
 		DeleteItems();
-		if(GameManager.instance.networkManager._saveData._id!=null)
+		if(GameManager.instance.networkManager._saveData._id!=string.Empty)
         {
 			StartCoroutine(Get_MyPresentlist());
 		}

@@ -8,7 +8,7 @@ public class panel_option_load_progress : MonoBehaviour
     public Image img_progress_bar;
     
     private int cur_file_count;
-    private int max_file_count=13;
+    private int max_file_count=14;
 
     
     public void init()

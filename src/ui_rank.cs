@@ -57,7 +57,7 @@ public class ui_rank : MonoBehaviour
 
     public void UpdateUi()
     {
-        if (GameManager.instance.networkManager._saveData._id != null)
+        if (GameManager.instance.networkManager._saveData._id != string.Empty)
         {
             GameManager.instance.uiManager.UI_Rank.GetComponent<ui_rank>().update_ui_rank();
             GameManager.instance.uiManager.UI_Rank.GetComponent<ui_rank>().start_GetMyRank();
