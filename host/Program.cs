@@ -54,6 +54,9 @@ public static class Program
             case "show":
                 Show(words.Length > 1 ? words[1] : null);
                 break;
+            case "dump":
+                SceneBuilder.DumpAll();
+                break;
             case "quit":
                 return false;
             default:

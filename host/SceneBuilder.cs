@@ -16,12 +16,13 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-public static class SceneBuilder
+public static partial class SceneBuilder
 {
     static readonly Assembly game = typeof(GameManager).Assembly;
     static Dictionary<string, Type> componentTypes;
     static Dictionary<string, HashSet<Type>> carries;     // field or class name -> components it must carry
     static HashSet<string> prefabNames;                   // names the code instantiates
+    static HashSet<string> assigned;                      // "Class.field" that the class's own code sets
     static Dictionary<string, GameObject> named;          // shared scene objects, by field name
     static Queue<Component> toFill;
 
@@ -35,7 +36,7 @@ public static class SceneBuilder
         { "PotionManager.potion_ui", 3 }, { "PotionManager.m_list_Text", 3 },
         { "DrillDroneManager._prefabDrillDrones", 4 }, { "PatternManager._listPrefabPatterns", 7 },
         { "Player.weapone_bones_animators", 5 },
-        { "MonsterManager.monster", 1 }, { "MonsterManager.boss_monster", 1 }, { "MonsterManager.monster_sprite", 5 },
+        { "MonsterManager.monster", 1 }, { "MonsterManager.monster_sprite", 5 },
         { "ResourceManager.text_gold_displays", 2 }, { "ResourceManager.text_jewel_displays", 2 },
         { "UIManager.list_WeaponeSlotButtons", 5 }, { "UI_PlayerEnhance.list_upgrade_panel", 10 },
         { "UI_Shop.list_ui_JewelShopItems", 6 }, { "FontTargetObject.list_TextFont", 1 },
@@ -67,15 +68,21 @@ public static class SceneBuilder
         prefabNames = new HashSet<string> { "prefab" };
         Regex classDecl = new Regex(@"\bclass\s+(\w+)");
         Regex getComp = new Regex(@"(?:(\w+)(?:\[[^\]]*\])?\s*(?:\.\s*(?:gameObject|transform))?\s*\.\s*|(?<![\w.\]]))GetComponent(?:InChildren)?\s*<\s*([\w.]+)\s*>");
-        Regex added = new Regex(@"AddComponent\s*<\s*(\w+)\s*>");
-        HashSet<string> runtimeAdded = new HashSet<string>();
+        // Components that the code adds itself at run time, to objects that start without them.
+        HashSet<string> runtimeAdded = new HashSet<string> { "MoveStraight", "MoveAiming", "BossBullet_MoveStraight",
+            "BossBullet_CrazyGuide", "DrillDrone", "FontTargetObject", "BossStatusPatternIcon", "btn_tutor_trans" };
         Regex inst = new Regex(@"Instantiate\s*(?:<[^>]*>)?\s*\(\s*([\w.]+(?:\[[^\]]*\])?)");
         string[] texts = Directory.GetFiles(SourceDir(), "*.cs").Select(File.ReadAllText).ToArray();
-        foreach (string text in texts)
-            foreach (Match m in added.Matches(text)) runtimeAdded.Add(m.Groups[1].Value);
+        assigned = new HashSet<string>();
+        Regex assign = new Regex(@"(?<![\w.])(?:this\.)?(\w+)\s*=(?!=)");
         foreach (string text in texts)
         {
             List<Match> classes = classDecl.Matches(text).Cast<Match>().ToList();
+            foreach (Match m in assign.Matches(text))
+            {
+                Match owner = classes.LastOrDefault(c => c.Index < m.Index);
+                if (owner != null) assigned.Add(owner.Groups[1].Value + "." + m.Groups[1].Value);
+            }
             foreach (Match m in getComp.Matches(text))
             {
                 Type t;
@@ -107,25 +114,35 @@ public static class SceneBuilder
 
         EngineLoop.BeginLoad("main");
         BuildMain();
+        SetUpWeapons(); SetUpItems(); SetUpNetwork(); SetUpShop();
         Fill();
+        FinishWeapons(); FinishItems(); FinishNetwork(); FinishShop();
         foreach (string name in hidden)
             if (named.ContainsKey(name)) named[name].SetActive(false);
         EngineLoop.EndLoad();
-        if (Environment.GetEnvironmentVariable("HOST_DUMP") != null) foreach (GameObject r in EngineLoop.Roots()) Dump(r.transform, "");
     }
+    public static void DumpAll() { foreach (GameObject r in EngineLoop.Roots()) Dump(r.transform, ""); }
     static void Dump(Transform t, string indent)
     {
-        Console.WriteLine(indent + t.name + (t.gameObject.activeSelf ? "" : " (off)") + " [" + string.Join(",", t.GetComponents<Component>().Skip(1).Select(c => c.GetType().Name)) + "]");
+        Console.WriteLine(indent + t.name + (t.gameObject.activeSelf ? "" : " (off)") + " " + t.position + " [" + string.Join(",", t.GetComponents<Component>().Skip(1).Select(c => c.GetType().Name)) + "]");
         foreach (Transform c in t) Dump(c, indent + "  ");
     }
 
     static void BuildMain()
     {
-        GameObject camera = Make("Main Camera", null, typeof(Camera));
+        GameObject camera = Make("main_camera", null, typeof(Camera));
         camera.tag = "MainCamera";
         camera.transform.position = new Vector3(0, 0, -10);
         Make("Canvas", null, typeof(Canvas));
         GameManager gm = Make("GameManager", null, typeof(GameManager)).GetComponent<GameManager>();
+        // The player's Start makes its weapon list, so it comes before the weapon manager's Start fills it.
+        Player player = Make("player", null, typeof(Player)).GetComponent<Player>();
+        player.transform.position = new Vector3(-6f, 0, 0);
+        string[] bones = { "Pos_Weapone_Basic", "Pos_Weapone_Upper", "Pos_Weapone_Lower", "Pos_Weapone_Auto", "Pos_Weapone_Ammo" };
+        float[] heights = { 0f, 1.5f, -1.5f, 0.75f, -0.75f };
+        for (int i = 0; i < bones.Length; i++)
+            Make(bones[i], player.transform, typeof(Anima2D.Bone2D)).transform.localPosition = new Vector3(0, heights[i], 0);
+
         Make("weaponeManager", null, typeof(WeaponeManager));
 
         // Bullets, damage numbers and effects: prefabs handed out by the pools.
@@ -173,13 +190,6 @@ public static class SceneBuilder
             weapon.GetComponent<Weapone>().weaponeNumber = int.Parse(w["no"].ToString());
             Resources.Register("Prefab/Weapone/" + w["no"], weapon);
         }
-        Player player = Make("player", null, typeof(Player)).GetComponent<Player>();
-        player.transform.position = new Vector3(-6f, 0, 0);
-        string[] bones = { "Pos_Weapone_Basic", "Pos_Weapone_Upper", "Pos_Weapone_Lower", "Pos_Weapone_Auto", "Pos_Weapone_Ammo" };
-        float[] heights = { 0f, 1.5f, -1.5f, 0.75f, -0.75f };
-        for (int i = 0; i < bones.Length; i++)
-            Make(bones[i], player.transform, typeof(Anima2D.Bone2D)).transform.localPosition = new Vector3(0, heights[i], 0);
-
         Make("Exploder2D", null, typeof(Exploder2D.Exploder2DObject), typeof(Exploder2D.Exploder2DSingleton));
     }
 
@@ -213,6 +223,13 @@ public static class SceneBuilder
         Carry(text, typeof(CustomOutline));
         return go.GetComponent<FloatingText>();
     }
+
+    // Each part of the scene that needs more than the filler gives sets itself up in its own file:
+    // SetUp* runs before the filler (make objects, set fields, array lengths), Finish* after it.
+    static partial void SetUpWeapons(); static partial void FinishWeapons();
+    static partial void SetUpItems(); static partial void FinishItems();
+    static partial void SetUpNetwork(); static partial void FinishNetwork();
+    static partial void SetUpShop(); static partial void FinishShop();
 
     static void BuildGearScene()
     {
@@ -255,7 +272,7 @@ public static class SceneBuilder
             Component c = toFill.Dequeue();
             if (c.GetType().Assembly != game) continue;
             foreach (FieldInfo f in EngineLoop.AllFields(c.GetType()))
-                if (f.DeclaringType.Assembly == game && EngineLoop.IsSerialized(f))
+                if (f.DeclaringType.Assembly == game && EngineLoop.IsSerialized(f) && !assigned.Contains(f.DeclaringType.Name + "." + f.Name))
                 {
                     object v = f.GetValue(c);
                     object filled = FillValue(c, f.Name, f.FieldType, v, c.GetType().Name + "." + f.Name);
