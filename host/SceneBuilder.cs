@@ -24,6 +24,7 @@ public static partial class SceneBuilder
     static HashSet<string> prefabNames;                   // names the code instantiates
     static HashSet<string> assigned;                      // "Class.field" that the class's own code sets
     static Dictionary<string, GameObject> named;          // shared scene objects, by field name
+    static Dictionary<string, GameObject> prefabs;        // prefabs the filler made, by "Class.field"
     static Queue<Component> toFill;
 
     // Arrays and lists of objects that the scene sets, with the length the code indexes.
@@ -75,9 +76,22 @@ public static partial class SceneBuilder
         string[] texts = Directory.GetFiles(SourceDir(), "*.cs").Select(File.ReadAllText).ToArray();
         assigned = new HashSet<string>();
         Regex assign = new Regex(@"(?<![\w.])(?:this\.)?(\w+)\s*=(?!=)");
+        // What the code fetches from an instance it made (x = Instantiate(prefab); x.GetComponent<T>()) the prefab carries.
+        Regex alias = new Regex(@"(\w+)\s*=\s*(?:\(\w+\)\s*)?(?:GameObject\.)?Instantiate\s*(?:<[^>]*>)?\s*\(\s*([\w.]+)");
+        Regex instGet = new Regex(@"Instantiate\s*(?:<[^>]*>)?\s*\(\s*([\w.]+)[^;]*?\)\s*\)?\s*\.\s*(?:gameObject\s*\.\s*)?GetComponent\s*<\s*(\w+)\s*>");
         foreach (string text in texts)
         {
             List<Match> classes = classDecl.Matches(text).Cast<Match>().ToList();
+            Dictionary<string, string> made = new Dictionary<string, string>();
+            foreach (Match m in alias.Matches(text)) made[m.Groups[1].Value] = m.Groups[2].Value.Split('.').Last();
+            foreach (Match m in instGet.Matches(text))
+            {
+                Type t;
+                string prefab = m.Groups[1].Value.Split('.').Last();
+                if (!componentTypes.TryGetValue(m.Groups[2].Value, out t)) continue;
+                if (!carries.ContainsKey(prefab)) carries[prefab] = new HashSet<Type>();
+                carries[prefab].Add(t);
+            }
             foreach (Match m in assign.Matches(text))
             {
                 Match owner = classes.LastOrDefault(c => c.Index < m.Index);
@@ -93,8 +107,11 @@ public static partial class SceneBuilder
                     owner = classes.LastOrDefault(c => c.Index < m.Index)?.Groups[1].Value;
                 if (owner == "instance") owner = "GameManager";
                 if (owner == null) continue;
-                if (!carries.ContainsKey(owner)) carries[owner] = new HashSet<Type>();
-                carries[owner].Add(t);
+                foreach (string key in made.ContainsKey(owner) ? new[] { owner, made[owner] } : new[] { owner })
+                {
+                    if (!carries.ContainsKey(key)) carries[key] = new HashSet<Type>();
+                    carries[key].Add(t);
+                }
             }
             foreach (Match m in inst.Matches(text))
                 prefabNames.Add(Regex.Replace(m.Groups[1].Value, @"\[.*$", "").Split('.').Last());
@@ -109,6 +126,7 @@ public static partial class SceneBuilder
         EngineLoop.Reset();
         if (carries == null) ScanScripts();
         named = new Dictionary<string, GameObject>();
+        prefabs = new Dictionary<string, GameObject>();
         toFill = new Queue<Component>();
         SceneManager.Register("Gear_get_scene", BuildGearScene);
 
@@ -117,11 +135,20 @@ public static partial class SceneBuilder
         SetUpWeapons(); SetUpItems(); SetUpNetwork(); SetUpShop();
         Fill();
         FinishWeapons(); FinishItems(); FinishNetwork(); FinishShop();
+        // Every managed screen has its close button.
+        UIManager ui = named["uiManager"].GetComponent<UIManager>();
+        foreach (Transform screen in new[] { ui.Ui_WeaponeSetting, ui.UI_PlayerEnhance, ui.UI_DungeonSelect, ui.UI_Quest, ui.UI_Jewel_Shop, ui.UI_Rank, ui.UI_Option })
+            if (screen.Find("btn_exit") == null) Make("btn_exit", screen, typeof(btn_exit), typeof(Button));
         foreach (string name in hidden)
             if (named.ContainsKey(name)) named[name].SetActive(false);
         EngineLoop.EndLoad();
     }
-    public static void DumpAll() { foreach (GameObject r in EngineLoop.Roots()) Dump(r.transform, ""); }
+    public static void DumpAll()
+    {
+        foreach (GameObject r in EngineLoop.Roots()) Dump(r.transform, "");
+        HashSet<Type> seen = new HashSet<Type>(EngineLoop.Roots().SelectMany(r => r.GetComponentsInChildren<Component>(true)).Select(c => c.GetType()));
+        Console.WriteLine("not in scene: " + string.Join(" ", componentTypes.Values.Where(t => t.Assembly == game && !seen.Contains(t)).Select(t => t.Name)));
+    }
     static void Dump(Transform t, string indent)
     {
         Console.WriteLine(indent + t.name + (t.gameObject.activeSelf ? "" : " (off)") + " " + t.position + " [" + string.Join(",", t.GetComponents<Component>().Skip(1).Select(c => c.GetType().Name)) + "]");
@@ -136,8 +163,10 @@ public static partial class SceneBuilder
         Make("Canvas", null, typeof(Canvas));
         GameManager gm = Make("GameManager", null, typeof(GameManager)).GetComponent<GameManager>();
         // The player's Start makes its weapon list, so it comes before the weapon manager's Start fills it.
-        Player player = Make("player", null, typeof(Player)).GetComponent<Player>();
+        Player player = Make("player", null, typeof(Player), typeof(BoxCollider2D)).GetComponent<Player>();
         player.transform.position = new Vector3(-6f, 0, 0);
+        player.tag = "Player";
+        player.GetComponent<BoxCollider2D>().size = new Vector2(2f, 4f);
         string[] bones = { "Pos_Weapone_Basic", "Pos_Weapone_Upper", "Pos_Weapone_Lower", "Pos_Weapone_Auto", "Pos_Weapone_Ammo" };
         float[] heights = { 0f, 1.5f, -1.5f, 0.75f, -0.75f };
         for (int i = 0; i < bones.Length; i++)
@@ -191,6 +220,12 @@ public static partial class SceneBuilder
             Resources.Register("Prefab/Weapone/" + w["no"], weapon);
         }
         Make("Exploder2D", null, typeof(Exploder2D.Exploder2DObject), typeof(Exploder2D.Exploder2DSingleton));
+
+        // The main screen's buttons that no field points at, and the popups that carry their script.
+        Transform main = Make("Ui_MainScreen", null, typeof(UI_mainScreen)).transform;
+        Make("btn_main_menu", main, typeof(btn_main_ui));
+        Make("btn_stage_init", main, typeof(UI_Main_BtnStageInit), typeof(Button), typeof(Image));
+        Make("popup_NewWeaponeGet", null, typeof(popup_NewWeaponeGet));
     }
 
     static GameObject Scale(GameObject go, float s) { go.transform.localScale = new Vector3(s, s, 1f); return go; }
@@ -272,12 +307,21 @@ public static partial class SceneBuilder
             Component c = toFill.Dequeue();
             if (c.GetType().Assembly != game) continue;
             foreach (FieldInfo f in EngineLoop.AllFields(c.GetType()))
-                if (f.DeclaringType.Assembly == game && EngineLoop.IsSerialized(f) && !assigned.Contains(f.DeclaringType.Name + "." + f.Name))
+            {
+                if (f.DeclaringType.Assembly != game || !EngineLoop.IsSerialized(f)) continue;
+                if (f.IsDefined(typeof(HideInInspector), false) || assigned.Contains(f.DeclaringType.Name + "." + f.Name))
+                {
+                    // Not set in the scene: a serialized list or array still loads empty, never null.
+                    if (f.GetValue(c) == null && (f.FieldType.IsArray || typeof(IList).IsAssignableFrom(f.FieldType)))
+                        f.SetValue(c, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
+                    continue;
+                }
                 {
                     object v = f.GetValue(c);
                     object filled = FillValue(c, f.Name, f.FieldType, v, c.GetType().Name + "." + f.Name);
                     if (!ReferenceEquals(filled, v)) f.SetValue(c, filled);
                 }
+            }
         }
     }
 
@@ -326,7 +370,8 @@ public static partial class SceneBuilder
         if (!inPrefab && !prefab)
         {
             if (named.TryGetValue(goName, out go) && go) return As(go, t);
-            Type[] wanted = typeof(MonoBehaviour).IsAssignableFrom(t) && t.Assembly == game ? new[] { t }
+            Type[] wanted = goName != name ? new Type[0]   // an array's entries are objects of their own
+                : typeof(MonoBehaviour).IsAssignableFrom(t) && t.Assembly == game ? new[] { t }
                 : t == typeof(GameObject) || t == typeof(Transform) ? Carried(name).Where(ct => ct.Assembly == game).ToArray()
                 : new Type[0];
             foreach (Type ct in wanted)
@@ -335,7 +380,10 @@ public static partial class SceneBuilder
                 if (single != null) { Carry(single, name); named[goName] = single; return As(single, t); }
             }
         }
+        string asset = owner.GetType().Name + "." + goName;
+        if (prefab && prefabs.TryGetValue(asset, out go)) return As(go, t);   // one asset, however many users
         go = new GameObject(goName);
+        if (prefab) prefabs[asset] = go;
         go.transform.SetParent(prefab ? null : owner.transform, false);
         if (t != typeof(GameObject)) Carry(go, t);
         Carry(go, name);

@@ -31,6 +31,26 @@ public abstract class GameTest : IDisposable
         for (int i = 0; i < (int)Math.Round(seconds / Time.FrameLength); i++) EngineLoop.Frame();
     }
 
+    /// <summary>N touches, one a frame, as the start program's "tap N".</summary>
+    protected void Tap(int n)
+    {
+        for (int i = 0; i < n; i++) { Input.AddTouch(Vector2.zero); EngineLoop.Frame(); }
+    }
+
+    /// <summary>Taps until the condition holds; false if it never does within the taps given.</summary>
+    protected bool TapUntil(Func<bool> done, int maxTaps)
+    {
+        for (int i = 0; i < maxTaps && !done(); i++) Tap(1);
+        return done();
+    }
+
+    /// <summary>The start program's "press OBJECT METHOD [ARG]", then a frame.</summary>
+    protected void Press(string objectName, string method, string arg = null)
+    {
+        Assert.True(Program.Press(objectName, method, arg), "press " + objectName + " " + method);
+        EngineLoop.Frame();
+    }
+
     protected static GameManager GM { get { return GameManager.instance; } }
 
     public void Dispose()

@@ -412,6 +412,12 @@ namespace UnityEngine
                 foreach (object item in list) copy.Add(CopyValue(item, map));
                 return copy;
             }
+            if (v is IDictionary dict && t.IsGenericType)   // the stand-in's own tables (Animator.stateLengths)
+            {
+                IDictionary copy = (IDictionary)Activator.CreateInstance(t);
+                foreach (DictionaryEntry e in dict) copy.Add(e.Key, CopyValue(e.Value, map));
+                return copy;
+            }
             if (t.IsValueType) return v;
             if (!SerializableType(t)) return null;
             object inst = Activator.CreateInstance(t, true);

@@ -188,6 +188,8 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive)
         {
+            // The object it is called on is always searched, active or not, as in Unity.
+            foreach (Component c in components) if (c is T own && !c.destroyed) return own;
             T[] all = GetComponentsInChildren<T>(includeInactive);
             return all.Length > 0 ? all[0] : default(T);
         }

@@ -92,7 +92,11 @@ namespace UnityEngine.Purchasing
         {
             Requests.Add(product.definition.id);
             if (PayForTests) listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = product });
-            else listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
+            else
+            {
+                Debug.Log("Store: " + product.definition.id + " not paid (OnPurchaseFailed, PaymentDeclined)");
+                listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
+            }
         }
         public T GetExtension<T>() where T : IStoreExtension { return default(T); }
     }

@@ -66,6 +66,9 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        public string text = "";
+        // What is typed also shows in the field's text component, as in Unity.
+        public Text textComponent;
+        string m_Text = "";
+        public string text { get { return m_Text; } set { m_Text = value ?? ""; if (textComponent != null) textComponent.text = m_Text; } }
     }
 }
