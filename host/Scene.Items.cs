@@ -65,6 +65,10 @@ public static partial class SceneBuilder
             { "btn_weapone_setting_gear_mix", setting.btn_Gear_Mix.gameObject },
             { "btn_stage_init_popup_no", ui.Popup_StageInit.GetComponent<popup_Stage_Init>().btn_no },
         };
+        GameObject weaponRow = setting.ui_weapone_inventory.GetComponent<InventoryUI>()._prefab_ListItem_Weapone;
+        Carry(weaponRow, typeof(Button));    // the pistol rows carry the tutorial's ids (InventoryUI)
+        Carry(weaponRow, typeof(Image));
+        Carry(weaponRow, typeof(WeaponRowClick));
         foreach (var id in ids)
         {
             Carry(id.Value, typeof(Image));
@@ -109,4 +113,13 @@ public static partial class SceneBuilder
 public class QuestRowName : MonoBehaviour
 {
     void Start() { name = "quest_" + GetComponent<listItemQuest>()._csvData.quest_number; }
+}
+
+/// <summary>
+/// The host's part, not the game's: the weapon list row's button calls the row's click, as the row
+/// prefab's button would in the scene (a copy of a button starts with no listeners).
+/// </summary>
+public class WeaponRowClick : MonoBehaviour
+{
+    void Awake() { GetComponent<Button>().onClick.AddListener(GetComponent<listItemWeapone>().onClick_ListItemButton); }
 }

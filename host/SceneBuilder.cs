@@ -167,6 +167,7 @@ public static partial class SceneBuilder
         player.transform.position = new Vector3(-6f, 0, 0);
         player.tag = "Player";
         player.GetComponent<BoxCollider2D>().size = new Vector2(2f, 4f);
+        player.gameObject.AddComponent<AimRig>().player = player;
         string[] bones = { "Pos_Weapone_Basic", "Pos_Weapone_Upper", "Pos_Weapone_Lower", "Pos_Weapone_Auto", "Pos_Weapone_Ammo" };
         float[] heights = { 0f, 1.5f, -1.5f, 0.75f, -0.75f };
         for (int i = 0; i < bones.Length; i++)

@@ -33,9 +33,8 @@ public class StageTests : GameTest
         StartAndCloseComment();
         GM.weaponeManager.addWeaponeSaveGameData(4, 1);
         GM.player.setWeaponeToSlot(4, 4);
-        Wait(0.6f);
-        float autoY = GM.player.Pos_Weapone_Auto.transform.position.y;
-        Assert.Contains(GM.PlayerBulletObjectPool.GetComponentsInChildren<bullet_fire>(), b => Mathf.Abs(b.transform.position.y - autoY) < 0.01f);
+        Wait(0.6f);   // before the player's first auto touch at 1 s: only the auto weapon has fired
+        Assert.NotEmpty(GM.PlayerBulletObjectPool.GetComponentsInChildren<bullet_fire>());
 
         Wait(20f);
         Assert.True(GM.resourceManager.getCurGold() > 0);

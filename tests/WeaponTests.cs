@@ -67,11 +67,12 @@ public class WeaponTests : GameTest
     public void GradeUpForJewelsRaisesTheGradeAfterTheEffect()
     {
         StartAndOpenWeapons();
-        GM.resourceManager.updateJewel(100, true);
+        double jewels = GM.resourceManager.getCurJewel();
+        GM.resourceManager.updateJewel(16, true);
         OpenWeapon(1);
         Assert.Equal("100%", Text("txt_success_percent_jewel"));
         Press("ui_panel_grade_enhance", "onClick_Grade_jewel_Up");
-        Assert.Equal(100 - 16, GM.resourceManager.getCurJewel());
+        Assert.Equal(jewels, GM.resourceManager.getCurJewel());
         Assert.Equal(5, GM.weaponeManager.getWeaponeGradeInSavedGameData(1));
         Wait(1.5f);
         Assert.Equal(6, GM.weaponeManager.getWeaponeGradeInSavedGameData(1));
@@ -83,10 +84,11 @@ public class WeaponTests : GameTest
     public void GearBoughtForJewelsIsEquippedReleasedAndTwoAreFusedInTheGearScene()
     {
         StartAndOpenWeapons();
+        double jewels = GM.resourceManager.getCurJewel();
         GM.resourceManager.updateJewel(200, true);
         Press("Ui_WeaponeSetting", "OnClick_ShowGear_EquiptUi");
         Press("Ui_Gear_Inventory", "OnClick_BuyNewGear");
-        Assert.Equal(0, GM.resourceManager.getCurJewel());
+        Assert.Equal(jewels, GM.resourceManager.getCurJewel());
         Assert.Equal(5, Gears.list_GearAmountData.Sum(d => d.amount));
         Assert.False(string.IsNullOrEmpty(Text("Popup_GearInfoPopup/txt_gear_name")));
         Press("Popup_GearInfoPopup", "OnClickExit");
@@ -136,12 +138,13 @@ public class WeaponTests : GameTest
         Assert.Equal("36%", Text("Popup_Warning/txt_suc_percent"));
         Assert.Equal("36% = 30% + (30% X 20%)", Text("_text_Buff_Formula"));
 
-        Press("Popup_Warning", "OnClick_Yes");      // no gold: nothing is paid, nothing lost
+        Press("Popup_Warning", "OnClick_Yes");      // too little gold: nothing is paid, nothing lost
         Assert.NotNull(GM.weaponeManager.getWeaponeSavedGameDataByWeaponeNumber(7));
+        double gold = GM.resourceManager.getCurGold();
         GM.resourceManager.updateGold(100 * 64, true);
         NextRoll(r => r > 0.4);
         Press("Popup_Warning", "OnClick_Yes");
-        Assert.Equal(0, GM.resourceManager.getCurGold());
+        Assert.Equal(gold, GM.resourceManager.getCurGold());
         Assert.Null(GM.weaponeManager.getWeaponeSavedGameDataByWeaponeNumber(7));
         Wait(1.5f);
         Assert.Null(GM.weaponeManager.getWeaponeSavedGameDataByWeaponeNumber(6));

@@ -16,6 +16,7 @@ namespace UnityEngine
     {
         static List<GameObject> objects = new List<GameObject>();
         static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+        static List<Component> physical = new List<Component>();   // rigidbodies, colliders and renderers
         static List<Coroutine> coroutines = new List<Coroutine>();
         static List<InvokeEntry> invokes = new List<InvokeEntry>();
         static List<KeyValuePair<Object, double>> destroyQueue = new List<KeyValuePair<Object, double>>();
@@ -38,7 +39,7 @@ namespace UnityEngine
                 go.destroyed = true;
                 foreach (Component c in go.components) c.destroyed = true;
             }
-            objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
+            objects.Clear(); behaviours.Clear(); physical.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
             contacts.Clear(); visible.Clear(); Errors.Clear();
             Time.Reset(); Input.EndFrame(); loading = false; currentScene = null;
         }
@@ -78,6 +79,7 @@ namespace UnityEngine
         internal static void ComponentAdded(Component c)
         {
             if (c.go.isPrefab) return;
+            if (c is Rigidbody2D || c is Collider2D || c is Renderer) physical.Add(c);
             if (c is MonoBehaviour mb)
             {
                 behaviours.Add(mb);
@@ -435,18 +437,13 @@ namespace UnityEngine
         static void Physics()
         {
             float dt = Time.deltaTime;
-            foreach (GameObject go in SceneObjects())
-            {
-                if (!go.activeInHierarchy) continue;
-                Rigidbody2D rb = go.GetComponent<Rigidbody2D>();
-                if (rb != null && rb.simulated && rb.velocity != Vector2.zero)
-                    go.transform.position += (Vector3)(rb.velocity * dt);
-            }
+            physical.RemoveAll(c => c.destroyed || c.go.isPrefab);
+            foreach (Component c in physical)
+                if (c is Rigidbody2D rb && rb.simulated && rb.velocity != Vector2.zero && c.go.activeInHierarchy)
+                    c.transform.position += (Vector3)(rb.velocity * dt);
             List<Collider2D> live = new List<Collider2D>();
-            foreach (GameObject go in SceneObjects())
-                if (go.activeInHierarchy)
-                    foreach (Component c in go.components)
-                        if (c is Collider2D col && col.enabled && col.Simulated()) live.Add(col);
+            foreach (Component c in physical)
+                if (c is Collider2D col && col.enabled && c.go.activeInHierarchy && col.Simulated()) live.Add(col);
             HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < live.Count; i++)
                 for (int j = i + 1; j < live.Count; j++)
@@ -476,19 +473,19 @@ namespace UnityEngine
         {
             Camera cam = Camera.main;
             if (cam == null) return;
-            foreach (GameObject go in SceneObjects())
-                foreach (Component c in go.components)
-                {
-                    if (!(c is Renderer r)) continue;
-                    bool active = go.activeInHierarchy && r.enabled;
-                    bool now = active && cam.Sees(r);
-                    bool was;
-                    visible.TryGetValue(r, out was);
-                    visible[r] = now;
-                    if (!active || was == now) continue;
-                    foreach (Component m in go.components.ToArray())
-                        if (m is MonoBehaviour mb && mb.enabled && !mb.destroyed) CallMessage(mb, now ? "OnBecameVisible" : "OnBecameInvisible");
-                }
+            foreach (Component c in physical.ToArray())
+            {
+                if (!(c is Renderer r) || c.destroyed) continue;
+                GameObject go = c.go;
+                bool active = go.activeInHierarchy && r.enabled;
+                bool now = active && cam.Sees(r);
+                bool was;
+                visible.TryGetValue(r, out was);
+                visible[r] = now;
+                if (!active || was == now) continue;
+                foreach (Component m in go.components.ToArray())
+                    if (m is MonoBehaviour mb && mb.enabled && !mb.destroyed) CallMessage(mb, now ? "OnBecameVisible" : "OnBecameInvisible");
+            }
         }
     }
 }
