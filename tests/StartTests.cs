@@ -1,16 +1,57 @@
+using System.Collections;
+using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class StartTests : GameTest
 {
+    static int Rows(string table) { return CSVReader.Read(table).Count; }
+
     [Fact]
-    public void NewGameLoadsTablesAndEquipsWeaponOne()
+    public void NewGameLoadsEveryTableShowsTheMainScreenAndEquipsWeaponOne()
     {
         StartGame();
-        Assert.Equal(11, GM.GetComponent<FormulaManager>().list_FormulaData.Count);
-        Assert.Equal(10, GM.weaponeManager.list_weapone_spec_data.Count);
-        Assert.Equal(1, GM.stageManager.GetSaveData.CurStage);
-        Assert.Contains(GM.player.list_weapone, w => w.GetComponent<Weapone>().weapone_data.no == 1);
+        Assert.Equal(Rows("formula"), GM.GetComponent<FormulaManager>().list_FormulaData.Count);
+        Assert.Equal(Rows("player_enhance"), GM.upgradeManager.m_ListEnhance_Upgrade.Count);
+        Assert.Equal(Rows("weapone"), GM.weaponeManager.list_weapone_spec_data.Count);
+        Assert.Equal(Rows("weapone_grade"), GM.weaponeGradeManager.list_grade_data.Count);
+        Assert.Equal(Rows("weapone_set_data"), GM.weaponeSetManager.list_weaponeSetEffectData.Count);
+        Assert.Equal(Rows("gear"), GM.GetComponent<GearManager>().list_GearData.Count);
+        Assert.Equal(Rows("engine"), GM.GetComponent<EngineManager>().list_engineData.Count);
+        Assert.Equal(Rows("dungeon"), GM.GetComponent<DungeonManager>().m_list_dungeon.Count);
+        Assert.Equal(Rows("shop_jewel"), GM.resourceManager.list_jewel_shop_data.Count);
+        Assert.Equal(Rows("pattern"), GM.GetComponent<PatternManager>().getPattern(Rows("pattern")).no);
+        Assert.Equal(Rows("drone"), GM.GetComponent<DrillDroneManager>().list_dronesCSV.Count);
+        Assert.Equal(Rows("potion"), GM.potionManager.potion_data.Count);
+        Assert.Equal(Rows("quest"), GM.questManager.list_questData.Count);
+        Assert.Equal(Rows("tutorial"), GM.GetComponent<TutorialManager>().list_tutorData.Count);
+
+        Assert.Equal(1, GM.player.list_weapone.Single().GetComponent<Weapone>().weapone_data.no);
+        string[] screen = Program.ShowLines(null);
+        Assert.Contains(screen, l => l.Contains("stageStatusDisplay: 0/7 / 현재 : 1스테이지"));
+        Assert.Contains(screen, l => l.Contains("text_gold_displays0: 0"));
+        Assert.Contains(screen, l => l.Contains("text_jewel_displays0: 0"));
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    [Fact]
+    public void FirstStartWritesAllFourteenCloudFilesAndASecondStartContinues()
+    {
+        StartGame();
+        Press("Popup_CharacterComment", "OnClick_Exit");
+        Assert.True(TapUntil(() => GM.resourceManager.getCurGold() > 0, 600));
+        Wait(3.5f);   // the gold is saved every 3 s
+        foreach (string file in new[] { "weaponeSlotData", "weaponeSaveGameData", "UpgradeSaveData", "StageSaveData", "questSaveData",
+            "questConditionData", "networkSaveData", "moneySave", "loadPotionSaveData", "gearSaveData", "dungeonSaveData",
+            "drillDroneSaveData", "tutorialSaveData", "engineSaveData" }.Select(f => f + ".gd"))
+            Assert.True(File.Exists(Path.Combine(DataDir, file)), file);
+        double gold = GM.resourceManager.getCurGold();
+
+        EngineLoop.Reset();
+        StartGame();
+        Assert.Equal(gold, GM.resourceManager.getCurGold());
+        Assert.Equal(1, GM.player.list_weapone.Single().GetComponent<Weapone>().weapone_data.no);
     }
 }
