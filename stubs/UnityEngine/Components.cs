@@ -11,20 +11,17 @@ namespace UnityEngine
         public bool enabled = true;
         public Material material;
         public int sortingOrder;
-        public string sortingLayerName = "Default";
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
     }
 
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public bool orthographic = true;
 
         public static Camera main
         {
@@ -43,18 +40,12 @@ namespace UnityEngine
         }
     }
 
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-    public class Canvas : Behaviour
-    {
-        public RenderMode renderMode;
-        public int sortingOrder;
-    }
+    public class Canvas : Behaviour { }
 
     public struct AnimatorStateInfo
     {
         internal string state;
         public float normalizedTime { get; internal set; }
-        public float length { get; internal set; }
         public bool IsName(string name) { return state == name; }
     }
 
@@ -78,12 +69,9 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             float length = Length(state);
-            return new AnimatorStateInfo { state = state, length = length, normalizedTime = (float)((Time.timeExact - startedAt) * speed / length) };
+            return new AnimatorStateInfo { state = state, normalizedTime = (float)((Time.timeExact - startedAt) * speed / length) };
         }
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
-        public void SetTrigger(string name) { }
-        public void SetBool(string name, bool value) { }
     }
 
     public class ParticleSystem : Component
@@ -100,16 +88,13 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool mute, loop, playOnAwake;
-        public float volume = 1f;
+        public bool mute, loop;
         /// <summary>What was played, in order (there is no sound device).</summary>
         public readonly List<AudioClip> played = new List<AudioClip>();
         public bool isPlaying { get; private set; }
         public void Play() { if (clip != null) played.Add(clip); isPlaying = true; }
         public void PlayOneShot(AudioClip c) { played.Add(c); }
-        public void PlayOneShot(AudioClip c, float volumeScale) { played.Add(c); }
         public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
     }
 
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
@@ -118,20 +103,18 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float mass = 1f, gravityScale = 1f, drag, angularVelocity;
-        public bool simulated = true, isKinematic;
+        public bool simulated = true;
         public RigidbodyType2D bodyType;
         public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
-            velocity += mode == ForceMode2D.Impulse ? force / mass : force * (Time.deltaTime / mass);
+            velocity += mode == ForceMode2D.Impulse ? force : force * Time.deltaTime;
         }
     }
 
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
 
         internal bool Simulated()
         {
@@ -143,8 +126,7 @@ namespace UnityEngine
         {
             Vector3 s1 = transform.lossyScale, s2 = other.transform.lossyScale;
             Vector2 h1 = HalfExtents(), h2 = other.HalfExtents();
-            Vector3 c1 = transform.position + new Vector3(offset.x * s1.x, offset.y * s1.y);
-            Vector3 c2 = other.transform.position + new Vector3(other.offset.x * s2.x, other.offset.y * s2.y);
+            Vector3 c1 = transform.position, c2 = other.transform.position;
             return Math.Abs(c1.x - c2.x) <= Math.Abs(h1.x * s1.x) + Math.Abs(h2.x * s2.x)
                 && Math.Abs(c1.y - c2.y) <= Math.Abs(h1.y * s1.y) + Math.Abs(h2.y * s2.y);
         }
@@ -152,13 +134,8 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
         internal override Vector2 HalfExtents() { return size / 2; }
     }
 
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius = 0.5f;
-        internal override Vector2 HalfExtents() { return new Vector2(radius, radius); }
-    }
 }

@@ -203,7 +203,7 @@ namespace UnityEngine
         static bool Ready(Coroutine c)
         {
             object w = c.waitFor;
-            if (w == null || w is WaitForEndOfFrame) return true;
+            if (w == null) return true;
             if (w is WaitForSeconds) return Time.timeExact >= c.waitUntil - 1e-9;
             if (w is Coroutine other) return other.done;
             if (w is AsyncOperation op) return op.isDone;
@@ -229,10 +229,6 @@ namespace UnityEngine
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
             invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-        }
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Any(i => i.owner == (object)owner && i.method == method);
         }
         static void RunInvokes()
         {

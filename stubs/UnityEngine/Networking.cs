@@ -73,7 +73,6 @@ namespace UnityEngine
         Tuple<long, byte[], string> reply;
 
         public WWW(string url) { reply = WebServer.Send(url, null); }
-        public WWW(string url, WWWForm form) { reply = WebServer.Send(url, form.ToContent()); }
 
         public override bool keepWaiting { get { return !isDone; } }
         public bool isDone { get { return reply != null; } }
@@ -89,7 +88,6 @@ namespace UnityEngine.Networking
     public class DownloadHandler
     {
         internal byte[] bytes = new byte[0];
-        public byte[] data { get { return bytes; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
     }
 
@@ -111,7 +109,6 @@ namespace UnityEngine.Networking
         {
             return new UnityWebRequest { url = uri, method = "POST", body = formData.ToContent() };
         }
-        public static UnityWebRequest Get(string uri) { return new UnityWebRequest { url = uri, method = "GET" }; }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {

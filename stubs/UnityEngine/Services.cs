@@ -19,7 +19,6 @@ namespace UnityEngine
         internal static double timeExact;
         public static float deltaTime { get { return FrameLength * timeScale; } }
         public static float timeScale = 1f;
-        public static float time { get { return (float)timeExact; } }
         public static int frameCount { get; private set; }
         internal static void Advance() { frameCount++; timeExact += deltaTime; }
         internal static void Reset() { timeExact = 0; frameCount = 0; timeScale = 1f; }
@@ -53,13 +52,11 @@ namespace UnityEngine
         public static Touch GetTouch(int index) { return touchList[index]; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && touchList.Any(t => t.phase == TouchPhase.Began); }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-        public static Vector3 mousePosition { get { return touchList.Count > 0 ? (Vector3)touchList[0].position : Vector3.zero; } }
     }
 
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
     }
 
@@ -87,7 +84,7 @@ namespace UnityEngine
         public static void Quit() { QuitRequested = true; Debug.Log("Application.Quit"); }
     }
 
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+    public static class SleepTimeout { public const int NeverSleep = -1; }
 
     public static class Screen
     {
@@ -133,10 +130,7 @@ namespace UnityEngine
         public static float GetFloat(string key) { return GetFloat(key, 0f); }
         public static float GetFloat(string key, float defaultValue) { string v = Get(key); return v == null ? defaultValue : float.Parse(v, System.Globalization.CultureInfo.InvariantCulture); }
         public static void SetString(string key, string value) { Set(key, value); }
-        public static string GetString(string key) { return Get(key) ?? ""; }
-        public static bool HasKey(string key) { return Get(key) != null; }
         public static void DeleteAll() { if (File.Exists(File_)) File.Delete(File_); }
-        public static void Save() { }
     }
 
     public static class JsonUtility
@@ -217,7 +211,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text { get; internal set; }
-        public byte[] bytes { get { return Encoding.UTF8.GetBytes(text); } }
     }
     public class Sprite : Object
     {
