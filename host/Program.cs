@@ -54,9 +54,6 @@ public static class Program
             case "show":
                 Show(words.Length > 1 ? words[1] : null);
                 break;
-            case "dump":
-                SceneBuilder.DumpAll();
-                break;
             case "quit":
                 return false;
             default:

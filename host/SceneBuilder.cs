@@ -143,17 +143,6 @@ public static partial class SceneBuilder
             if (named.ContainsKey(name)) named[name].SetActive(false);
         EngineLoop.EndLoad();
     }
-    public static void DumpAll()
-    {
-        foreach (GameObject r in EngineLoop.Roots()) Dump(r.transform, "");
-        HashSet<Type> seen = new HashSet<Type>(EngineLoop.Roots().SelectMany(r => r.GetComponentsInChildren<Component>(true)).Select(c => c.GetType()));
-        Console.WriteLine("not in scene: " + string.Join(" ", componentTypes.Values.Where(t => t.Assembly == game && !seen.Contains(t)).Select(t => t.Name)));
-    }
-    static void Dump(Transform t, string indent)
-    {
-        Console.WriteLine(indent + t.name + (t.gameObject.activeSelf ? "" : " (off)") + " " + t.position + " [" + string.Join(",", t.GetComponents<Component>().Skip(1).Select(c => c.GetType().Name)) + "]");
-        foreach (Transform c in t) Dump(c, indent + "  ");
-    }
 
     static void BuildMain()
     {
