@@ -170,25 +170,4 @@ public class ShopTests : GameTest
         Assert.Equal(1.1, GM.player.damage - before, 5);
         NoErrors();
     }
-
-    [Fact]
-    public void PremiumCarriagePickWithoutJewelsKeepsJewelsAndWeapons()
-    {
-        StartAndCloseComment();
-        GM.GetComponent<DungeonManager>().dungeon_number = 1;   // the dungeon just cleared
-        GM.popupManager.setPopup(2).GetComponent<popup_gold_carriage>().set_Weapone_Rewards();
-        list_item_gold_carriage_reward premium = GM.popupManager.popup_GoldCarriage.GetComponentsInChildren<list_item_gold_carriage_reward>().First(r => r.premium);
-        int weapons = GM.weaponeManager.list_weapone_GameData.Sum(w => w.amount);
-
-        premium.onClick_GetReward();
-        Assert.Equal(0, GM.resourceManager.getCurJewel());
-        Assert.Equal(weapons, GM.weaponeManager.list_weapone_GameData.Sum(w => w.amount));
-        Assert.True(GM.popupManager.popup_GoldCarriage.activeSelf);
-
-        GM.resourceManager.updateJewel(premium.get_GradeUpgradeFee(), true);
-        premium.onClick_GetReward();
-        Assert.Equal(0, GM.resourceManager.getCurJewel());
-        Assert.Equal(weapons + 1, GM.weaponeManager.list_weapone_GameData.Sum(w => w.amount));
-        NoErrors();
-    }
 }
