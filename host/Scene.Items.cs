@@ -10,6 +10,10 @@ public static partial class SceneBuilder
 {
     static partial void SetUpItems()
     {
+        // The grade-up button registers its tutorial id in its own Start, which comes before the weapon
+        // popup hides itself in its Start: made first, it is put into the popup once that is built.
+        Make("btn_grade_up_by_gold", null, typeof(Button), typeof(Image), typeof(Button_Tutor_SetUp));
+
         // One use button a potion, each with its own cool-time text and particle.
         GameObject potions = Make("potionManager", named["GameManager"].transform, typeof(PotionManager));
         PotionManager pm = potions.GetComponent<PotionManager>();
@@ -55,6 +59,7 @@ public static partial class SceneBuilder
         UI_weaponeSetting setting = ui.Ui_WeaponeSetting.GetComponent<UI_weaponeSetting>();
         UI_dungeonSelect dungeon = ui.UI_DungeonSelect.GetComponent<UI_dungeonSelect>();
         panel_weapone_grade_up gradeUp = ui.Popup_WeaponeInfoNormal.GetComponentInChildren<panel_weapone_grade_up>(true);
+        gradeUp.btn_grade_up_by_gold.transform.SetParent(gradeUp.transform, false);
         var ids = new Dictionary<string, GameObject>
         {
             { "btn_player_attack_enhance", ui.UI_PlayerEnhance.GetComponent<UI_PlayerEnhance>()._btn_Tutor_Enhance.gameObject },

@@ -132,6 +132,24 @@ public class ItemTests : GameTest
         Assert.Equal("{\"ClearTutorNumber\":1}", File.ReadAllText(Path.Combine(DataDir, "tutorialSaveData.gd")));
     }
 
+    [Fact]
+    public void SecondTutorialLeadsThroughTheWeaponListToTheGradeUpButtonInItsPopup()
+    {
+        StartAndCloseComment();
+        Wait(4.5f);
+        Press("tutor_btn_1_2", "Click");
+        GM.resourceManager.updateGold(100000, true);
+        Press("tutor_btn_1_3", "Click");
+        Press("btn_exit", "onClick");
+        GM.GetComponent<TutorialManager>().Set_TutorData(2);   // as the second epic quest opens
+        Press("tutor_btn_2_1", "Click");
+        Press("tutor_btn_2_2", "Click");
+        Assert.Equal("골드로 승급하세요", GM.uiManager.UI_Tutor_Screen_Black.GetComponent<ui_tutor_screen_black>()._object_FingerPointer.GetComponentInChildren<Text>(true).text);
+        Press("tutor_btn_2_3", "Click");
+        Assert.Equal("{\"ClearTutorNumber\":2}", File.ReadAllText(Path.Combine(DataDir, "tutorialSaveData.gd")));
+        Assert.Empty(EngineLoop.Errors);
+    }
+
     // Rules the jobs rest on.
 
     [Fact]
