@@ -14,7 +14,7 @@ public static partial class SceneBuilder
     {
         // Rows and prefabs the code fetches components from through a local variable (obj = Instantiate(...)).
         Carries("_prefab_ListItem_Weapone", typeof(listItemWeapone));
-        Carries("_prefab_List_Item_Gear", typeof(List_Item_Gear), typeof(GearRowName));
+        Carries("_prefab_List_Item_Gear", typeof(List_Item_Gear), typeof(GearRowName), typeof(Button), typeof(Image), typeof(GearRowClick));
         Carries("prefab_object_setWeaponeListItem", typeof(Text));
         Carries("prefab_gear_get_animation", typeof(Animation_GearAppear));
 
@@ -75,4 +75,13 @@ public static partial class SceneBuilder
 public class GearRowName : MonoBehaviour
 {
     void Start() { name = "gear_item_" + GetComponent<List_Item_Gear>().GearNumber; }
+}
+
+/// <summary>
+/// The host's part, not the game's: the gear row's button equips or picks its gear, as the row
+/// prefab's button does in the scene (a copy of a button starts with no listeners).
+/// </summary>
+public class GearRowClick : MonoBehaviour
+{
+    void Awake() { GetComponent<Button>().onClick.AddListener(GetComponent<List_Item_Gear>().OnClick_ToEquipt); }
 }
