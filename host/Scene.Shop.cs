@@ -6,12 +6,6 @@ using UnityEngine.UI;
 
 public static partial class SceneBuilder
 {
-    static partial void SetUpShop()
-    {
-        // The exit popup turns through three ad images (btn_popup_exit.max_index).
-        lengths["btn_popup_exit.Images"] = 3;
-    }
-
     static partial void FinishShop()
     {
         GameManager gm = named["GameManager"].GetComponent<GameManager>();

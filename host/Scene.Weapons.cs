@@ -46,7 +46,6 @@ public static partial class SceneBuilder
         Make("btn_Mix", fusion, typeof(Button));
 
         // Loadouts: 1 is A, any other number B.
-        lengths["UIManager.list_WeaponeSlotButtons"] = 2;
         for (int i = 0; i < 2; i++)
             Make("list_WeaponeSlotButtons" + i, null, typeof(btn_main_slotChange)).GetComponent<btn_main_slotChange>().slotNumber = i + 1;
 
