@@ -257,8 +257,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Destroys at once what Destroy queued for the frame's end (also used between host commands).</summary>
-        public static void FlushDestroys() { RunDestroys(); }
 
         internal static void DestroyNow(Object obj)
         {
