@@ -99,12 +99,17 @@ public class RewardManager : MonoBehaviour {
         // but the gold popup still shows.
         if (weaponeNumber != 0)
         { // 던전에서 합성 무기는 나오지 않아서 0으로 처리
+            // The weapon starts at its saved grade and goes up one at the carriage's chance.
+            if (_data != null)
+                temp_grade = _data.weapone_grade_number;
+            if (randomValue < Get_Upgrade_Grade_Percent(temp_grade, premium))
+                temp_grade++;
 
             //퀘스트 - 무기 획득
             GameManager.instance.questManager.GetComponent<QuestManager>().UpdateQuestCondition(3, temp_grade, true);
 
             GameManager.instance.weaponeManager.addWeaponeSaveGameData(
-                            weaponeNumber, 1);
+                            weaponeNumber, temp_grade);
             //새로운 것으로 설정.
             GameManager.instance.weaponeManager.Update_WeaponeAmount(weaponeNumber);
 

@@ -159,12 +159,13 @@ public class UIManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// AllHide and HideUi clear the managed screen first, so the IsPopupOn check in ShowUi can
-    /// pass. An open sub popup still blocks it, because its flag is not cleared here.
+    /// AllHide and HideUi clear the managed screen, and the sub popup flag is cleared with the
+    /// sub popups AllHide closed, so the IsPopupOn check in ShowUi passes.
     /// </summary>
     public void Show_BadHuman_Popup() {
         AllHide();
         HideUi();
+        m_popup_sub_on = false;
         ShowUi(tag_str_badman_ban_popup);
     }
 
@@ -218,7 +219,8 @@ public class UIManager : MonoBehaviour {
 
     /// <summary>
     /// Closes only the screen recorded by ShowInventoryUI. Leaving the dungeon screen stops its
-    /// network posting, and leaving the option screen lifts the save lock taken in ShowUi.
+    /// network posting, and leaving the option screen lifts the save lock taken in ShowUi and makes
+    /// the saves it skipped (gifts claimed there).
     /// </summary>
     public void HideUi() {
         if (Selected_UI_Transform != null) {
@@ -226,6 +228,10 @@ public class UIManager : MonoBehaviour {
                 GameManager.instance.GetComponent<DungeonNetworkManager>().Stop_Posting();
             } else if (Selected_UI_Transform == UI_Option) {
                 GameManager.instance.SaveLockOn(false);
+                GameManager.instance.weaponeManager.Save_WeaponeSavedGameData();
+                GameManager.instance.potionManager.SavePotionData();
+                GameManager.instance.GetComponent<DrillDroneManager>().Save_DrillDroneSaveData();
+                GameManager.instance.GetComponent<GearManager>().Save_GearData();
             }
             m_popup_on = false;
             Selected_UI_Transform.gameObject.SetActive(false);

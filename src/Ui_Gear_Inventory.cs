@@ -13,10 +13,9 @@ public class Ui_Gear_Inventory : MonoBehaviour {
   public bool _isInit;
   public void Init() {
     // _isInit is only set when GameManager exists, so a call before that builds nothing and can
-    // retry later.
+    // retry later. Rows that add_ListItem made before it stay listed and are only updated.
     if (_isInit) return;
 
-    list_item_gear = new List<List_Item_Gear>();
     if (GameManager.instance != null) {
       for (int i = 0; i < GameManager.instance.GetComponent<GearManager>().list_GearData.Count; i++) {
         GearCsvData gear = GameManager.instance.GetComponent<GearManager>().list_GearData[i];

@@ -22,6 +22,7 @@ public class popup_gold_carriage : MonoBehaviour
 
     public void OnClick_Exit()
     {
+        GameManager.instance.popupManager.closePopup(2);
     }
 
 	public void set_Weapone_Rewards()

@@ -51,6 +51,14 @@ public abstract class GameTest : IDisposable
         EngineLoop.Frame();
     }
 
+    /// <summary>Seeds the game's random numbers so that its next roll (Random.Range(0, 1)) is one the test wants.</summary>
+    protected static void NextRoll(Func<double, bool> wanted)
+    {
+        int seed = 0;
+        while (!wanted(new System.Random(++seed).NextDouble())) { }
+        UnityEngine.Random.InitState(seed);
+    }
+
     protected static GameManager GM { get { return GameManager.instance; } }
 
     public void Dispose()

@@ -199,15 +199,23 @@ public class NetworkTests : GameTest, IDisposable
         Press("UI_Option", "onClick_GiftPanel");
         Wait(1);
         Assert.Equal(0, list.childCount);   // claimed on the server
+
+        // Claimed under the options screen's save lock; closing the screen saves them.
+        Press("btn_exit", "onClick");
+        StartGame();
+        Assert.Equal(1, GM.weaponeManager.getWeaponeGradeInSavedGameData(2));
+        Assert.Equal(1, GM.GetComponent<GearManager>().GetGearSave.GetGearAmountData(1).amount - gears);
+        Assert.Equal(potions + 3, GM.potionManager.getPotionData(0).amount);
+        Assert.Equal(1, GM.GetComponent<DrillDroneManager>()._saveData.drillDrone_Level);
         NoErrors();
     }
 
     [Fact]
-    public void BannedIdGetsTheBanScreen()
+    public void BannedIdGetsTheBanScreenOverTheOpeningComment()
     {
-        StartAndCloseComment();
+        StartGame();
         GM.networkManager.setId("bad_user", "ABCDE123");
-        Wait(10);
+        Wait(11);
         Assert.True(GM.uiManager.UI_Badman_ban_popup.gameObject.activeSelf);
     }
 
@@ -243,6 +251,13 @@ public class NetworkTests : GameTest, IDisposable
         list_item_gold_carriage_reward[] rows = carriage.parent_ui_reward_weapone_list.GetComponentsInChildren<list_item_gold_carriage_reward>();
         Assert.Equal(6, rows.Length);
 
+        Press("popup_GoldCarriage", "OnClick_Exit");
+        Assert.False(carriage.gameObject.activeSelf);
+        Press("btn_main_menu", "onClick_INVENTORY_BUTTON");   // screens open again
+        Assert.True(GM.uiManager.Ui_WeaponeSetting.gameObject.activeSelf);
+        Press("uiManager", "HideUi");
+        GM.popupManager.setPopup(2);
+
         rows.First(r => r.premium).onClick_GetReward();   // no jewels
         Assert.True(carriage.gameObject.activeSelf);
         Assert.Single(GM.weaponeManager.list_weapone_GameData);
@@ -256,6 +271,70 @@ public class NetworkTests : GameTest, IDisposable
         reward.getDungeonReward();
         Assert.False(carriage.gameObject.activeSelf);
         Assert.True(GM.popupManager.popup_NewWeaponeGet.activeSelf);
+    }
+
+    [Fact]
+    public void GoldCarriagePickRollsTheGradeItShowsAndPremiumDoublesTheChance()
+    {
+        StartAndCloseComment();
+        DungeonManager dungeons = GM.GetComponent<DungeonManager>();
+        dungeons.dungeon_number = 1;
+        dungeons.dungeon_level = 1;
+        GM.weaponeManager.addWeaponeSaveGameData(2, 7);   // grade 7 goes up at 0.3
+        GM.resourceManager.updateJewel(10000, true);
+        popup_gold_carriage carriage = GM.popupManager.setPopup(2).GetComponent<popup_gold_carriage>();
+        carriage.set_Weapone_Rewards();
+        list_item_gold_carriage_reward[] rows = carriage.parent_ui_reward_weapone_list.GetComponentsInChildren<list_item_gold_carriage_reward>()
+            .Where(r => r.txt_weapone_name.text == "헤드 권총").ToArray();
+        Assert.Equal("30%", rows.First(r => !r.premium).txt_grade_up_percent.text);
+
+        NextRoll(r => r >= 0.3 && r < 0.6);
+        rows.First(r => !r.premium).onClick_GetReward();
+        Assert.Equal(7, GM.weaponeManager.getWeaponeGradeInSavedGameData(2));
+        GM.popupManager.setPopup(2);
+        NextRoll(r => r >= 0.3 && r < 0.6);
+        rows.First(r => r.premium).onClick_GetReward();
+        Assert.Equal(8, GM.weaponeManager.getWeaponeGradeInSavedGameData(2));
+        NoErrors();
+    }
+
+    [Fact]
+    public void GearGiftBeforeTheGearTabFirstOpensLeavesOneRowForItsType()
+    {
+        StartAndCloseComment();
+        listitem_gift row = UnityEngine.Object.Instantiate(GM.uiManager.UI_Option.GetComponent<UI_Option>().panel_gifts.GetComponent<panel_gift>()._prefab_Gift_ListItem).GetComponent<listitem_gift>();
+        row.setSpec(new Gift_Data { type = 4, spec_main = 3 });
+        row.GetReward();
+        Press("Popup_GearInfoPopup", "OnClickExit");
+        Press("btn_main_menu", "onClick_INVENTORY_BUTTON");
+        Press("Ui_WeaponeSetting", "OnClick_ShowGear_EquiptUi");
+        List_Item_Gear[] gears = GM.uiManager.Ui_WeaponeSetting.GetComponentsInChildren<List_Item_Gear>();
+        Assert.Equal(CSVReader.Read("gear").Count, gears.Length);
+        Assert.Single(gears, g => g.GearNumber == 3);
+    }
+
+    [Fact]
+    public void DungeonBossFiresItsAttackPatternBulletsAtThePlayer()
+    {
+        StartAndCloseComment();
+        GM.stageManager.GetSaveData.ClearStage = 3;
+        Press("btn_main_menu", "onClick_DUNGEON_SELECT_BUTTON");
+        Wait(1);
+        Press("UI_DungeonSelect", "OnClick_DungeonEnter");
+        MonsterManager monsters = GM.GetComponent<MonsterManager>();
+        Assert.True(TapUntil(() => monsters.ObjectBossMonster, 3000));   // the wave first, then the boss
+        BossMonster boss = monsters.ObjectBossMonster.GetComponent<BossMonster>();
+        HashSet<FontPooledObject> flying = new HashSet<FontPooledObject>();
+        int patternBullets = 0;
+        for (int frame = 0; frame < 20 * 60 && boss; frame++)
+        {
+            EngineLoop.Frame();
+            FontPooledObject[] pool = GM.BossBulletObjectPool.GetComponentsInChildren<FontPooledObject>(true);
+            foreach (FontPooledObject b in pool.Where(b => b.gameObject.activeSelf && !flying.Contains(b)))
+                if (boss._state == BossMonster.eState.attack) patternBullets++;
+            flying = new HashSet<FontPooledObject>(pool.Where(b => b.gameObject.activeSelf));
+        }
+        Assert.True(patternBullets >= 5, "pattern bullets: " + patternBullets);
     }
 
     [Fact]

@@ -22,14 +22,6 @@ public class WeaponTests : GameTest
         Press("inventory_item_" + weaponeNumber, "onClick_ListItemButton");
     }
 
-    /// <summary>Seeds the game's random numbers so that its next roll (Random.Range(0, 1)) is one the test wants.</summary>
-    static void NextRoll(Func<double, bool> wanted)
-    {
-        int seed = 0;
-        while (!wanted(new System.Random(++seed).NextDouble())) { }
-        UnityEngine.Random.InitState(seed);
-    }
-
     void NoErrors() { Assert.True(EngineLoop.Errors.Count == 0, string.Join("\n", EngineLoop.Errors)); }
 
     static string Text(string name) { return GameObject.Find(name).GetComponent<Text>().text; }
