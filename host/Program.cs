@@ -63,11 +63,14 @@ public static class Program
         return !Application.QuitRequested;
     }
 
-    /// <summary>What a button wired in the scene does: calls the public method on the active object's components.</summary>
+    /// <summary>What a button wired in the scene does: calls the public method on the active object's components,
+    /// unless the object's button is not interactable.</summary>
     public static bool Press(string objectName, string method, string arg)
     {
         GameObject go = GameObject.Find(objectName);
         if (go == null) { Console.WriteLine("refused: " + objectName + " is not an active object"); return false; }
+        Button button = go.GetComponent<Button>();
+        if (button != null && !button.interactable) { Console.WriteLine("refused: " + objectName + " is not interactable"); return false; }
         object value = null;
         int number;
         if (arg != null) value = int.TryParse(arg, out number) ? (object)number : arg;

@@ -1,8 +1,8 @@
 // The network part of the main scene (jobs 15-18, 23): dungeon select, ranking, id registration, gifts,
 // cloud save and load, the ban screen and the gold carriage. It sets what the filler can't tell: the
-// rows that these screens instantiate, the boss status pattern icons, the id input field, the option
-// popups that stand beside the save panel (it hides itself when they open), and the clicks the scene
-// wires to methods of other objects.
+// rows that these screens instantiate, the boss status pattern icons and attack pattern values, the id
+// input field, the option popups that stand beside the save panel (it hides itself when they open), and
+// the clicks the scene wires to methods of other objects.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -45,6 +45,16 @@ public static partial class SceneBuilder
         // The retreat button gives up the dungeon fight.
         StageManager stage = gm.stageManager;
         Wire(stage.btn_Dungeon_Retreat.gameObject, stage.fail_HuntingBoss);
+
+        // The boss's attack patterns: bullets a pattern and per pattern level, the terms between shots,
+        // and the hack pattern's ring around the boss.
+        BossAttackPatternManager patterns = gm.bossAttackPatternManager;
+        patterns.AttackPatternStraight_bullet_amount = 3; patterns.AttackPatternStraight_fire_term = 0.3f; patterns.AttackPatternStraight_level_increase_amount = 2;
+        patterns.AttackPatternRadial_bullet_amount = 12; patterns.AttackPatternRadial_level_increase_amount = 4;
+        patterns.AttackPatternHack_bullet_amount = 6; patterns.AttackPatternHack_radious_distance = 1.5f; patterns.AttackPatternHack_hack_amount = 3;
+        patterns.AttackPatternHack_fire_term = 0.5f; patterns.AttackPatternHack_level_increase_amount = 1;
+        patterns.AttackPatternGuide_bullet_amount = 3; patterns.AttackPatternGuide_fire_term = 0.5f; patterns.AttackPatternGuide_level_increase_amount = 1;
+        patterns.AttackPatternShotGun_bullet_amount = 5; patterns.AttackPatternShotGun_fire_term = 0.2f; patterns.AttackPatternShotGun_level_increase_amount = 1;
 
         Make("txt_ban", ui.UI_Badman_ban_popup, typeof(Text)).GetComponent<Text>().text = "이용이 제한된 아이디입니다.";
         Fill();

@@ -102,6 +102,19 @@ public class StageTests : GameTest
     }
 
     [Fact]
+    public void StageResetPressedBeforeItsCooldownIsRefused()
+    {
+        StartAndCloseComment();
+        Assert.True(TapUntil(() => GM.stageManager.GetSaveData.CurStage > 1, 3000));
+        int stage = GM.stageManager.GetSaveData.CurStage;
+        double gold = GM.resourceManager.getCurGold();
+        Assert.False(Program.Press("btn_stage_init", "OnClick_StageInit", null));
+        Assert.False(Program.Press("Popup_StageInit", "OnClick_StageInit", null));   // its popup never opened
+        Assert.Equal(stage, GM.stageManager.GetSaveData.CurStage);
+        Assert.Equal(gold, GM.resourceManager.getCurGold());
+    }
+
+    [Fact]
     public void FeverStartsAtTheTapGoalAndEndsAfterItsTime()
     {
         StartAndCloseComment();
