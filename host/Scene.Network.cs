@@ -69,13 +69,12 @@ public static partial class SceneBuilder
 
 /// <summary>
 /// The host's part, not the game's: a typed "press BUTTON Click" clicks a scene button, which calls
-/// what the scene wires to it, as a click in Unity does while the button is interactable.
+/// what the scene wires to it, as a click in Unity does (press refuses a button that is not interactable).
 /// </summary>
 public class SceneButton : MonoBehaviour
 {
     public void Click()
     {
-        Button button = GetComponent<Button>();
-        if (button.interactable) button.onClick.Invoke();
+        GetComponent<Button>().onClick.Invoke();
     }
 }
