@@ -56,6 +56,12 @@ public class NetworkHttpManager : MonoBehaviour
         SaveNetworkSaveData();
     }
 
+    // The reply without its first two characters.
+    static string ReplyBody(string receiv_text)
+    {
+        return receiv_text.Length > 2 ? receiv_text.Substring(2) : string.Empty;
+    }
+
     #region 랭킹 점수
     public void Update_Honor_Score(double score)
     {
@@ -101,13 +107,7 @@ public class NetworkHttpManager : MonoBehaviour
         yield return www.SendWebRequest();
 
         // 랭킹 순위
-        string receiv_text = www.downloadHandler.text;
-
-        string test = string.Empty;
-        for (int i = 2; i < receiv_text.Length; i++)
-        {
-            test += receiv_text[i];
-        }
+        string test = ReplyBody(www.downloadHandler.text);
 
         if (test.Length > 0 && txt_ui_rank_test_result_rank != null)
         {
@@ -136,13 +136,7 @@ public class NetworkHttpManager : MonoBehaviour
         yield return www.SendWebRequest();
 
         // 1 : 정지된 아이디 , 0 : 정상
-        string receiv_text = www.downloadHandler.text;
-
-        string test = string.Empty;
-        for (int i = 2; i < receiv_text.Length; i++)
-        {
-            test += receiv_text[i];
-        }
+        string test = ReplyBody(www.downloadHandler.text);
 
         if (test == "1")
         {
@@ -194,13 +188,7 @@ public class NetworkHttpManager : MonoBehaviour
         yield return www.SendWebRequest();
 
         // id , grade , rank
-        string receiv_text = www.downloadHandler.text;
-
-        string test = string.Empty;
-        for (int i = 2; i < receiv_text.Length; i++)
-        {
-            test += receiv_text[i];
-        }
+        string test = ReplyBody(www.downloadHandler.text);
 
         if (test.Length > 2)
         {
@@ -225,13 +213,7 @@ public class NetworkHttpManager : MonoBehaviour
         yield return www.SendWebRequest();
 
         // id , grade , rank
-        string receiv_text = www.downloadHandler.text;
-
-        string test = string.Empty;
-        for (int i = 2; i < receiv_text.Length; i++)
-        {
-            test += receiv_text[i];
-        }
+        string test = ReplyBody(www.downloadHandler.text);
 
         if (test.Length > 2)
         {
