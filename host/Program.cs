@@ -43,7 +43,7 @@ public static class Program
                 break;
             case "type":
                 string[] parts = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
-                GameObject field = GameObject.Find(parts[1]);
+                GameObject field = Find(parts[1]);
                 if (field == null || field.GetComponent<InputField>() == null) Console.WriteLine("refused: no active input field " + parts[1]);
                 else field.GetComponent<InputField>().text = parts.Length > 2 ? parts[2] : "";
                 break;
@@ -67,7 +67,7 @@ public static class Program
     /// unless the object's button is not interactable.</summary>
     public static bool Press(string objectName, string method, string arg)
     {
-        GameObject go = GameObject.Find(objectName);
+        GameObject go = Find(objectName);
         if (go == null) { Console.WriteLine("refused: " + objectName + " is not an active object"); return false; }
         Button button = go.GetComponent<Button>();
         if (button != null && !button.interactable) { Console.WriteLine("refused: " + objectName + " is not interactable"); return false; }
@@ -95,6 +95,16 @@ public static class Program
         }
         Console.WriteLine("refused: " + objectName + " has no public " + method);
         return false;
+    }
+
+    /// <summary>The active object named NAME; NAME#N is the N-th of that name, in the order show prints them.</summary>
+    static GameObject Find(string name)
+    {
+        int hash = name.LastIndexOf('#'), n;
+        if (hash < 0 || !int.TryParse(name.Substring(hash + 1), out n)) return GameObject.Find(name);
+        string plain = name.Substring(0, hash);
+        return SceneRoots().SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject)
+            .Where(g => g.name == plain).ElementAtOrDefault(n - 1);
     }
 
     /// <summary>Prints "path: text" for each active Text under the object, or in the whole scene.</summary>

@@ -185,6 +185,11 @@ public static partial class SceneBuilder
         effects.list_animation_sprite_data = new List<AnimationSpriteData>();
         for (int i = 1; i <= 3; i++)
             effects.list_animation_sprite_data.Add(new AnimationSpriteData { list_sprite = new List<Sprite> { Resources.Load<Sprite>("Effect/" + i + "/1"), Resources.Load<Sprite>("Effect/" + i + "/2") } });
+        // The lucky strike plays its frames once; having no pool, it is then destroyed.
+        SpriteEffectObject lucky = Prefab("LuckyStrike", typeof(SpriteEffectObject), typeof(SpriteRenderer)).GetComponent<SpriteEffectObject>();
+        lucky.frames = new List<Sprite> { Resources.Load<Sprite>("Effect/LuckyStrike/1"), Resources.Load<Sprite>("Effect/LuckyStrike/2") };
+        lucky.frameTime = 1f / lucky.fps;
+        effects.Prefab_LuckyStrikeObject = lucky.gameObject;
 
         // Monsters spawn on the right of the screen; the tank's weapons sit on the left and fire to the right.
         MonsterManager monsters = gm.GetComponent<MonsterManager>();

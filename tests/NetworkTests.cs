@@ -258,13 +258,16 @@ public class NetworkTests : GameTest, IDisposable
         Press("uiManager", "HideUi");
         GM.popupManager.setPopup(2);
 
-        rows.First(r => r.premium).onClick_GetReward();   // no jewels
+        Assert.True(rows[1].premium);   // the first weapon's premium pick, as the start program's "#2" takes it
+        Press("list_item_gold_carriage_reward(Clone)#2", "onClick_GetReward");   // no jewels
         Assert.True(carriage.gameObject.activeSelf);
         Assert.Single(GM.weaponeManager.list_weapone_GameData);
-        rows.First(r => !r.premium).onClick_GetReward();
+        GM.resourceManager.updateJewel(1000, true);
+        Press("list_item_gold_carriage_reward(Clone)#2", "onClick_GetReward");
+        Assert.Equal(1000 - rows[1].get_GradeUpgradeFee(), GM.resourceManager.getCurJewel());
         Assert.False(carriage.gameObject.activeSelf);
         Assert.True(GM.popupManager.popup_NewWeaponeGet.activeSelf);
-        Assert.Equal(2, GM.weaponeManager.list_weapone_GameData.Count);
+        Assert.Equal(rows[1].txt_weapone_name.text, GM.weaponeManager.GetWeaponeData(GM.weaponeManager.list_weapone_GameData[1].weapone_number).weapone_name);
 
         GM.popupManager.AllHide();
         reward.p_gold_carriage = reward.p_gold_carriage_percent_increase = 0;
@@ -335,6 +338,36 @@ public class NetworkTests : GameTest, IDisposable
             flying = new HashSet<FontPooledObject>(pool.Where(b => b.gameObject.activeSelf));
         }
         Assert.True(patternBullets >= 5, "pattern bullets: " + patternBullets);
+    }
+
+    [Fact]
+    public void ShotgunBossPlaysEachLuckyStrikeOnceAndItIsGone()
+    {
+        StartAndCloseComment();
+        GM.stageManager.GetSaveData.ClearStage = 21;   // past dungeon 3's stage; its boss opens with the shotgun
+        Press("btn_main_menu", "onClick_DUNGEON_SELECT_BUTTON");
+        Press("UI_DungeonSelect", "OnClick_RightDungeon");
+        Press("UI_DungeonSelect", "OnClick_RightDungeon");
+        GM.resourceManager.updateJewel(10000, true);
+        Press("UI_DungeonSelect", "OnClick_DungeonJewelEnter");
+        MonsterManager monsters = GM.GetComponent<MonsterManager>();
+        for (int frame = 0; frame < 600 && !monsters.ObjectBossMonster; frame++)   // the wave falls at once
+        {
+            foreach (GameObject m in monsters.list_Monsters.ToArray()) m.GetComponent<Monster>().hit(1e30);
+            EngineLoop.Frame();
+        }
+        Assert.True(monsters.ObjectBossMonster);
+        string clone = GM.effectManager.Prefab_LuckyStrikeObject.name + "(Clone)";
+        HashSet<GameObject> lucky = new HashSet<GameObject>();
+        for (int frame = 0; frame < 15 * 60; frame++)
+        {
+            EngineLoop.Frame();
+            lucky.UnionWith(EngineLoop.Roots().Where(g => g.name == clone));
+        }
+        Wait(1);
+        Assert.True(lucky.Count >= 5, "lucky strikes: " + lucky.Count);
+        Assert.DoesNotContain(lucky, g => g);   // each one played its frames and was destroyed
+        NoErrors();
     }
 
     [Fact]
