@@ -108,9 +108,8 @@ public class BossBullet : FontPooledObject
 
             if (the_bullet)
             {
-                // Each multi-hit repeats the critical roll and damage, and onHit ignores the hits
-                // left over after the bullet dies.
-                for (int i = 0; i < the_bullet.m_MultipleHitCount; i++)
+                // Each multi-hit repeats the critical roll and damage until the bullet dies.
+                for (int i = 0; i < the_bullet.m_MultipleHitCount && !Die; i++)
                 {
                     the_bullet.check_Critical_Avail();
 

@@ -100,6 +100,7 @@ public class BossMonster : MonoBehaviour
 
                 ReleasePattern(list_status_pattern_data[i].no);
                 list_status_pattern_data.Remove(list_status_pattern_data[i]);
+                i--;
             }
         }
     }
@@ -280,8 +281,8 @@ public class BossMonster : MonoBehaviour
         this.lerpTime = 1f / _dungeonData.moving_speed;
 
         list_boss_AttackPatternData = new List<Boss_AttackPatternData>();
-        // Fixed list: patterns 1 to 6, each paired with 1.
-        string pattern = "1@1$2@1$3@1$4@1$5@1$6@1";
+        // Fixed list: attack patterns 1 to 5, each paired with 1.
+        string pattern = "1@1$2@1$3@1$4@1$5@1";
         string[] split_string = pattern.Split('$');
         for (int i = 0; i < split_string.Length; i++)
         {

@@ -24,8 +24,8 @@ public class EffectReward : FontPooledObject
         _die = false;        
         float horizontal = UnityEngine.Random.Range(-0.5f, 0.5f) ;
         Vector2 direction = new Vector2(horizontal, 1);
-        rb.AddForce(direction * 2, ForceMode2D.Impulse);
         rb.velocity = new Vector2(0, 0);
+        rb.AddForce(direction * 2, ForceMode2D.Impulse);
         float returnTimer = 0.5f + UnityEngine.Random.Range(0f, 0.3f);
         // Invoked by name, so renaming startReturning breaks this silently; the delay is 0.5 to
         // 0.8 seconds.

@@ -76,9 +76,8 @@ public class Monster : PooledObject
 
     public bool hit(double damage)
     {
-        // A monster already below zero or marked dead ignores further hits; exactly zero health
-        // still takes hits.
-        if (HP < 0 || _die)
+        // A monster already at or below zero or marked dead ignores further hits.
+        if (HP <= 0 || _die)
         {
             return false;
         }
@@ -87,7 +86,7 @@ public class Monster : PooledObject
 
         UpdateHealthBarUi();
 
-        if (HP < 0)
+        if (HP <= 0)
         {
             // A hacked monster is only marked dead and triggers the bomb, skipping rewards and
             // pool return.

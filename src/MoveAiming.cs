@@ -50,12 +50,12 @@ public class MoveAiming : MonoBehaviour
                 checkTerm_timer = 0f;
                 setTargetDir();
             }
-            // acc gains 0.1 per frame, so how fast the bullet speeds up depends on frame rate.
+            // acc gains 6 per second, 0.1 a frame at 60 frames a second.
             temp_vector.x = transform.position.x + (_bf.getBulletSpeed() + _bf.acc) * _bf.direction.x * Time.deltaTime;
             temp_vector.y = transform.position.y + (_bf.getBulletSpeed() + _bf.acc) * _bf.direction.y * Time.deltaTime;
             temp_vector.z = transform.position.z;
             transform.position = temp_vector;
-            _bf.acc += 0.1f;
+            _bf.acc += 6f * Time.deltaTime;
         }
         else if (!_bf.Die) // Aiming 대기상태.
         {
@@ -64,6 +64,7 @@ public class MoveAiming : MonoBehaviour
             {
                 _aimingWaitTime_Timer = 0f;
                 AimiingStart = true;
+                setTargetDir();
             }
             //기존 방향으로 비행.
             //회전도 적용.
@@ -80,7 +81,7 @@ public class MoveAiming : MonoBehaviour
             temp_vector.y = transform.position.y + (temp_speed + _bf.acc) * temp_dir.y * Time.deltaTime;
             temp_vector.z = transform.position.z;
             transform.position = temp_vector;
-            _bf.acc += 0.1f;
+            _bf.acc += 6f * Time.deltaTime;
         }
     }
 

@@ -39,9 +39,7 @@ public class PatternManager : MonoBehaviour
             csv_pat_data.no = int.Parse(daily_csv["no"].ToString());
             csv_pat_data.explanation = daily_csv["explanation"].ToString();
             csv_pat_data.pattern_totem_amount = int.Parse(daily_csv["pattern_totem_amount"].ToString());
-            // float.Parse follows the current culture, so a comma-decimal locale can misread
-            // "1.5".
-            csv_pat_data.pattern_duration = float.Parse(daily_csv["pattern_duration"].ToString());
+            csv_pat_data.pattern_duration = float.Parse(daily_csv["pattern_duration"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
 
             list_patterns.Add(csv_pat_data);
         }

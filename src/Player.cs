@@ -139,7 +139,7 @@ public class Player : MonoBehaviour {
 
         // Only the first new touch in a frame is handled, because of the break below. Quest
         // progress counts every accepted tap, even while a popup or stun blocks firing.
-        if (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began) {
+        if (Input.touchCount > 0) {
             foreach (Touch touch in Input.touches) {
                 if (touch.phase == TouchPhase.Began) {
                     // double touch check!
@@ -339,6 +339,7 @@ public class Player : MonoBehaviour {
         if (_checkWeaponeType != -2) {
             GameObject.Destroy(list_weapone[_checkWeaponeType]);
             list_weapone.RemoveAt(_checkWeaponeType);
+            all_sum_dmg = Cal_SumOfAllWeapones();
             saveMySlotStatus(); //save my current slot status
 
             GameManager.instance.uiManager.Ui_WeaponeSetting.GetComponent<UI_weaponeSetting>().deleteWeaponeEquipt_ThumbNailImage(slot_number);

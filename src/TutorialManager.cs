@@ -239,6 +239,7 @@ public class TutorialManager : MonoBehaviour
 			// next is attached to the real button as well.
 			_tutor_TransButton.onClick = _targetButton.GetComponent<Button>().onClick;
 			
+			_tutor_TransButton.onClick.RemoveListener(OnClick_FakeButton);
 			_tutor_TransButton.onClick.AddListener(OnClick_FakeButton);
 			
 		}

@@ -30,6 +30,7 @@ public class popup_character_comment : MonoBehaviour
 
         _curQuestData = GameManager.instance.questManager.getQuestCsvData(QuestNumber);
         p_text = _curQuestData.character_comment;
+        StopCoroutine("StartText_Print");
         StartCoroutine("StartText_Print");
 
         if (BossMonster != null)

@@ -148,6 +148,12 @@ public class ItemTests : GameTest
         Press("tutor_btn_2_3", "Click");
         Assert.Equal("{\"ClearTutorNumber\":2}", File.ReadAllText(Path.Combine(DataDir, "tutorialSaveData.gd")));
         Assert.Empty(EngineLoop.Errors);
+
+        // The fourth tutorial opens with the weapon button again: one tap is one step.
+        GM.uiManager.HideUi();
+        GM.GetComponent<TutorialManager>().Set_TutorData(4);
+        Press("tutor_btn_4_1", "Click");
+        Assert.Equal("기어 탭을 누르세요", GM.uiManager.UI_Tutor_Screen_Black.GetComponent<ui_tutor_screen_black>()._object_FingerPointer.GetComponentInChildren<Text>(true).text);
     }
 
     // Rules the jobs rest on.

@@ -371,6 +371,23 @@ public class NetworkTests : GameTest, IDisposable
     }
 
     [Fact]
+    public void RankTestBossLeavesEveryAttackItStarts()
+    {
+        StartAndCloseComment();
+        Register("guard");
+        Press("UI_Rank", "OnClick_Go_RankGuardDungeon");
+        MonsterManager monsters = GM.GetComponent<MonsterManager>();
+        for (int frame = 0; frame < 600 && !monsters.ObjectBossMonster; frame++) EngineLoop.Frame();
+        EngineLoop.Frame();
+        BossMonster boss = monsters.ObjectBossMonster.GetComponent<BossMonster>();
+        NextRoll(r => r >= 5.0 / 6);   // the last of the fixed patterns
+        boss._state = BossMonster.eState.attack;
+        Wait(10);
+        Assert.NotEqual(BossMonster.eState.attack, boss._state);
+        NoErrors();
+    }
+
+    [Fact]
     public void WithoutAnIdTheRankingAndGiftScreensSendNoRequests()
     {
         StartAndCloseComment();

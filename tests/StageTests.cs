@@ -23,6 +23,9 @@ public class StageTests : GameTest
         Assert.True(monsters >= 4);
         Assert.True(TapUntil(() => GM.resourceManager.getCurGold() > 0, 300));
         Assert.True(KillCount < monsters);
+        Monster m = GM.GetComponent<MonsterManager>().list_Monsters[0].GetComponent<Monster>();
+        Assert.False(m.hit(m.HP));   // exactly its health: it dies
+        Assert.DoesNotContain(m.gameObject, GM.GetComponent<MonsterManager>().list_Monsters);
         Assert.Contains(GameObject.Find("Canvas").GetComponentsInChildren<FloatingText>(true), t => t.GetComponentInChildren<Text>().text != "");
         Assert.True(EngineLoop.Errors.Count == 0, string.Join("\n", EngineLoop.Errors));
     }

@@ -39,6 +39,7 @@ public class WeaponTests : GameTest
         Assert.Equal("기본 권총", Text("Popup_WeaponeInfoNormal/text_name"));
         Press("Popup_WeaponeInfoNormal", "onClickEquiptOrReleaseButton");
         Assert.Empty(GM.player.list_weapone);
+        Assert.Equal(0, GM.player.GET_SUM_DMG);
         Assert.Equal("무기없음", Text("weapone_dmg_specs0"));
 
         Press("list_WeaponeSlotButtons1", "OnClickSlotChange");
