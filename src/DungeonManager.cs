@@ -370,12 +370,21 @@ public class DungeonManager : MonoBehaviour
             FileStream file = File.Open(Application.persistentDataPath + "/" + "dungeonSaveData.gd", FileMode.Open);
 
             // A file holding another type gives null through "as", which Awake treats like a
-            // missing file.
-            List<dungeonSave> loadGameData = bf.Deserialize(file) as List<dungeonSave>;
+            // missing file; so does a corrupt file.
+            try
+            {
+                List<dungeonSave> loadGameData = bf.Deserialize(file) as List<dungeonSave>;
 
-            file.Close();
-
-            return loadGameData;
+                return loadGameData;
+            }
+            catch (SerializationException)
+            {
+                return null;
+            }
+            finally
+            {
+                file.Close();
+            }
         }
 
         return null;

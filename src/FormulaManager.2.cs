@@ -160,10 +160,15 @@ public class UpgradeManager : MonoBehaviour {
             System.IO.FileStream file
                        = System.IO.File.Open(Application.persistentDataPath + "/UpgradeSaveData.gd", System.IO.FileMode.Open);
             // The binder accepts only UpgradeSaveData and int[]. Any other type in the file throws
-            // SerializationException instead of loading.
-            UpgradeSaveData _save = bin.Deserialize(file) as UpgradeSaveData;
-            file.Close();
-            return _save;
+            // SerializationException; then, as for a corrupt file, it loads as no save.
+            try {
+                UpgradeSaveData _save = bin.Deserialize(file) as UpgradeSaveData;
+                return _save;
+            } catch (System.Runtime.Serialization.SerializationException) {
+                return null;
+            } finally {
+                file.Close();
+            }
         }
         return null;
     }

@@ -312,9 +312,19 @@ public class QuestManager : MonoBehaviour
 		{
 			BinaryFormatter _bf = new BinaryFormatter();
 			FileStream _fs = File.Open(Application.persistentDataPath + "/questSaveData.gd", FileMode.Open);
-			List<QuestSaveData> _data = _bf.Deserialize(_fs) as List<QuestSaveData>;
-			_fs.Close();
-			return _data;
+			try
+			{
+				List<QuestSaveData> _data = _bf.Deserialize(_fs) as List<QuestSaveData>;
+				return _data;
+			}
+			catch (System.Runtime.Serialization.SerializationException)
+			{
+				return null;
+			}
+			finally
+			{
+				_fs.Close();
+			}
 		}
 		else
 			return null;
@@ -346,9 +356,19 @@ public class QuestManager : MonoBehaviour
 		{
 			BinaryFormatter _bf = new BinaryFormatter();
 			FileStream _fs = File.Open(Application.persistentDataPath + "/questConditionData.gd", FileMode.Open);
-			QuestConditionSaveData _data = _bf.Deserialize(_fs) as QuestConditionSaveData;
-			_fs.Close();
-			return _data;
+			try
+			{
+				QuestConditionSaveData _data = _bf.Deserialize(_fs) as QuestConditionSaveData;
+				return _data;
+			}
+			catch (System.Runtime.Serialization.SerializationException)
+			{
+				return null;
+			}
+			finally
+			{
+				_fs.Close();
+			}
 		}
 		else
 			return null;

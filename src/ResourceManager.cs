@@ -196,9 +196,19 @@ public class ResourceManager : MonoBehaviour
 	  {
 		  BinaryFormatter _bf = new BinaryFormatter();
 		  FileStream _fs = File.Open(Application.persistentDataPath + "/moneySave.gd", FileMode.Open);
-		  GameResourceData _loadData = _bf.Deserialize(_fs) as GameResourceData;
-		  _fs.Close();
-		  return _loadData;
+		  try
+		  {
+			  GameResourceData _loadData = _bf.Deserialize(_fs) as GameResourceData;
+			  return _loadData;
+		  }
+		  catch (System.Runtime.Serialization.SerializationException)
+		  {
+			  return null;
+		  }
+		  finally
+		  {
+			  _fs.Close();
+		  }
 	  }
 	  else
 		  return null;

@@ -54,4 +54,25 @@ public class StartTests : GameTest
         Assert.Equal(gold, GM.resourceManager.getCurGold());
         Assert.Equal(1, GM.player.list_weapone.Single().GetComponent<Weapone>().weapone_data.no);
     }
+
+    [Fact]
+    public void CutOffGoldAndUpgradeSavesStartAsNewOnesAndAreWrittenAgain()
+    {
+        StartGame();
+        EngineLoop.Reset();
+        foreach (string file in new[] { "moneySave.gd", "UpgradeSaveData.gd" })
+        {
+            string path = Path.Combine(DataDir, file);
+            File.WriteAllBytes(path, File.ReadAllBytes(path).Take(40).ToArray());   // cut off, as a write stopped halfway
+        }
+        StartGame();
+        Assert.Empty(EngineLoop.Errors);
+        Assert.Equal(0, GM.resourceManager.getCurGold());
+        Assert.Equal(Rows("player_enhance"), GM.upgradeManager.m_ListEnhance_Upgrade.Count);
+
+        EngineLoop.Reset();
+        StartGame();
+        Assert.Empty(EngineLoop.Errors);
+        Assert.Equal(0, GM.upgradeManager.getLevel(0));
+    }
 }
