@@ -30,7 +30,7 @@ public class StageManager : MonoBehaviour {
 	public GameObject Object_DungeonFailEffect;
 
 	/// <summary>
-	/// When the file is missing or fails to parse, a fresh save with CurStage 0 is written at once.
+	/// When the file is missing or fails to parse, a fresh save with CurStage 1 is written at once.
 	/// </summary>
 	private void Awake()
 	{
@@ -88,8 +88,8 @@ public class StageManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Returns null both for a missing file and for a read or parse failure, so the caller cannot
-	/// tell them apart.
+	/// Returns null both for a missing file and for a parse failure; a read failure is thrown, so
+	/// the caller does not take it for a missing file.
 	/// </summary>
 	public StageSaveData Load_StageData()
 	{
@@ -102,7 +102,7 @@ public class StageManager : MonoBehaviour {
 				StageSaveData save = JsonUtility.FromJson<StageSaveData>(json);
 				return save;
 			}
-			catch(Exception)
+			catch(ArgumentException)
 			{
 				return null;
 			}

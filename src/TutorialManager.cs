@@ -306,7 +306,7 @@ public class TutorialManager : MonoBehaviour
 				
 				return save;
 			}
-			catch(Exception)
+			catch(ArgumentException)
 			{
 				return null;
 			}

@@ -143,9 +143,14 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(ms.ToArray());
             }
         }
+        /// <summary>Malformed text throws ArgumentException, as Unity's parser does.</summary>
         public static T FromJson<T>(string json)
         {
-            using (JsonDocument doc = JsonDocument.Parse(json)) return (T)Read(doc.RootElement, typeof(T));
+            try
+            {
+                using (JsonDocument doc = JsonDocument.Parse(json)) return (T)Read(doc.RootElement, typeof(T));
+            }
+            catch (JsonException ex) { throw new ArgumentException("JSON parse error: " + ex.Message, ex); }
         }
 
         static IEnumerable<FieldInfo> Fields(Type t)
