@@ -194,6 +194,13 @@ public class CloudSaveManager : MonoBehaviour {
         yield return www;
         byte[] file_bytes = www.bytes;
 
+        // An error reply (a file absent on the server, a network failure) leaves the local file as
+        // it is and is not counted as loaded.
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            Debug.Log(www.error);
+            yield break;
+        }
         File.WriteAllBytes(Application.persistentDataPath + "/" + file_name, file_bytes);
 
         GameManager.instance.uiManager.UI_Option.GetComponent<UI_Option>()
@@ -202,11 +209,13 @@ public class CloudSaveManager : MonoBehaviour {
 
     public void Start_SaveDataToServer()
     {
-        StartCoroutine(SaveData_to_Server());
+        // Started by name so Stop_SaveDataToServer can stop it by the same string.
+        StartCoroutine("SaveData_to_Server");
     }
     public void Stop_SaveDataToServer()
     {
-        StopCoroutine(SaveData_to_Server());
+        StopCoroutine("SaveData_to_Server");
+        isSave_Progress = false;
     }
     IEnumerator SaveData_to_Server()
     {
@@ -221,6 +230,9 @@ public class CloudSaveManager : MonoBehaviour {
             form.AddField("save_code", save_code);
             for (int a=0; a < file_names.Count; a++)
             {
+                // A file not written yet has nothing to upload.
+                if (!File.Exists(Application.persistentDataPath + "/" + file_names[a]))
+                    continue;
                 BinaryFormatter bf = new BinaryFormatter();
                 FileStream file = File.Open(Application.persistentDataPath + "/" + file_names[a], FileMode.Open);
                 byte[] fileBytes = new byte[file.Length];
