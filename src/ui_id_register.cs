@@ -83,6 +83,11 @@ public class ui_id_register : MonoBehaviour
 
         string test = www.downloadHandler.text;
 
+        if (www.isNetworkError || www.isHttpError || test.Length < 3)
+        {
+            Debug.Log(www.error);
+            yield break;
+        }
         if (test[2] == '1')
         {
             txt_warning.gameObject.SetActive(true);

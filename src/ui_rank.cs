@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
@@ -96,11 +97,17 @@ public class ui_rank : MonoBehaviour
         }
 
         string[] value = test.Split('@');
+        // A failed request, or an id with no rank yet, leaves my rank as it is.
+        if (www.isNetworkError || www.isHttpError || value.Length < 6)
+        {
+            Debug.Log(www.error);
+            yield break;
+        }
         string id = value[0];
-        float attack_percent = float.Parse(value[1]);
+        float attack_percent = float.Parse(value[1], CultureInfo.InvariantCulture);
         string gear = value[2];
         string grade = value[3];
-        double honor_score = double.Parse(value[4]);
+        double honor_score = double.Parse(value[4], CultureInfo.InvariantCulture);
         int rank = int.Parse(value[5]);
 
         set_MyRankUi(rank, attack_percent, gear, honor_score, false);
@@ -184,8 +191,8 @@ public class ui_rank : MonoBehaviour
             int _weapone_no = int.Parse(value_2[2]);
             string _gear_numbers = value_2[3];
             int _grade = int.Parse(value_2[4]);
-            float _attack_percent = float.Parse(value_2[5]);
-            double _honor_score = double.Parse(value_2[6]);
+            float _attack_percent = float.Parse(value_2[5], CultureInfo.InvariantCulture);
+            double _honor_score = double.Parse(value_2[6], CultureInfo.InvariantCulture);
             int _stage = int.Parse(value_2[7]);
 
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -168,6 +169,39 @@ public class NetworkTests : GameTest, IDisposable
 
         StartGame();
         Assert.Equal("cloudy", GM.networkManager.getId());
+        NoErrors();
+    }
+
+    [Fact]
+    public void CloudUploadSkipsAFileNotWrittenYetAndALoadKeepsTheLocalCopyOfAFileTheServerLacks()
+    {
+        StartAndCloseComment();
+        Register("partial");
+        Press("uiManager", "HideUi");
+        File.Delete(Path.Combine(DataDir, "engineSaveData.gd"));
+        panel_option_save_load save = GM.uiManager.UI_Option.GetComponent<UI_Option>().panel_save_and_load.GetComponent<panel_option_save_load>();
+        Wait(10);   // the upload 10 s after the start
+        Assert.NotEqual("", save._txt_last_save_time.text);
+        string code = GM.networkManager._saveData._SaveCode;
+        Press("btn_main_menu", "onClick_INFO_BUTTON");
+        Press("UI_Option", "OnClick_SaveAndLoad");
+        Press("panel_save_and_load", "SetInitWarning_Popup");
+        Press("btn_init_yes", "Click");
+        Wait(1);
+
+        string other = Path.Combine(DataDir, "other"), engine = Path.Combine(other, "engineSaveData.gd");
+        Directory.CreateDirectory(other);
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", other);
+        StartAndCloseComment();
+        Press("btn_main_menu", "onClick_INFO_BUTTON");
+        Press("UI_Option", "OnClick_SaveAndLoad");
+        byte[] local = File.ReadAllBytes(engine);
+        GameObject.Find("_Input_field_load_id").GetComponent<InputField>().text = "partial";
+        GameObject.Find("_Input_field_save_code").GetComponent<InputField>().text = code;
+        Press("panel_save_and_load", "OnClick_Load");
+        Wait(1);
+        Assert.Equal(local, File.ReadAllBytes(engine));
+        Assert.Equal("불러오는 중(13/14)", Find("_popup_Load_Panel/txt_progress").text);
         NoErrors();
     }
 
@@ -367,6 +401,47 @@ public class NetworkTests : GameTest, IDisposable
         Wait(1);
         Assert.True(lucky.Count >= 5, "lucky strikes: " + lucky.Count);
         Assert.DoesNotContain(lucky, g => g);   // each one played its frames and was destroyed
+        NoErrors();
+    }
+
+    [Fact]
+    public void OfflineRegistrationAndMyRankFailQuietlyAndAnIdWithNoRankShowsNone()
+    {
+        StartAndCloseComment();
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+        Register("later");
+        Assert.Equal("", GM.networkManager.getId());
+        Assert.True(GM.uiManager.UI_Rank.GetComponent<ui_rank>().ui_input_regi.gameObject.activeSelf);
+        Press("uiManager", "HideUi");
+
+        GM.networkManager.setId("unranked", "ABCDE123");
+        Press("btn_main_menu", "onClick_RANK_PANEL");
+        Press("uiManager", "HideUi");
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+        Press("btn_main_menu", "onClick_RANK_PANEL");   // the server has no row for this id
+        Wait(1);
+        Assert.Equal("", Find("UI_Rank/txt_rank").text);
+        NoErrors();
+    }
+
+    [Fact]
+    public async Task RankingReadsTheServersDotDecimalsUnderACommaLocale()
+    {
+        StartAndCloseComment();
+        await new HttpClient().PostAsync(server.Url + "/tank_clicker_update_honor_score.php", new FormUrlEncodedContent(new Dictionary<string, string> {
+            { "id", "comma" }, { "weapone_no", "1" }, { "gear_numbers", "" }, { "grade", "1" }, { "attack_percent", "0.5" }, { "honor_score", "1234567.5" }, { "stage", "3" } }));
+        GM.networkManager.setId("comma", "ABCDE123");
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Press("btn_main_menu", "onClick_RANK_PANEL");
+            Wait(1);
+            Assert.Equal(NumberChanger.Get_Percentage_number(0.5f), Find("list_item_rank(Clone)/txt_spec").text);
+            Assert.Equal(NumberChanger.Get_ABC_number(1234567.5), Find("list_item_rank(Clone)/txt_honor_score").text);
+            Assert.Equal(NumberChanger.Get_Percentage_number(0.5f), Find("UI_Rank/txt_attack_point").text);
+            Assert.Equal(NumberChanger.Get_ABC_number(1234567.5), Find("UI_Rank/txt_honor_score").text);
+        }
+        finally { CultureInfo.CurrentCulture = CultureInfo.InvariantCulture; }
         NoErrors();
     }
 
