@@ -58,9 +58,9 @@ public class DungeonNetworkManager : MonoBehaviour
             test += receiv_text[i];
         }
 
-        // Replies of four characters or fewer after trimming count as having no leader yet;
-        // otherwise fields are id, level and rank separated by '@'.
-        if (test.Length > 4)
+        // Failed requests and replies of four characters or fewer after trimming count as having
+        // no leader yet; otherwise fields are id, level and rank separated by '@'.
+        if (!www.isNetworkError && !www.isHttpError && test.Length > 4)
         {
             string[] split = test.Split('@');
 
@@ -74,6 +74,7 @@ public class DungeonNetworkManager : MonoBehaviour
             txt_best_ranker_id.text = "아직 없음";
             txt_best_ranker_level.text = string.Empty;
         }
+        www.Dispose();
     }
 
     public void GetMyRankInThisDungeon(int p_dungeon_number , Text p_txt_my_rank)
@@ -117,9 +118,9 @@ public class DungeonNetworkManager : MonoBehaviour
             test += receiv_text[i];
         }
 
-        // Uses a shorter threshold than the leader query; anything over two characters is parsed
-        // as id@level@rank.
-        if (test.Length > 2)
+        // Uses a shorter threshold than the leader query; a reply without a request error and over
+        // two characters is parsed as id@level@rank.
+        if (!www.isNetworkError && !www.isHttpError && test.Length > 2)
         {
             string[] split = test.Split('@');
 
@@ -130,6 +131,7 @@ public class DungeonNetworkManager : MonoBehaviour
         {
             txt_my_rank.text = string.Empty;
         }
+        www.Dispose();
     }
 
     /// <summary>
@@ -162,5 +164,6 @@ public class DungeonNetworkManager : MonoBehaviour
         UnityWebRequest www = UnityWebRequest.Post(url, form);
 
         yield return www.SendWebRequest();
+        www.Dispose();
     }
 }

@@ -139,6 +139,7 @@ public class listitem_gift : MonoBehaviour
 			}
 			
 		}
+		www.Dispose();
 	}
 
     #endregion

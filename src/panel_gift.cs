@@ -120,6 +120,7 @@ public class panel_gift : MonoBehaviour
 			setList();
 			
 		}
+		www.Dispose();
 	}
 	#endregion
 }
