@@ -307,7 +307,7 @@ public class TutorialManager : MonoBehaviour
 				
 				return save;
 			}
-			catch(Exception)
+			catch(ArgumentException)
 			{
 				return null;
 			}
