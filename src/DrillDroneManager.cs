@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System.IO;
+using System.Globalization;
 
 /// <summary>
 /// Persisted drone level; 0 means no drone is owned, and 1 to 4 index into _prefabDrillDrones as
@@ -96,9 +97,9 @@ public class DrillDroneManager : MonoBehaviour {
             drilldrone_csv_temp.name                    = drone["name"].ToString();
             drilldrone_csv_temp.price                   = int.Parse(          drone["price"].ToString());
             drilldrone_csv_temp.price_type              = int.Parse(          drone["price_type"].ToString());
-            drilldrone_csv_temp.attack_damage           = float.Parse(        drone["attack_damage"].ToString());
-            drilldrone_csv_temp.moving_speed            = float.Parse(        drone["moving_speed"].ToString());
-            drilldrone_csv_temp.attack_radious          = float.Parse(        drone["attack_radious"].ToString());
+            drilldrone_csv_temp.attack_damage           = float.Parse(        drone["attack_damage"].ToString(), CultureInfo.InvariantCulture);
+            drilldrone_csv_temp.moving_speed            = float.Parse(        drone["moving_speed"].ToString(), CultureInfo.InvariantCulture);
+            drilldrone_csv_temp.attack_radious          = float.Parse(        drone["attack_radious"].ToString(), CultureInfo.InvariantCulture);
 
             list_dronesCSV.Add(drilldrone_csv_temp);
         }

@@ -3,6 +3,7 @@ using
 using UnityEngine;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
+using System.Globalization;
 
 [System.Serializable]
 public class EngineSaveData
@@ -95,9 +96,9 @@ public class EngineManager : MonoBehaviour
             EngineCSV_Data _engine_data = new EngineCSV_Data();
             _engine_data.no = int.Parse(_engine_data_key_value["no"].ToString());
             _engine_data.name = _engine_data_key_value["name"].ToString();
-            _engine_data.attack_percent = float.Parse(_engine_data_key_value["attack_percent"].ToString());
-            _engine_data.cri_damage_percent = float.Parse(_engine_data_key_value["cri_damage_percent"].ToString());
-            _engine_data.price = float.Parse(_engine_data_key_value["price"].ToString());
+            _engine_data.attack_percent = float.Parse(_engine_data_key_value["attack_percent"].ToString(), CultureInfo.InvariantCulture);
+            _engine_data.cri_damage_percent = float.Parse(_engine_data_key_value["cri_damage_percent"].ToString(), CultureInfo.InvariantCulture);
+            _engine_data.price = float.Parse(_engine_data_key_value["price"].ToString(), CultureInfo.InvariantCulture);
             list_engineData.Add(_engine_data);
         }
     }

@@ -3,6 +3,7 @@ using UnityEngine;
 using System;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
+using System.Globalization;
 using System.Security.Cryptography;
 
 public class GearManager : MonoBehaviour
@@ -62,17 +63,17 @@ public class GearManager : MonoBehaviour
             now_gear_data.no = int.Parse(now_gear_csv_data["no"].ToString());
             now_gear_data.name = now_gear_csv_data["name"].ToString();
             now_gear_data.grade = int.Parse(now_gear_csv_data["grade"].ToString());
-            now_gear_data.value = float.Parse(now_gear_csv_data["value"].ToString());
+            now_gear_data.value = float.Parse(now_gear_csv_data["value"].ToString(), CultureInfo.InvariantCulture);
             now_gear_data.content = now_gear_csv_data["content"].ToString();
             now_gear_data.weapone_number = now_gear_csv_data["weapone_number"].ToString();
-            now_gear_data.attack_increase = float.Parse(now_gear_csv_data["attack_increase"].ToString());
-            now_gear_data.critical_percent_increase = float.Parse(now_gear_csv_data["critical_percent_increase"].ToString());
-            now_gear_data.critical_damage_increase = float.Parse(now_gear_csv_data["critical_damage_increase"].ToString());
+            now_gear_data.attack_increase = float.Parse(now_gear_csv_data["attack_increase"].ToString(), CultureInfo.InvariantCulture);
+            now_gear_data.critical_percent_increase = float.Parse(now_gear_csv_data["critical_percent_increase"].ToString(), CultureInfo.InvariantCulture);
+            now_gear_data.critical_damage_increase = float.Parse(now_gear_csv_data["critical_damage_increase"].ToString(), CultureInfo.InvariantCulture);
             now_gear_data.multi_hit_increase = int.Parse(now_gear_csv_data["multi_hit_increase"].ToString());
             now_gear_data.touch_count_decrease = int.Parse(now_gear_csv_data["touch_count_decrease"].ToString());
-            now_gear_data.bullet_speed_increase = float.Parse(now_gear_csv_data["bullet_speed_increase"].ToString());
+            now_gear_data.bullet_speed_increase = float.Parse(now_gear_csv_data["bullet_speed_increase"].ToString(), CultureInfo.InvariantCulture);
             now_gear_data.attack_type_plus = int.Parse(now_gear_csv_data["attack_type_plus"].ToString());
-            now_gear_data.attack_type_plus_ability = float.Parse(now_gear_csv_data["attack_type_plus_ability"].ToString());
+            now_gear_data.attack_type_plus_ability = float.Parse(now_gear_csv_data["attack_type_plus_ability"].ToString(), CultureInfo.InvariantCulture);
             now_gear_data.special_type = int.Parse(now_gear_csv_data["special_type"].ToString());
             now_gear_data.special_ability = int.Parse(now_gear_csv_data["special_ability"].ToString());
             

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System.IO;
+using System.Globalization;
 using UnityEngine.UI;
 
 /// <summary>
@@ -101,9 +102,9 @@ public class PotionManager : MonoBehaviour
                 potion_csv_temp.no              = int.Parse(potion["no"].ToString());
                 potion_csv_temp.name            = potion["name"].ToString();
                 potion_csv_temp.explain         = potion["explain"].ToString();
-                potion_csv_temp.spec_percent    = float.Parse(potion["spec_percent"].ToString());
-                potion_csv_temp.spec_percent_sub = float.Parse(potion["spec_percent_sub"].ToString());
-                potion_csv_temp.duration        = float.Parse(potion["duration"].ToString());
+                potion_csv_temp.spec_percent    = float.Parse(potion["spec_percent"].ToString(), CultureInfo.InvariantCulture);
+                potion_csv_temp.spec_percent_sub = float.Parse(potion["spec_percent_sub"].ToString(), CultureInfo.InvariantCulture);
+                potion_csv_temp.duration        = float.Parse(potion["duration"].ToString(), CultureInfo.InvariantCulture);
                 potion_csv_temp.amount = 0;
                 potion_csv_temp.isActive = false;
 

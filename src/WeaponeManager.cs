@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
@@ -733,28 +734,28 @@ public class WeaponeManager : MonoBehaviour
             _weapone_data.no = int.Parse(_data["no"].ToString());
             _weapone_data.type = int.Parse(_data["type"].ToString());
             _weapone_data.weapone_name = _data["name"].ToString();
-            _weapone_data.damage = float.Parse(_data["damage"].ToString());
+            _weapone_data.damage = float.Parse(_data["damage"].ToString(), CultureInfo.InvariantCulture);
             _weapone_data.touch_count = int.Parse(_data["touch_count"].ToString());
-            _weapone_data.cri_percent = float.Parse(_data["cri_percent"].ToString());
-            _weapone_data.cri_damage = float.Parse(_data["cri_damage"].ToString());
-            _weapone_data.all_attack_incresement = float.Parse(_data["all_attack_incresement"].ToString());
+            _weapone_data.cri_percent = float.Parse(_data["cri_percent"].ToString(), CultureInfo.InvariantCulture);
+            _weapone_data.cri_damage = float.Parse(_data["cri_damage"].ToString(), CultureInfo.InvariantCulture);
+            _weapone_data.all_attack_incresement = float.Parse(_data["all_attack_incresement"].ToString(), CultureInfo.InvariantCulture);
             _weapone_data.multiple_hit = int.Parse(_data["multiple_hit"].ToString());
             _weapone_data.weapone_set_number = int.Parse(_data["weapone_set_number"].ToString());
 
             _weapone_data.attack_type = int.Parse(_data["attack_type"].ToString());
 
             _weapone_data.bullet_no = int.Parse(_data["bullet_no"].ToString());
-            _weapone_data.bullet_scale = float.Parse(_data["bullet_scale"].ToString());
-            _weapone_data.bullet_speed = float.Parse(_data["bullet_speed"].ToString());
+            _weapone_data.bullet_scale = float.Parse(_data["bullet_scale"].ToString(), CultureInfo.InvariantCulture);
+            _weapone_data.bullet_speed = float.Parse(_data["bullet_speed"].ToString(), CultureInfo.InvariantCulture);
             _weapone_data.fire_effect_type = int.Parse(_data["fire_effect_type"].ToString());
             _weapone_data.hit_effect_type = int.Parse(_data["hit_effect_type"].ToString());
-            _weapone_data.attack_type_ability = float.Parse(_data["attack_type_ability"].ToString());
+            _weapone_data.attack_type_ability = float.Parse(_data["attack_type_ability"].ToString(), CultureInfo.InvariantCulture);
             _weapone_data.attack_sound_number = int.Parse(_data["attack_sound_number"].ToString());
             _weapone_data.hit_sound_number = int.Parse(_data["hit_sound_number"].ToString());
             _weapone_data.ui_order_number = int.Parse(_data["ui_order_number"].ToString());
-            _weapone_data.grade_up_gold = float.Parse(_data["grade_up_gold"].ToString());
-            _weapone_data.grade_up_jewel = float.Parse(_data["grade_up_jewel"].ToString());
-            _weapone_data.grade_up_buff = float.Parse(_data["grade_up_buff"].ToString());
+            _weapone_data.grade_up_gold = float.Parse(_data["grade_up_gold"].ToString(), CultureInfo.InvariantCulture);
+            _weapone_data.grade_up_jewel = float.Parse(_data["grade_up_jewel"].ToString(), CultureInfo.InvariantCulture);
+            _weapone_data.grade_up_buff = float.Parse(_data["grade_up_buff"].ToString(), CultureInfo.InvariantCulture);
             
         
 

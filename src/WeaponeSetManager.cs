@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Globalization;
 
 
 //무기 세트효과관리 클래스
@@ -136,9 +137,9 @@ public class WeaponeSetManager : MonoBehaviour
             WeaponeSetEffectData _seteffect_data = new WeaponeSetEffectData();
             _seteffect_data.no = int.Parse(_data["no"].ToString());
             _seteffect_data.set_number = int.Parse(_data["set_number"].ToString());
-            _seteffect_data.set_attack_damage = float.Parse(_data["set_attack_damage"].ToString());
-            _seteffect_data.set_crt_percent = float.Parse(_data["set_crt_percent"].ToString());
-            _seteffect_data.set_crt_damage = float.Parse(_data["set_crt_damage"].ToString());
+            _seteffect_data.set_attack_damage = float.Parse(_data["set_attack_damage"].ToString(), CultureInfo.InvariantCulture);
+            _seteffect_data.set_crt_percent = float.Parse(_data["set_crt_percent"].ToString(), CultureInfo.InvariantCulture);
+            _seteffect_data.set_crt_damage = float.Parse(_data["set_crt_damage"].ToString(), CultureInfo.InvariantCulture);
             _seteffect_data.multiple_hit = int.Parse(_data["multiple_hit"].ToString());
             _seteffect_data.set_condition = int.Parse(_data["set_condition"].ToString());
             _seteffect_data.set_name = _data["set_name"].ToString();

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -53,5 +54,28 @@ public class StartTests : GameTest
         StartGame();
         Assert.Equal(gold, GM.resourceManager.getCurGold());
         Assert.Equal(1, GM.player.list_weapone.Single().GetComponent<Weapone>().weapone_data.no);
+    }
+
+    [Fact]
+    public void TablesKeepTheirDotDecimalsOnADeviceThatWritesDecimalCommas()
+    {
+        StartGame();
+        CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        comma.NumberFormat.NumberGroupSeparator = ".";
+        DrillDroneManager drones = GM.GetComponent<DrillDroneManager>();
+        EngineManager engines = GM.GetComponent<EngineManager>();
+        GearManager gears = GM.GetComponent<GearManager>();
+        CultureInfo.CurrentCulture = comma;           // the start program reads on the invariant culture
+        try
+        {
+            drones.init_CSV();
+            engines.setting_EngineData();
+            gears.setGearData();
+        }
+        finally { CultureInfo.CurrentCulture = CultureInfo.InvariantCulture; }
+        Assert.Equal(0.5f, drones.getDrillDroneCSV_Data(1).attack_damage);
+        Assert.Equal(0.25f, engines.getEngineData(2).attack_percent);
+        Assert.Equal(0.02f, gears.GetGearCsvData(2).critical_percent_increase);
     }
 }
