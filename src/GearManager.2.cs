@@ -180,6 +180,7 @@ public class GearManager : MonoBehaviour
                 }
  
             }
+            GameManager.instance.resourceManager.updateJewel(GearFee, true);
         }
         return 0;
     }
@@ -196,13 +197,15 @@ public class GearManager : MonoBehaviour
             return gearData.no;
         }
 
+        _gearSaveData.Update_GearAmount(1, true);
+        InvokeStart_SaveGearData();
         return 1;
     }
 
     // 합성시에 사용될 확률
     public float get_MixPercentByGrade(int grade)
     {
-        float[] grade_Percent = new[] { 0f, 1f, 0.15f, 0.25f, 0.5f , 0.8f };
+        float[] grade_Percent = new[] { 0f, 1f, 0.15f, 0.25f, 0.5f , 0.8f , 0f };
 
         return grade_Percent[grade];
     }
@@ -307,11 +310,16 @@ public class GearManager : MonoBehaviour
             BinaryFormatter bf = new BinaryFormatter();
             FileStream file = File.Open(Application.persistentDataPath
                            + "/gearSaveData.gd", FileMode.Open);
+            try
+            {
+                GearSave data = bf.Deserialize(file) as GearSave;
 
-            GearSave data = bf.Deserialize(file) as GearSave;
-            file.Close();
-
-            return data;
+                return data;
+            }
+            finally
+            {
+                file.Close();
+            }
         }
         return null;
     }

@@ -32,9 +32,9 @@ public class List_Item_Gear : MonoBehaviour {
 
   public void Update_ReadyToPick_Outline() {
     if(_readyToPick) {
-      this.gameObject.GetComponent<CustomOutline>().gameObject.SetActive(true);
+      this.gameObject.GetComponent<CustomOutline>().enabled = true;
     } else {
-      this.gameObject.GetComponent<CustomOutline>().gameObject.SetActive(false);
+      this.gameObject.GetComponent<CustomOutline>().enabled = false;
     }
   }
   

@@ -197,4 +197,27 @@ public class WeaponTests : GameTest
         Assert.Null(Gears.GetGearSlotData(11));
         Assert.NotNull(GameObject.Find("txt_Alert_No_Overlap"));
     }
+
+    [Fact]
+    public void AGearDrawOfAGradeWithoutGearKeepsTheJewelsAndAPickOutlineKeepsItsRow()
+    {
+        StartAndOpenWeapons();
+        GearManager gears = GM.GetComponent<GearManager>();
+        gears.list_GearData.RemoveAll(g => g.grade == 1);      // a gear table without grade-1 gear
+        GM.resourceManager.updateJewel(200, true);
+        Press("Ui_WeaponeSetting", "OnClick_ShowGear_EquiptUi");
+        NextRoll(r => r < 0.001);                              // the draw lands on grade 1
+        Press("Ui_Gear_Inventory", "OnClick_BuyNewGear");
+        Assert.Equal(200, GM.resourceManager.getCurJewel());
+        Assert.Equal(4, Gears.list_GearAmountData.Sum(d => d.amount));
+        Assert.Equal(0f, gears.get_MixingPercent(11));         // grade 6 is never fused, as its popup shows
+
+        List_Item_Gear row = GameObject.Find("gear_item_1").GetComponent<List_Item_Gear>();
+        row.Update_ReadyToPick_Outline();
+        Assert.True(row.gameObject.activeSelf);
+        Assert.False(row.GetComponent<CustomOutline>().enabled);
+        row.setReadyToPick(true);
+        row.Update_ReadyToPick_Outline();
+        Assert.True(row.GetComponent<CustomOutline>().enabled);
+    }
 }
