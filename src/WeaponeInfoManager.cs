@@ -77,6 +77,10 @@ public class WeaponeData
         instance.attack_sound_number = this.attack_sound_number;
         instance.hit_sound_number = this.hit_sound_number;
         instance.ui_order_number = this.ui_order_number;
+        instance.grade_up_gold = this.grade_up_gold;
+        instance.grade_up_jewel = this.grade_up_jewel;
+        instance.grade_up_buff = this.grade_up_buff;
+        instance.Set_Weapone_Equipt_Count = this.Set_Weapone_Equipt_Count;
         instance.list_attack_types = new List<WeaponeAttackTypeData>();
 
 

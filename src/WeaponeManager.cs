@@ -514,10 +514,15 @@ public class WeaponeManager : MonoBehaviour
             BinaryFormatter bf = new BinaryFormatter();
             bf.Binder = new SaveDataBinder();
             FileStream file = File.Open(Application.persistentDataPath + "/weaponeSaveGameData.gd", FileMode.Open);
-
-            List<Weapone_SavedGameData> return_data = bf.Deserialize(file) as List<Weapone_SavedGameData>;
-            file.Close();
-            return return_data;
+            try
+            {
+                List<Weapone_SavedGameData> return_data = bf.Deserialize(file) as List<Weapone_SavedGameData>;
+                return return_data;
+            }
+            finally
+            {
+                file.Close();
+            }
         }
         else
         {
@@ -551,10 +556,15 @@ public class WeaponeManager : MonoBehaviour
             BinaryFormatter bf = new BinaryFormatter();
             bf.Binder = new SaveDataBinder();
             FileStream file = File.Open(Application.persistentDataPath + "/weaponeSlotData.gd", FileMode.Open);
-
-            WeaponeSlotParentData return_data = bf.Deserialize(file) as WeaponeSlotParentData;
-            file.Close();
-            return return_data;
+            try
+            {
+                WeaponeSlotParentData return_data = bf.Deserialize(file) as WeaponeSlotParentData;
+                return return_data;
+            }
+            finally
+            {
+                file.Close();
+            }
         }
         else
         {

@@ -57,9 +57,9 @@ public class WeaponeSetManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Each set's entry is written when the next set number appears, holding the set_condition of
-    /// that set's last row. The first row of a set only marks the change. Example: rows
-    /// (1,2),(1,4),(2,2) record set 1 with max 4 on reaching set 2.
+    /// Each set's entry is written when the next set number appears, and the last set's after the
+    /// last row, holding the set_condition of that set's last row. Example: rows (1,2),(1,4),(2,2)
+    /// record set 1 with max 4 on reaching set 2, and set 2 with max 2 at the end.
     /// </summary>
     public void initWeaponeSetMaxConditionData()
     {
@@ -79,13 +79,20 @@ public class WeaponeSetManager : MonoBehaviour
                     this.list_WeaponeSetMaxCondition.Add(_data);
                 }
                 endSetNumber = data.set_number;
-                setNumber = 0;
+                setNumber = data.set_condition;
 
             }
             else
             {
                 setNumber = data.set_condition;
             }
+        }
+        if (setNumber != 0)
+        {
+            WeaponeSetMaxConditionData _data = new WeaponeSetMaxConditionData();
+            _data.setNumber = endSetNumber;
+            _data.max_SetCondition = setNumber;
+            this.list_WeaponeSetMaxCondition.Add(_data);
         }
    
     }
@@ -297,7 +304,7 @@ public class WeaponeSetManager : MonoBehaviour
         {
             //해당셋의 적용된 갯수가 최대횟수보다 클시  (완성시>>완성조건 조회가 가능하도록. 초과될시 강화해서 스텟차이를 만들어내는 경우 때문에.)
             if (_getSetCount.setNumber == setNumber
-                 && _getSetCount.set_item_count == getWeaponeSetMaxCondition(_getSetCount.setNumber))
+                 && _getSetCount.set_item_count >= getWeaponeSetMaxCondition(_getSetCount.setNumber))
             {
                 return true;
             }

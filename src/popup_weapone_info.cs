@@ -140,7 +140,10 @@ public class popup_weapone_info : MonoBehaviour
             btn_Release.gameObject.SetActive(false);
             m_AlreadyEquipted = false;
         }
-        btn_Equipt.GetComponent<Image>().color = Color.white;
+        if (saveData != null)
+        {
+            btn_Equipt.GetComponent<Image>().color = Color.white;
+        }
 
         btn_Equipt.GetComponent<Button_Tutor_SetUp>().UpdateDataToTutorialManager();
 

@@ -220,4 +220,17 @@ public class WeaponTests : GameTest
         row.Update_ReadyToPick_Outline();
         Assert.True(row.GetComponent<CustomOutline>().enabled);
     }
+
+    [Fact]
+    public void EverySetOfTheTableHasItsMaxConditionOneRowSetsIncluded()
+    {
+        StartGame();
+        Assert.Equal(5, GM.weaponeSetManager.getWeaponeSetMaxCondition(2));   // the table's last set
+
+        SceneBuilder.StartGame();                                            // the table is read, Start has not run
+        GM.weaponeSetManager.list_weaponeSetEffectData.RemoveRange(1, 3);    // set 1 keeps one row, (1, 2)
+        EngineLoop.Frame();
+        Assert.Equal(2, GM.weaponeSetManager.getWeaponeSetMaxCondition(1));
+        Assert.Equal(5, GM.weaponeSetManager.getWeaponeSetMaxCondition(2));
+    }
 }
