@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Globalization;
 
 
 //무기 세트효과관리 클래스
@@ -56,9 +57,9 @@ public class WeaponeSetManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Each set's entry is written when the next set number appears, holding the set_condition of
-    /// that set's last row. The first row of a set only marks the change. Example: rows
-    /// (1,2),(1,4),(2,2) record set 1 with max 4 on reaching set 2.
+    /// Each set's entry is written when the next set number appears, and the last set's after the
+    /// last row, holding the set_condition of that set's last row. Example: rows (1,2),(1,4),(2,2)
+    /// record set 1 with max 4 on reaching set 2, and set 2 with max 2 at the end.
     /// </summary>
     public void initWeaponeSetMaxConditionData()
     {
@@ -78,13 +79,20 @@ public class WeaponeSetManager : MonoBehaviour
                     this.list_WeaponeSetMaxCondition.Add(_data);
                 }
                 endSetNumber = data.set_number;
-                setNumber = 0;
+                setNumber = data.set_condition;
 
             }
             else
             {
                 setNumber = data.set_condition;
             }
+        }
+        if (setNumber != 0)
+        {
+            WeaponeSetMaxConditionData _data = new WeaponeSetMaxConditionData();
+            _data.setNumber = endSetNumber;
+            _data.max_SetCondition = setNumber;
+            this.list_WeaponeSetMaxCondition.Add(_data);
         }
    
     }
@@ -136,9 +144,9 @@ public class WeaponeSetManager : MonoBehaviour
             WeaponeSetEffectData _seteffect_data = new WeaponeSetEffectData();
             _seteffect_data.no = int.Parse(_data["no"].ToString());
             _seteffect_data.set_number = int.Parse(_data["set_number"].ToString());
-            _seteffect_data.set_attack_damage = float.Parse(_data["set_attack_damage"].ToString());
-            _seteffect_data.set_crt_percent = float.Parse(_data["set_crt_percent"].ToString());
-            _seteffect_data.set_crt_damage = float.Parse(_data["set_crt_damage"].ToString());
+            _seteffect_data.set_attack_damage = float.Parse(_data["set_attack_damage"].ToString(), CultureInfo.InvariantCulture);
+            _seteffect_data.set_crt_percent = float.Parse(_data["set_crt_percent"].ToString(), CultureInfo.InvariantCulture);
+            _seteffect_data.set_crt_damage = float.Parse(_data["set_crt_damage"].ToString(), CultureInfo.InvariantCulture);
             _seteffect_data.multiple_hit = int.Parse(_data["multiple_hit"].ToString());
             _seteffect_data.set_condition = int.Parse(_data["set_condition"].ToString());
             _seteffect_data.set_name = _data["set_name"].ToString();
@@ -296,7 +304,7 @@ public class WeaponeSetManager : MonoBehaviour
         {
             //해당셋의 적용된 갯수가 최대횟수보다 클시  (완성시>>완성조건 조회가 가능하도록. 초과될시 강화해서 스텟차이를 만들어내는 경우 때문에.)
             if (_getSetCount.setNumber == setNumber
-                 && _getSetCount.set_item_count == getWeaponeSetMaxCondition(_getSetCount.setNumber))
+                 && _getSetCount.set_item_count >= getWeaponeSetMaxCondition(_getSetCount.setNumber))
             {
                 return true;
             }
