@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
@@ -102,7 +103,7 @@ public class DungeonManager : MonoBehaviour
         {
             string[] split_second = split[i].Split('@');
 
-            DungeonDropItem item = new DungeonDropItem(int.Parse(split_second[0]), float.Parse(split_second[1]), int.Parse(split_second[2]));
+            DungeonDropItem item = new DungeonDropItem(int.Parse(split_second[0]), float.Parse(split_second[1], CultureInfo.InvariantCulture), int.Parse(split_second[2]));
 
             list.Add(item);
         }
@@ -244,22 +245,22 @@ public class DungeonManager : MonoBehaviour
 
             new_dungeon.no = int.Parse(dict["no"].ToString());
             new_dungeon.name = dict["name"].ToString();
-            new_dungeon.hp = double.Parse(dict["hp"].ToString());
-            new_dungeon.time = float.Parse(dict["time"].ToString());
+            new_dungeon.hp = double.Parse(dict["hp"].ToString(), CultureInfo.InvariantCulture);
+            new_dungeon.time = float.Parse(dict["time"].ToString(), CultureInfo.InvariantCulture);
             new_dungeon.drop_numbers = dict["drop_numbers"].ToString();
-            new_dungeon.need_jewel = float.Parse(dict["need_jewel"].ToString());
-            new_dungeon.reward_gold = float.Parse(dict["reward_gold"].ToString());
+            new_dungeon.need_jewel = float.Parse(dict["need_jewel"].ToString(), CultureInfo.InvariantCulture);
+            new_dungeon.reward_gold = float.Parse(dict["reward_gold"].ToString(), CultureInfo.InvariantCulture);
             new_dungeon.ticket = int.Parse(dict["ticket"].ToString());
 
-            new_dungeon.attack_damage = double.Parse(dict["attack_damage"].ToString());
-            new_dungeon.attack_speed = float.Parse(dict["attack_speed"].ToString());
+            new_dungeon.attack_damage = double.Parse(dict["attack_damage"].ToString(), CultureInfo.InvariantCulture);
+            new_dungeon.attack_speed = float.Parse(dict["attack_speed"].ToString(), CultureInfo.InvariantCulture);
             new_dungeon.attack_amount = int.Parse(dict["attack_amount"].ToString());
-            new_dungeon.critical_percent = float.Parse(dict["critical_percent"].ToString());
-            new_dungeon.moving_speed = float.Parse(dict["moving_speed"].ToString());
+            new_dungeon.critical_percent = float.Parse(dict["critical_percent"].ToString(), CultureInfo.InvariantCulture);
+            new_dungeon.moving_speed = float.Parse(dict["moving_speed"].ToString(), CultureInfo.InvariantCulture);
             new_dungeon.pattern_number = int.Parse(dict["pattern_number"].ToString());
             new_dungeon.appear_stage = int.Parse(dict["appear_stage"].ToString());
-            new_dungeon.pumping_spec = float.Parse(dict["pumping_spec"].ToString());
-            new_dungeon.pumping_spec_gold = float.Parse(dict["pumping_spec_gold"].ToString());
+            new_dungeon.pumping_spec = float.Parse(dict["pumping_spec"].ToString(), CultureInfo.InvariantCulture);
+            new_dungeon.pumping_spec_gold = float.Parse(dict["pumping_spec_gold"].ToString(), CultureInfo.InvariantCulture);
             new_dungeon.attack_pattern_number = dict["attack_pattern_number"].ToString();
 
             m_list_dungeon.Add(new_dungeon);

@@ -122,10 +122,19 @@ public class EngineManager : MonoBehaviour
         {
             BinaryFormatter bf = new BinaryFormatter();
             FileStream file = File.Open(Application.persistentDataPath + "/engineSaveData.gd", FileMode.Open);
-            EngineSaveData saveData = bf.Deserialize(file) as EngineSaveData;
-            file.Close();
-
-            return saveData;
+            try
+            {
+                EngineSaveData saveData = bf.Deserialize(file) as EngineSaveData;
+                return saveData;
+            }
+            catch (System.Runtime.Serialization.SerializationException)
+            {
+                return null;
+            }
+            finally
+            {
+                file.Close();
+            }
         }
         return null;
     }

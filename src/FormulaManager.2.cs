@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class EnhanceUpgradeData {
@@ -45,9 +46,9 @@ public class UpgradeManager : MonoBehaviour {
             EnhanceUpgradeData temp_enhance_upgrade_data = new EnhanceUpgradeData();
             temp_enhance_upgrade_data.no = int.Parse(_dic["no"].ToString());
             temp_enhance_upgrade_data.explain = _dic["explain"].ToString();
-            temp_enhance_upgrade_data.incresement = float.Parse(_dic["incresement"].ToString());
+            temp_enhance_upgrade_data.incresement = float.Parse(_dic["incresement"].ToString(), CultureInfo.InvariantCulture);
             temp_enhance_upgrade_data.spec_increse_formula_number = int.Parse(_dic["spec_increse_formula_number"].ToString());
-            temp_enhance_upgrade_data.price = float.Parse(_dic["price"].ToString());
+            temp_enhance_upgrade_data.price = float.Parse(_dic["price"].ToString(), CultureInfo.InvariantCulture);
             temp_enhance_upgrade_data.price_increse_formula_number = int.Parse(_dic["price_increse_formula_number"].ToString());
             temp_enhance_upgrade_data.max = int.Parse(_dic["max"].ToString());
             m_ListEnhance_Upgrade.Add(temp_enhance_upgrade_data);

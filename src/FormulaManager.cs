@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// One row of the "formula" CSV.
@@ -70,11 +71,11 @@ public class FormulaManager : MonoBehaviour
             FormulaData temp = new FormulaData();
 
             temp.no = int.Parse(tempData["no"].ToString());
-            // float.Parse uses the current culture and float precision before widening to double.
-            temp.init_value = float.Parse(tempData["init_value"].ToString());
-            temp.start_increase = float.Parse(tempData["start_increase"].ToString());
-            temp.increase = float.Parse(tempData["increase"].ToString());
-            temp.weight = float.Parse(tempData["weight"].ToString());
+            // float.Parse keeps float precision before widening to double.
+            temp.init_value = float.Parse(tempData["init_value"].ToString(), CultureInfo.InvariantCulture);
+            temp.start_increase = float.Parse(tempData["start_increase"].ToString(), CultureInfo.InvariantCulture);
+            temp.increase = float.Parse(tempData["increase"].ToString(), CultureInfo.InvariantCulture);
+            temp.weight = float.Parse(tempData["weight"].ToString(), CultureInfo.InvariantCulture);
             temp.purpose = tempData["purpose"].ToString();
             
 

@@ -316,6 +316,10 @@ public class GearManager : MonoBehaviour
 
                 return data;
             }
+            catch (System.Runtime.Serialization.SerializationException)
+            {
+                return null;
+            }
             finally
             {
                 file.Close();

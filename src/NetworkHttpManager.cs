@@ -5,6 +5,7 @@ using UnityEngine.Networking;
 using UnityEngine.UI;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
+using System.Globalization;
 
 [System.Serializable]
 public class NetworkSaveData
@@ -98,8 +99,8 @@ public class NetworkHttpManager : MonoBehaviour
         form.AddField("weapone_no", weapone_no);
         form.AddField("gear_numbers", gear_numbers);
         form.AddField("grade", grade);
-        form.AddField("attack_percent", attack_percent.ToString());
-        form.AddField("honor_score", score.ToString());
+        form.AddField("attack_percent", attack_percent.ToString(CultureInfo.InvariantCulture));
+        form.AddField("honor_score", score.ToString(CultureInfo.InvariantCulture));
         form.AddField("stage", GameManager.instance.stageManager.GetSaveData.ClearStage);
 
         UnityWebRequest www = UnityWebRequest.Post("ranking-server.example/tank_clicker_update_honor_score.php", form);
@@ -275,10 +276,19 @@ public class NetworkHttpManager : MonoBehaviour
         {
             BinaryFormatter bf = new BinaryFormatter();
             FileStream file = File.Open(Application.persistentDataPath + "/networkSaveData.gd", FileMode.Open);
-            NetworkSaveData saveData = bf.Deserialize(file) as NetworkSaveData;
-            file.Close();
-
-            return saveData;
+            try
+            {
+                NetworkSaveData saveData = bf.Deserialize(file) as NetworkSaveData;
+                return saveData;
+            }
+            catch (System.Runtime.Serialization.SerializationException)
+            {
+                return null;
+            }
+            finally
+            {
+                file.Close();
+            }
         }
         return null;
     }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -39,7 +40,7 @@ public class PatternManager : MonoBehaviour
             csv_pat_data.no = int.Parse(daily_csv["no"].ToString());
             csv_pat_data.explanation = daily_csv["explanation"].ToString();
             csv_pat_data.pattern_totem_amount = int.Parse(daily_csv["pattern_totem_amount"].ToString());
-            csv_pat_data.pattern_duration = float.Parse(daily_csv["pattern_duration"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
+            csv_pat_data.pattern_duration = float.Parse(daily_csv["pattern_duration"].ToString(), CultureInfo.InvariantCulture);
 
             list_patterns.Add(csv_pat_data);
         }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -156,7 +157,7 @@ public class TutorialManager : MonoBehaviour
 			temp_tutor.step_number = int.Parse(data["step_number"].ToString());
 			temp_tutor.content = data["content"].ToString();
 			temp_tutor.highlight_ui_name = data["highlight_ui_name"].ToString();
-			temp_tutor.reward_jewel = double.Parse(data["reward_jewel"].ToString());
+			temp_tutor.reward_jewel = double.Parse(data["reward_jewel"].ToString(), CultureInfo.InvariantCulture);
 			temp_tutor.touch_limit = int.Parse(data["touch_limit"].ToString());
 			temp_tutor.appear_epic_number = int.Parse(data["appear_epic_number"].ToString());
 			temp_tutor.message = data["message"].ToString();

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class WeaponeGradeData
@@ -57,10 +58,10 @@ public class WeaponeGradeManager : MonoBehaviour
 
             data.no = int.Parse(weapone_grade_data["no"].ToString());
             data.grade_name = weapone_grade_data["grade_name"].ToString();
-            data.attack_damage = float.Parse(weapone_grade_data["attack_damage"].ToString());
-            data.fusion_percent = float.Parse(weapone_grade_data["fusion_percent"].ToString());
-            data.fusion_price = float.Parse(weapone_grade_data["fusion_price"].ToString());
-            data.grade_up_buff = float.Parse(weapone_grade_data["grade_up_buff"].ToString());
+            data.attack_damage = float.Parse(weapone_grade_data["attack_damage"].ToString(), CultureInfo.InvariantCulture);
+            data.fusion_percent = float.Parse(weapone_grade_data["fusion_percent"].ToString(), CultureInfo.InvariantCulture);
+            data.fusion_price = float.Parse(weapone_grade_data["fusion_price"].ToString(), CultureInfo.InvariantCulture);
+            data.grade_up_buff = float.Parse(weapone_grade_data["grade_up_buff"].ToString(), CultureInfo.InvariantCulture);
 
             this.list_grade_data.Add(data);
         }

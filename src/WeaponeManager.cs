@@ -503,8 +503,8 @@ public class WeaponeManager : MonoBehaviour
     }
 
     /// <summary>
-    /// If the file holds some other type, the 'as' cast gives null and Awake treats the player as
-    /// new.
+    /// If the file holds some other type or is cut off, it loads as null and Awake treats the
+    /// player as new.
     /// </summary>
     public List<Weapone_SavedGameData> Load_WeaponeSavedGameData()
     {
@@ -518,6 +518,10 @@ public class WeaponeManager : MonoBehaviour
             {
                 List<Weapone_SavedGameData> return_data = bf.Deserialize(file) as List<Weapone_SavedGameData>;
                 return return_data;
+            }
+            catch (SerializationException)
+            {
+                return null;
             }
             finally
             {
@@ -560,6 +564,10 @@ public class WeaponeManager : MonoBehaviour
             {
                 WeaponeSlotParentData return_data = bf.Deserialize(file) as WeaponeSlotParentData;
                 return return_data;
+            }
+            catch (SerializationException)
+            {
+                return null;
             }
             finally
             {

@@ -57,11 +57,13 @@ public class StartTests : GameTest
     }
 
     [Fact]
-    public void CutOffGoldAndUpgradeSavesStartAsNewOnesAndAreWrittenAgain()
+    public void CutOffSaveFilesStartAsNewOnesAndAreWrittenAgain()
     {
         StartGame();
+        Wait(3.5f);
         EngineLoop.Reset();
-        foreach (string file in new[] { "moneySave.gd", "UpgradeSaveData.gd" })
+        foreach (string file in new[] { "moneySave.gd", "UpgradeSaveData.gd", "weaponeSaveGameData.gd", "weaponeSlotData.gd", "gearSaveData.gd", "engineSaveData.gd", "networkSaveData.gd",
+            "questSaveData.gd", "questConditionData.gd", "dungeonSaveData.gd" })
         {
             string path = Path.Combine(DataDir, file);
             File.WriteAllBytes(path, File.ReadAllBytes(path).Take(40).ToArray());   // cut off, as a write stopped halfway
@@ -87,16 +89,22 @@ public class StartTests : GameTest
         DrillDroneManager drones = GM.GetComponent<DrillDroneManager>();
         EngineManager engines = GM.GetComponent<EngineManager>();
         GearManager gears = GM.GetComponent<GearManager>();
+        DungeonManager dungeons = GM.GetComponent<DungeonManager>();
+        FormulaManager formulas = GM.GetComponent<FormulaManager>();
         CultureInfo.CurrentCulture = comma;           // the start program reads on the invariant culture
         try
         {
             drones.init_CSV();
             engines.setting_EngineData();
             gears.setGearData();
+            dungeons.setDungeonCsvData();
+            formulas.setting_FormulaData();
         }
         finally { CultureInfo.CurrentCulture = CultureInfo.InvariantCulture; }
         Assert.Equal(0.5f, drones.getDrillDroneCSV_Data(1).attack_damage);
         Assert.Equal(0.25f, engines.getEngineData(2).attack_percent);
         Assert.Equal(0.02f, gears.GetGearCsvData(2).critical_percent_increase);
+        Assert.Equal(0.05, dungeons.getDungeonData(1).attack_damage);
+        Assert.Equal(0.2f, (float)formulas.GetFormulaData(1).weight);
     }
 }
