@@ -267,15 +267,15 @@ public class CloudSaveManager : MonoBehaviour {
         {
             number.Add(a.ToString());
         }
-        for (int a = 65; a < 90; a++)
+        for (int a = 65; a <= 90; a++)
         {
             char capital_char = (char)a;
             alphabet.Add(capital_char.ToString());
         }
-        for (int a = 65; a < 90; a++)
+        for (int a = 97; a <= 122; a++)
         {
-            char capital_char = (char)a;
-            alphabet.Add(capital_char.ToString());
+            char small_char = (char)a;
+            alphabet.Add(small_char.ToString());
         }
         for (int a = 0; a < 5; a++)
         {

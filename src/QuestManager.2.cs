@@ -76,9 +76,11 @@ public class QuestManager : MonoBehaviour
 	  return false;
   }
 
-	public QuestConditionStackState GetQuestConditionStackState(int condition_number) {
+	public QuestConditionStackState GetQuestConditionStackState(int condition_number, int dungeon_number = 0) {
 		for (int i = 0; i < list_cur_Regist_Mission.Count; i++) {
-			if (list_cur_Regist_Mission[i].condition_number == condition_number) {
+			//던전 클리어 조건은 던전별로 등록
+			if (list_cur_Regist_Mission[i].condition_number == condition_number
+				&& (condition_number != 9 || list_cur_Regist_Mission[i].condition_need == dungeon_number)) {
 				return list_cur_Regist_Mission[i];
 			}
 		}
@@ -100,7 +102,7 @@ public class QuestManager : MonoBehaviour
 					if(_data.quest_sub_number <= QuestConditionSaveData._epicLevel || _data.epic == QuestConditionSaveData._epicLevel)
 					{
 						//요구조건이 등록이 되어 있지
-						if (GetQuestConditionStackState(_data.need_type) == null)
+						if (GetQuestConditionStackState(_data.need_type, _data.need) == null)
 						{
 							QuestConditionStackState _state = new QuestConditionStackState();
 							_state.condition_number = _data.need_type;
@@ -112,10 +114,10 @@ public class QuestManager : MonoBehaviour
 						else
 						{
 							//기존에 등록된 요구조건의 값이 퀘스트 값보다 낮은 경우에만 업데이트 처리
-							if (GetQuestConditionStackState(_data.need_type).condition_need < _data.need)
-								GetQuestConditionStackState(_data.need_type).condition_need = _data.need;
-							if (GetQuestConditionStackState(_data.need_type).condition_sub_need < _data.need_sub)
-								GetQuestConditionStackState(_data.need_type).condition_sub_need = _data.need_sub;
+							if (GetQuestConditionStackState(_data.need_type, _data.need).condition_need < _data.need)
+								GetQuestConditionStackState(_data.need_type, _data.need).condition_need = _data.need;
+							if (GetQuestConditionStackState(_data.need_type, _data.need).condition_sub_need < _data.need_sub)
+								GetQuestConditionStackState(_data.need_type, _data.need).condition_sub_need = _data.need_sub;
 						}
 					}
 				}
@@ -379,8 +381,8 @@ public class QuestManager : MonoBehaviour
 		float _number = 0;
 		return _number;
 	}
-	public bool Check_ConditionStackStatus(int conditionNumber) {
-		QuestConditionStackState state = GetQuestConditionStackState(conditionNumber);
+	public bool Check_ConditionStackStatus(int conditionNumber, int dungeonNumber = 0) {
+		QuestConditionStackState state = GetQuestConditionStackState(conditionNumber, dungeonNumber);
 		if(state == null) {
 			return false;
 		}
@@ -423,7 +425,7 @@ public class QuestManager : MonoBehaviour
 			else
 			{
 				//쿼리 조건 정보가 있는지 체크
-				if (Check_ConditionStackStatus(conditionNumber) == false)
+				if (Check_ConditionStackStatus(conditionNumber, value) == false)
 					return;
 			}
 		}
