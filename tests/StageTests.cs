@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 2-6: firing, auto-fire, stages and the boss, stage lock and reset, fever.</summary>
+/// <summary>Firing, auto-fire, stages and the boss, stage lock and reset, fever.</summary>
 public class StageTests : GameTest
 {
     void StartAndCloseComment()
