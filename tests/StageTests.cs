@@ -13,16 +13,16 @@ public class StageTests : GameTest
         Press("Popup_CharacterComment", "OnClick_Exit");
     }
 
-    int KillCount { get { return GM.GetComponent<MonsterManager>().list_Monsters.Count; } }
+    int MonsterCount { get { return GM.GetComponent<MonsterManager>().list_Monsters.Count; } }
 
     [Fact]
     public void TapsFireBulletsThatKillMonstersForGold()
     {
         StartAndCloseComment();
-        int monsters = KillCount;
+        int monsters = MonsterCount;
         Assert.True(monsters >= 4);
         Assert.True(TapUntil(() => GM.resourceManager.getCurGold() > 0, 300));
-        Assert.True(KillCount < monsters);
+        Assert.True(MonsterCount < monsters);
         Monster m = GM.GetComponent<MonsterManager>().list_Monsters[0].GetComponent<Monster>();
         Assert.False(m.hit(m.HP));   // exactly its health: it dies
         Assert.DoesNotContain(m.gameObject, GM.GetComponent<MonsterManager>().list_Monsters);
