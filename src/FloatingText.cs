@@ -61,11 +61,11 @@ public class FloatingText : FontPooledObject
     /// </summary>
     public void init_SpeedScale()
     {
-        float scałe = 0.7f;
+        float scale = 0.7f;
 
-        color_return_time = color_return_time * scałe;
-        move_first_return_time = move_first_return_time * scałe;
-        scale_return_time = scale_return_time * scałe;
+        color_return_time = color_return_time * scale;
+        move_first_return_time = move_first_return_time * scale;
+        scale_return_time = scale_return_time * scale;
 
 
     }
