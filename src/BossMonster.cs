@@ -139,22 +139,22 @@ public class BossMonster : MonoBehaviour
         else
         {
 
-            double _da = GameManager.instance.GetComponent<MonsterManager>().calMonsterHealth(this._dungeonData.appear_stage, true);
-            _da = _da * _dungeonData.hp;
+            double _bossHp = GameManager.instance.GetComponent<MonsterManager>().calMonsterHealth(this._dungeonData.appear_stage, true);
+            _bossHp = _bossHp * _dungeonData.hp;
 
             float _monster_health_up_percent = GameManager.instance.GetComponent<DungeonManager>().dungeon_level_Monster_health_up_percent;
             int _dungeonLevel = GameManager.instance.GetComponent<DungeonManager>().dungeon_level;
             // Each dungeon level past the first adds _monster_health_up_percent of the base. Every
             // full 100 levels then doubles the result. Example: level 250 with 0.1 gives 1 + 0.1 ×
             // 249 = 25.9, and 250 / 100 = 2 gives ×4, so ×103.6 overall.
-            _da = _da * (1f + _monster_health_up_percent * (_dungeonLevel - 1));
+            _bossHp = _bossHp * (1f + _monster_health_up_percent * (_dungeonLevel - 1));
 
             // Integer division, so the doubling steps in at levels 100, 200 and so on.
             int _cur_dungeonLvl_set_appear_boss_times = _dungeonLevel / 100;
             float hp_times = Mathf.Pow(2f, _cur_dungeonLvl_set_appear_boss_times);
-            _da = _da * hp_times;
+            _bossHp = _bossHp * hp_times;
 
-            base.GetComponent<BossMonster>().setHp(_da);
+            base.GetComponent<BossMonster>().setHp(_bossHp);
             base.GetComponent<BossMonster>()._bossNumber = _dungeonData.no;
             base.GetComponent<BossMonster>()._dungeonBoss = true;
         }
@@ -215,13 +215,13 @@ public class BossMonster : MonoBehaviour
         {
             // Icons sit in a row starting at the boss's x. They are spaced by the first icon's
             // sprite width and raised by the collider height.
-            float tt = this.list_pattern_icons[0].GetComponent<SpriteRenderer>().sprite.bounds.size.x;
+            float iconWidth = this.list_pattern_icons[0].GetComponent<SpriteRenderer>().sprite.bounds.size.x;
 
             var _tempIconGameObject = list_pattern_icons[i];
             if (_tempIconGameObject != null)
             {
                 float boos_collider_y_size = this.gameObject.GetComponent<BoxCollider2D>().size.y;
-                _tempIconGameObject.transform.position = new Vector3(this.transform.position.x + tt * i, this.transform.position.y + boos_collider_y_size, this.transform.position.z);
+                _tempIconGameObject.transform.position = new Vector3(this.transform.position.x + iconWidth * i, this.transform.position.y + boos_collider_y_size, this.transform.position.z);
                 _tempIconGameObject.GetComponent<SpriteRenderer>().sortingOrder = 2;
             }
 
@@ -265,11 +265,11 @@ public class BossMonster : MonoBehaviour
         int patternNumber = getPatternNumber();
         if (!Check_IsHave_StatusPattern(patternNumber))
         {
-            var ttmp = GameManager.instance.GetComponent<PatternManager>().getPattern(patternNumber);
-            ActivePatternSpecEffect(ttmp.no);
-            this.ShowPatternIcon(ttmp.no);
+            var statusPattern = GameManager.instance.GetComponent<PatternManager>().getPattern(patternNumber);
+            ActivePatternSpecEffect(statusPattern.no);
+            this.ShowPatternIcon(statusPattern.no);
 
-            list_status_pattern_data.Add(ttmp);
+            list_status_pattern_data.Add(statusPattern);
         }
 
     }
@@ -315,13 +315,12 @@ public class BossMonster : MonoBehaviour
     /// </summary>
     public int getPatternNumber()
     {
-        int _boss_pattern_number_string = _dungeonData.pattern_number;
-        string sb = _boss_pattern_number_string.ToString();
+        int _boss_pattern_number = _dungeonData.pattern_number;
+        string digits = _boss_pattern_number.ToString();
 
-        int number = Random.Range(0, sb.Length);
+        int number = Random.Range(0, digits.Length);
 
-        int toInt = int.Parse(sb[number].ToString());
-        return toInt;
+        return int.Parse(digits[number].ToString());
     }
 
     private void EnterState(eState state)
@@ -419,8 +418,8 @@ public class BossMonster : MonoBehaviour
     }
     public void release_AttackPattern()
     {
-        var ttmp = get_Attack_PatternData();
-        switch (ttmp.attackPatternNumber)
+        var attackPatternData = get_Attack_PatternData();
+        switch (attackPatternData.attackPatternNumber)
         {
             case 1:
                 StopCoroutine("pattern_attack_straight");
@@ -580,7 +579,7 @@ public class BossMonster : MonoBehaviour
     {
         this.currentLerpTime = 0f;
         start = this.transform.position;
-        var ttmp = GameManager.instance.GetComponent<MonsterManager>().MonsterCenterPos;
+        var monsterCenter = GameManager.instance.GetComponent<MonsterManager>().MonsterCenterPos;
 
         bool setNewGoalPos = true;
         while (setNewGoalPos)
@@ -596,7 +595,7 @@ public class BossMonster : MonoBehaviour
 
             // 목적지의 제한 카운트 - 적전체 스폰 위치
             // 후보군 포지션과, 스폰위치 중간 위치에서 생성거리를 비교해서, 목적지의 제한 카운트
-            float temp_dist = Vector3.Distance(ttmp.transform.position, goal_candidate);
+            float temp_dist = Vector3.Distance(monsterCenter.transform.position, goal_candidate);
             if (temp_dist > 3.0f)
             {
                 setNewGoalPos = true;
