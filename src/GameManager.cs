@@ -89,8 +89,8 @@ public class GameManager : MonoBehaviour
     {
         // GetInt returns 0 for a missing key, so sound is on by default and any non-zero value
         // mutes it.
-        int temp = PlayerPrefs.GetInt("EffectOff");
-        if(temp == 0)        
+        int effectOff = PlayerPrefs.GetInt("EffectOff");
+        if(effectOff == 0)        
         {
             SoundManager.MuteEffectSound(false);
         }else
@@ -98,8 +98,8 @@ public class GameManager : MonoBehaviour
             SoundManager.MuteEffectSound(true);
         }
 
-        int temp2 = PlayerPrefs.GetInt("BackgroundOff");
-        if(temp2 == 0)
+        int backgroundOff = PlayerPrefs.GetInt("BackgroundOff");
+        if(backgroundOff == 0)
         {
             SoundManager.MuteBackgroundSound(false);
         }else
