@@ -113,32 +113,32 @@ public class bullet_fire : FontPooledObject
         // Already back in the pool, so no effect, sound or damage is applied twice.
         if (Die == true) return;
 
-        GameObject newEf;
+        GameObject hit_effect;
         if (m_luckyMode == false)
         {
-            newEf = GameManager.instance.effectManager.setEffect(DieEffect_number, gameObject.transform.position);
+            hit_effect = GameManager.instance.effectManager.setEffect(DieEffect_number, gameObject.transform.position);
         }
         else //럭키샷 이펙트
         {
-            newEf = GameManager.instance.effectManager.set_LuckyStrike_Effect(gameObject.transform.position);
+            hit_effect = GameManager.instance.effectManager.set_LuckyStrike_Effect(gameObject.transform.position);
         }
 
         if (m_fever_mode == true)
         {
             // Fever hits get a 1.5x larger effect.
-            newEf.transform.localScale *= 1.5f;
+            hit_effect.transform.localScale *= 1.5f;
         }
         //Effect 생성하기.
         SoundManager.PlayWeaponeFireSound(die_SoundNumber);
         //무기로 데미지를 입히고 난 후의 후처리...
 
-        WeaponeAttackTypeData new_ww = m_weaponeData.isHaveThisAttackType(3);
-        if (new_ww == null) // 총알 두개가 겹쳐지더라도 한시점에서만 있으면 끝나니깐 그 이후는 null로 넘어감.
+        WeaponeAttackTypeData penetrate_type = m_weaponeData.isHaveThisAttackType(3);
+        if (penetrate_type == null) // 총알 두개가 겹쳐지더라도 한시점에서만 있으면 끝나니깐 그 이후는 null로 넘어감.
         {
-            WeaponeAttackTypeData new_ww_poison = m_weaponeData.isHaveThisAttackType(4);
-            if (new_ww_poison != null)
+            WeaponeAttackTypeData poison_type = m_weaponeData.isHaveThisAttackType(4);
+            if (poison_type != null)
             { //독 속성총이라면 불타는 독총알을 발사함.
-                GameManager.instance.GetComponent<MonsterManager>().RangeAttackByPoint(_hitObject, this.transform.position, critified_damage, new_ww_poison.typeValue);
+                GameManager.instance.GetComponent<MonsterManager>().RangeAttackByPoint(_hitObject, this.transform.position, critified_damage, poison_type.typeValue);
             }
             //방사 데미지 주기.
             Die = true;
@@ -148,8 +148,8 @@ public class bullet_fire : FontPooledObject
         {
             // Piercing: each hit removes a fixed share of ori_damage. With 100 and 0.3 it goes 70,
             // 40, 10, then drops below zero and the bullet dies on the fourth hit.
-            float ws_abillity_per = new_ww.typeValue;
-            damage -= (ori_damage * ws_abillity_per);
+            float penetrate_damage_share = penetrate_type.typeValue;
+            damage -= (ori_damage * penetrate_damage_share);
             if (damage <= 0)
             {
                 damage = 0f;
