@@ -99,8 +99,7 @@ public class StageManager : MonoBehaviour {
 			try
 			{
 				string json = File.ReadAllText(Application.persistentDataPath + "/StageSaveData.gd");
-				StageSaveData save = JsonUtility.FromJson<StageSaveData>(json);
-				return save;
+				return JsonUtility.FromJson<StageSaveData>(json);
 			}
 			catch(ArgumentException)
 			{

@@ -304,9 +304,7 @@ public class TutorialManager : MonoBehaviour
 			{
 				string json = File.ReadAllText(Application.persistentDataPath + "/tutorialSaveData.gd");
 				
-				TutorSaveData save = JsonUtility.FromJson<TutorSaveData>(json);
-				
-				return save;
+				return JsonUtility.FromJson<TutorSaveData>(json);
 			}
 			catch(ArgumentException)
 			{
