@@ -75,7 +75,7 @@ public class MonsterManager : MonoBehaviour
         string spritePath = "Sprites/ranking_guarder/ranking_guarder";
         GameObject p_Object = Resources.Load<GameObject>("" + spritePath);
 
-        ObjectBossMonster = Instantiate (p_Object) as GameObject;
+        ObjectBossMonster = Instantiate (p_Object);
         ObjectBossMonster.transform.position = MonsterCenterPos.transform.position;
         
         ObjectBossMonster.AddComponent<BossMonster>();
@@ -101,7 +101,7 @@ public class MonsterManager : MonoBehaviour
 			string spritePath = "BossSprite/" + _dungeon_number;
 			GameObject p_Object = Resources.Load<GameObject>("" + spritePath);
 
-			ObjectBossMonster = Instantiate (p_Object) as GameObject;
+			ObjectBossMonster = Instantiate (p_Object);
 			ObjectBossMonster.transform.position = MonsterCenterPos.transform.position;
 
 			ObjectBossMonster.AddComponent<BossMonster> ();
@@ -110,7 +110,7 @@ public class MonsterManager : MonoBehaviour
 
 		} else {
 			NormalBoss = true;
-		ObjectBossMonster = Instantiate (prefab_BossMonster) as GameObject;
+		ObjectBossMonster = Instantiate (prefab_BossMonster);
 		ObjectBossMonster.transform.position = MonsterCenterPos.transform.position;
 		ObjectBossMonster.GetComponent<BossMonster> ().SetSpec (GameManager.instance.GetComponent<DungeonManager> ().getDungeonData (1), true); //boss는 던전 형식 쓰는게 매우 헷갈려서 임시로 사용
 		ObjectBossMonster.GetComponent<BossMonster> ()._dungeonBoss = false;
