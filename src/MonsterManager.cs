@@ -156,8 +156,8 @@ public class MonsterManager : MonoBehaviour
 
             // Integer division, so health doubles once per full 100 levels: level 250 gives 2^2 =
             // 4.
-            int dungeonLevel_10 = dungeonLevel / 100;
-            float hundred_exp_health = Mathf.Pow(2, dungeonLevel_10);
+            int dungeonLevel_hundreds = dungeonLevel / 100;
+            float hundred_exp_health = Mathf.Pow(2, dungeonLevel_hundreds);
             monster_health *= hundred_exp_health;
         }
         temp_monster.GetComponent<Monster>().SetSpec(monster_health);
