@@ -221,22 +221,22 @@ public class Player : MonoBehaviour {
     public int get_Cur_LevelUpPumping_GoalLevel(bool flag_Cur) {
         int _playerLevel = GameManager.instance.upgradeManager.getLevel(0);
 
-        int steptmp = level_pumping_step_init;
-        int incretmp = level_pumping_step_increase;
+        int step = level_pumping_step_init;
+        int stepIncrease = level_pumping_step_increase;
         int _retVal = 0;
         while (true) {
-            _retVal += steptmp;
-            _playerLevel -= steptmp;
+            _retVal += step;
+            _playerLevel -= step;
 
             if (_playerLevel < 0) {
                 if (!flag_Cur) {
-                    _retVal -= steptmp;
+                    _retVal -= step;
                 }
                 return _retVal;
             }
 
-            steptmp += incretmp;
-            incretmp += level_pumping_step_increase_increase;
+            step += stepIncrease;
+            stepIncrease += level_pumping_step_increase_increase;
         }
     }
     /// <summary>
@@ -245,11 +245,11 @@ public class Player : MonoBehaviour {
     public double get_Level_up_pumping() {
         int _playerLevel = GameManager.instance.upgradeManager.getLevel(0);
 
-        int steptmp = level_pumping_step_init;
-        int incretmp = level_pumping_step_increase;
+        int step = level_pumping_step_init;
+        int stepIncrease = level_pumping_step_increase;
         double _retVal = 1;
         while (true) {
-            _playerLevel -= steptmp;
+            _playerLevel -= step;
 
             if (_playerLevel < 0) {
                 break;
@@ -257,8 +257,8 @@ public class Player : MonoBehaviour {
 
             _retVal *= 2;
 
-            steptmp += incretmp;
-            incretmp += level_pumping_step_increase_increase;
+            step += stepIncrease;
+            stepIncrease += level_pumping_step_increase_increase;
         }
 
         return _retVal;
@@ -327,18 +327,18 @@ public class Player : MonoBehaviour {
     /// later in the frame, but the list entry is removed at once.
     /// </summary>
     public void checkExistWeapone(int slot_number) {
-        int _checkWeaponeType = -2;
+        int _weaponeIndex = -2;
         for (int i = 0; i < list_weapone.Count; i++) {
             GameObject _tempWeapone = list_weapone[i];
             Weapone _compWeapone = _tempWeapone.GetComponent<Weapone>();
             if (_compWeapone.weapone_data.type == slot_number) {
-                _checkWeaponeType = i;
+                _weaponeIndex = i;
                 break;
             }
         }
-        if (_checkWeaponeType != -2) {
-            GameObject.Destroy(list_weapone[_checkWeaponeType]);
-            list_weapone.RemoveAt(_checkWeaponeType);
+        if (_weaponeIndex != -2) {
+            GameObject.Destroy(list_weapone[_weaponeIndex]);
+            list_weapone.RemoveAt(_weaponeIndex);
             all_sum_dmg = Cal_SumOfAllWeapones();
             saveMySlotStatus(); //save my current slot status
 
