@@ -13,7 +13,7 @@ public class PatternManager : MonoBehaviour
     private void Awake()
     {
         // Loading in Awake lets other components call getPattern from their Start.
-        setting_PatternDatass();
+        setting_PatternData();
 
     }
 
@@ -24,7 +24,7 @@ public class PatternManager : MonoBehaviour
         return list_patterns[patternNumber - 1];
     }
 
-    public void setting_PatternDatass()
+    public void setting_PatternData()
     {
         pattern_csv_data = CSVReader.Read("pattern");
 
@@ -32,15 +32,15 @@ public class PatternManager : MonoBehaviour
 
         for (int i = 0; i < pattern_csv_data.Count; i++)
         {
-            Dictionary<string, object> daily_csv = pattern_csv_data[i];
+            Dictionary<string, object> pattern_row = pattern_csv_data[i];
 
             Boss_Status_Pattern csv_pat_data = new Boss_Status_Pattern();
 
             // Parse throws if a cell is empty or not numeric, which stops the whole load.
-            csv_pat_data.no = int.Parse(daily_csv["no"].ToString());
-            csv_pat_data.explanation = daily_csv["explanation"].ToString();
-            csv_pat_data.pattern_totem_amount = int.Parse(daily_csv["pattern_totem_amount"].ToString());
-            csv_pat_data.pattern_duration = float.Parse(daily_csv["pattern_duration"].ToString(), CultureInfo.InvariantCulture);
+            csv_pat_data.no = int.Parse(pattern_row["no"].ToString());
+            csv_pat_data.explanation = pattern_row["explanation"].ToString();
+            csv_pat_data.pattern_totem_amount = int.Parse(pattern_row["pattern_totem_amount"].ToString());
+            csv_pat_data.pattern_duration = float.Parse(pattern_row["pattern_duration"].ToString(), CultureInfo.InvariantCulture);
 
             list_patterns.Add(csv_pat_data);
         }
