@@ -262,9 +262,9 @@ public class BossBullet_CrazyGuide : MonoBehaviour
 
     public void getCrazyDirection()
     {
-        float k = Random.Range(0f, 360f);
+        float angle = Random.Range(0f, 360f);
 
-        Quaternion rot = Quaternion.AngleAxis(k, Vector3.forward);
+        Quaternion rot = Quaternion.AngleAxis(angle, Vector3.forward);
 
         Vector3 dir =  rot * Vector3.right;
 
@@ -298,10 +298,10 @@ public class BossBullet_CrazyGuide : MonoBehaviour
             yield return new WaitForSeconds(term);
         }
 
-        float r_p = Random.Range(0f, 1f);
+        float roll = Random.Range(0f, 1f);
         // After each random leg there is a 70% chance to aim at the player again and a 30% chance
         // of another random leg.
-        if (r_p <= 0.7f)
+        if (roll <= 0.7f)
         {
             StartCoroutine("MoveNormal");
         }
@@ -317,9 +317,9 @@ public class Boss_AttackPatternData
     public int attackPatternNumber;
     public int attackPatternLevel;
 
-    public Boss_AttackPatternData(int p_APN, int p_APL)
+    public Boss_AttackPatternData(int p_attackPatternNumber, int p_attackPatternLevel)
     {
-        attackPatternNumber = p_APN;
-        attackPatternLevel = p_APL;
+        attackPatternNumber = p_attackPatternNumber;
+        attackPatternLevel = p_attackPatternLevel;
     }
 }
