@@ -175,7 +175,7 @@ public class EffectManager : MonoBehaviour
                 .GetComponent<SpriteRenderer>().color;
 
 
-            _returnObject.start_function();
+            _returnObject.return_to_pool_later();
 
             list_fakeObject.Add(_returnObject);
         }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class FakeObject : FontPooledObject
 {
-    public void start_function()
+    public void return_to_pool_later()
     {
         Invoke("return_to_pool", 1);
     }
