@@ -11,7 +11,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 15-18 and 23 against the game-server stand-in on a free loopback port; and the rules under them.</summary>
+/// <summary>Dungeons, ranking, cloud save, gifts and the ban check against the game-server stand-in on a free loopback port; and the rules under them.</summary>
 public class NetworkTests : GameTest, IDisposable
 {
     readonly GameServerHost server;

@@ -5,7 +5,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 7 and 19-22: player enhance, jewel shop, movie reward, options, exit popup; and the rules under them.</summary>
+/// <summary>Player enhance, jewel shop, movie reward, options, exit popup; and the rules under them.</summary>
 public class ShopTests : GameTest
 {
     void StartAndCloseComment()
