@@ -8,8 +8,7 @@ public class NumberChanger : MonoBehaviour
 
     public static string Get_Percentage_number(double number)
     {
-        string num = ((int)(number * 100)) + "%";
-        return num;
+        return ((int)(number * 100)) + "%";
     }
 
     public static string Get_ABC_number_no_Point(double number)
@@ -20,11 +19,11 @@ public class NumberChanger : MonoBehaviour
             return (System.Math.Truncate(number) / 100).ToString();
         }
 
-        string na = number.ToString("F0");
+        string digits = number.ToString("F0");
 
         string returnvalue = string.Empty;
 
-        int numberLength = na.Length;
+        int numberLength = digits.Length;
         int mod = 0;
         int count = 2;
         mod = (numberLength - 1) / 2;
@@ -32,14 +31,14 @@ public class NumberChanger : MonoBehaviour
 
         for (int i = 0; i < numberLength; i++)
         {
-            int count2 = numberLength - i;
-            if (count2 >= remain)
+            int digitsLeft = numberLength - i;
+            if (digitsLeft >= remain)
             {
-                if (count2 == remain - 1)
+                if (digitsLeft == remain - 1)
                 {
                     returnvalue += ".";
                 }
-                returnvalue += na[i];
+                returnvalue += digits[i];
             }
         }
 
@@ -60,9 +59,9 @@ public class NumberChanger : MonoBehaviour
             return (System.Math.Truncate(number) / 100).ToString();
         }
 
-        string na = number.ToString("F0");
+        string digits = number.ToString("F0");
 
-        int numberLength = na.Length;
+        int numberLength = digits.Length;
         int mod = 0;
         int count = 2;
         mod = (numberLength - 1) / 2;
@@ -70,14 +69,14 @@ public class NumberChanger : MonoBehaviour
 
         for (int i = 0; i < numberLength; i++)
         {
-            int count2 = numberLength - i;
-            if (count2 >= remain - 2)
+            int digitsLeft = numberLength - i;
+            if (digitsLeft >= remain - 2)
             {
-                if (count2 == remain - 1)
+                if (digitsLeft == remain - 1)
                 {
                     sb.Append(".");
                 }
-                sb.Append(na[i]);
+                sb.Append(digits[i]);
             }
         }
         sb.Append(char_unit[mod]);
