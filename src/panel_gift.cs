@@ -95,26 +95,26 @@ public class panel_gift : MonoBehaviour
 
 			string result = www.downloadHandler.text;
 			
-			string stringAfterTargetString = string.Empty;
+			string gift_text = string.Empty;
 			for (int i = 2; i < result.Length; i++)
 			{
-				stringAfterTargetString += result[i];
+				gift_text += result[i];
 			}
-			string[] temp = stringAfterTargetString.Split('$');
-			for (int i = 0; i < temp.Length - 1; i++)
+			string[] gift_rows = gift_text.Split('$');
+			for (int i = 0; i < gift_rows.Length - 1; i++)
 			{
 				
-				string[] temp2 = temp[i].Split('@');
-				Gift_Data t_data = new Gift_Data();
-				t_data.no = int.Parse(temp2[0]);
-				t_data.id = temp2[1];
-				t_data.explain = temp2[2];
-				t_data.type = int.Parse(temp2[3]);
-				t_data.spec_main = int.Parse(temp2[4]);
-				t_data.spec_sub = int.Parse(temp2[5]);
+				string[] fields = gift_rows[i].Split('@');
+				Gift_Data gift = new Gift_Data();
+				gift.no = int.Parse(fields[0]);
+				gift.id = fields[1];
+				gift.explain = fields[2];
+				gift.type = int.Parse(fields[3]);
+				gift.spec_main = int.Parse(fields[4]);
+				gift.spec_sub = int.Parse(fields[5]);
 				
 
-				list_gift_data.Add(t_data);
+				list_gift_data.Add(gift);
 			}
 
 			setList();

@@ -144,9 +144,9 @@ public class ui_rank : MonoBehaviour
                     string[] value = gear.Split('a');
                     for (int i = 0; i < value.Length - 1; i++)
                     {
-                        int temp_num = int.Parse(value[i]);
-                        if (temp_num != 0)
-                            _list.Add(temp_num);
+                        int gear_number = int.Parse(value[i]);
+                        if (gear_number != 0)
+                            _list.Add(gear_number);
                     }
 
                     for (int i = 0; i < _list.Count; i++)
@@ -180,20 +180,20 @@ public class ui_rank : MonoBehaviour
         {
             test += www.text[i];
         }
-        string[] value = test.Split('$');
+        string[] rows = test.Split('$');
 
-        for (int i = 0; i < value.Length - 1; i++)
+        for (int i = 0; i < rows.Length - 1; i++)
         {
-            string[] value_2 = value[i].Split('@');
+            string[] fields = rows[i].Split('@');
 
-            int _no = int.Parse(value_2[0]);
-            string _id = value_2[1];
-            int _weapone_no = int.Parse(value_2[2]);
-            string _gear_numbers = value_2[3];
-            int _grade = int.Parse(value_2[4]);
-            float _attack_percent = float.Parse(value_2[5], CultureInfo.InvariantCulture);
-            double _honor_score = double.Parse(value_2[6], CultureInfo.InvariantCulture);
-            int _stage = int.Parse(value_2[7]);
+            int _no = int.Parse(fields[0]);
+            string _id = fields[1];
+            int _weapone_no = int.Parse(fields[2]);
+            string _gear_numbers = fields[3];
+            int _grade = int.Parse(fields[4]);
+            float _attack_percent = float.Parse(fields[5], CultureInfo.InvariantCulture);
+            double _honor_score = double.Parse(fields[6], CultureInfo.InvariantCulture);
+            int _stage = int.Parse(fields[7]);
 
 
             rank_data _data = new rank_data();
