@@ -71,18 +71,18 @@ public class CloudSaveManager : MonoBehaviour {
         {
             Debug.Log("Form upload complete!");
         }
-        string test=string.Empty;
+        string reply=string.Empty;
         for (int a = 2; a < receive_text.Length; a++)
         {
-            test = test + receive_text[a];
+            reply = reply + receive_text[a];
         }
-        if (test.Contains("complete"))
+        if (reply.Contains("complete"))
         {
             DeleteFile();
             GameManager.instance.uiManager.UI_Option.GetComponent<UI_Option>()
                  .panel_save_and_load.GetComponent<panel_option_save_load>().SetForceRestartPop();
 
-        }else if (test.Contains("no_id"))
+        }else if (reply.Contains("no_id"))
         {
             GameManager.instance.uiManager.UI_Option.GetComponent<UI_Option>()
                  .panel_save_and_load.GetComponent<panel_option_save_load>().ReturnTo_SaveLoadPanel();
@@ -142,24 +142,24 @@ public class CloudSaveManager : MonoBehaviour {
         {
             Debug.Log("Form upload complete!");
         }
-        string test=string.Empty;
+        string reply=string.Empty;
         for (int a = 2; a < receive_text.Length; a++)
         {
-            test = test + receive_text[a];
+            reply = reply + receive_text[a];
         }
-        if (test.Contains("success"))
+        if (reply.Contains("success"))
         {
             GameManager.instance.uiManager.UI_Option.GetComponent<UI_Option>()
                  .panel_save_and_load.GetComponent<panel_option_save_load>().SetLoadPop();
             GetMySaveData();
         }
-        else if (test.Contains("exist"))
+        else if (reply.Contains("exist"))
         {
             GameManager.instance.uiManager.UI_Option.GetComponent<UI_Option>()
                  .panel_save_and_load.GetComponent<panel_option_save_load>().
                  SetWarningSign(0);
 
-        }else if (test.Contains("fail"))
+        }else if (reply.Contains("fail"))
         {
             GameManager.instance.uiManager.UI_Option.GetComponent<UI_Option>()
                  .panel_save_and_load.GetComponent<panel_option_save_load>().
@@ -245,14 +245,14 @@ public class CloudSaveManager : MonoBehaviour {
             UnityWebRequest www = UnityWebRequest.Post("game-server.example/tank_clicker_save_data_to_server.php", form);
             yield return www.SendWebRequest();
             string receiv_text = www.downloadHandler.text;
-            string test=string.Empty;
+            string reply=string.Empty;
 
             for (int a = 1; a < receiv_text.Length; a++)
             {
-                test = test + receiv_text[a];
+                reply = reply + receiv_text[a];
             }
             GameManager.instance.uiManager.UI_Option.GetComponent<UI_Option>()
-                .panel_save_and_load.GetComponent<panel_option_save_load>().SetEnable_Button(test);
+                .panel_save_and_load.GetComponent<panel_option_save_load>().SetEnable_Button(reply);
             isSave_Progress = false;
         }
     }

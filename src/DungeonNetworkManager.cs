@@ -50,19 +50,19 @@ public class DungeonNetworkManager : MonoBehaviour
         // Label.id , Label.dungeon_level , SELECT_RANK as RANK
         string receiv_text = www.downloadHandler.text;
 
-        string test = string.Empty;
+        string reply = string.Empty;
 
         // The first two characters of the reply are dropped before parsing.
         for (int i = 2; i < receiv_text.Length; i++)
         {
-            test += receiv_text[i];
+            reply += receiv_text[i];
         }
 
         // Failed requests and replies of four characters or fewer after trimming count as having
         // no leader yet; otherwise fields are id, level and rank separated by '@'.
-        if (!www.isNetworkError && !www.isHttpError && test.Length > 4)
+        if (!www.isNetworkError && !www.isHttpError && reply.Length > 4)
         {
-            string[] split = test.Split('@');
+            string[] split = reply.Split('@');
 
             int rank = int.Parse(split[2]);
 
@@ -111,18 +111,18 @@ public class DungeonNetworkManager : MonoBehaviour
         // Label.id , Label.dungeon_level , SELECT_RANK as RANK
         string receiv_text = www.downloadHandler.text;
 
-        string test = string.Empty;
+        string reply = string.Empty;
 
         for(int i = 2; i < receiv_text.Length;i++)
         {
-            test += receiv_text[i];
+            reply += receiv_text[i];
         }
 
         // Uses a shorter threshold than the leader query; a reply without a request error and over
         // two characters is parsed as id@level@rank.
-        if (!www.isNetworkError && !www.isHttpError && test.Length > 2)
+        if (!www.isNetworkError && !www.isHttpError && reply.Length > 2)
         {
-            string[] split = test.Split('@');
+            string[] split = reply.Split('@');
 
             int rank = int.Parse(split[2]);
             txt_my_rank.text = rank + "위";

@@ -108,11 +108,11 @@ public class NetworkHttpManager : MonoBehaviour
         yield return www.SendWebRequest();
 
         // 랭킹 순위
-        string test = ReplyBody(www.downloadHandler.text);
+        string reply = ReplyBody(www.downloadHandler.text);
 
-        if (test.Length > 0 && txt_ui_rank_test_result_rank != null)
+        if (reply.Length > 0 && txt_ui_rank_test_result_rank != null)
         {
-            int rank = int.Parse(test);
+            int rank = int.Parse(reply);
             txt_ui_rank_test_result_rank.text = rank + "위";
         }
     }
@@ -137,9 +137,9 @@ public class NetworkHttpManager : MonoBehaviour
         yield return www.SendWebRequest();
 
         // 1 : 정지된 아이디 , 0 : 정상
-        string test = ReplyBody(www.downloadHandler.text);
+        string reply = ReplyBody(www.downloadHandler.text);
 
-        if (test == "1")
+        if (reply == "1")
         {
             GameManager.instance.uiManager.Show_BadHuman_Popup();
         }
@@ -189,11 +189,11 @@ public class NetworkHttpManager : MonoBehaviour
         yield return www.SendWebRequest();
 
         // id , grade , rank
-        string test = ReplyBody(www.downloadHandler.text);
+        string reply = ReplyBody(www.downloadHandler.text);
 
-        if (test.Length > 2)
+        if (reply.Length > 2)
         {
-            string[] split = test.Split('@');
+            string[] split = reply.Split('@');
 
             int rank = int.Parse(split[2]);
             txt_my_weapone_rank.text = rank + "위";
@@ -214,11 +214,11 @@ public class NetworkHttpManager : MonoBehaviour
         yield return www.SendWebRequest();
 
         // id , grade , rank
-        string test = ReplyBody(www.downloadHandler.text);
+        string reply = ReplyBody(www.downloadHandler.text);
 
-        if (test.Length > 2)
+        if (reply.Length > 2)
         {
-            string[] split = test.Split('@');
+            string[] split = reply.Split('@');
 
             int grade = int.Parse(split[1]);
 

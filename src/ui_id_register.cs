@@ -81,19 +81,19 @@ public class ui_id_register : MonoBehaviour
 
         yield return www.SendWebRequest();
 
-        string test = www.downloadHandler.text;
+        string reply = www.downloadHandler.text;
 
-        if (www.isNetworkError || www.isHttpError || test.Length < 3)
+        if (www.isNetworkError || www.isHttpError || reply.Length < 3)
         {
             Debug.Log(www.error);
             yield break;
         }
-        if (test[2] == '1')
+        if (reply[2] == '1')
         {
             txt_warning.gameObject.SetActive(true);
 
         }
-        else if (test[2] == '0')
+        else if (reply[2] == '0')
         {
             txt_warning.gameObject.SetActive(false);
 

@@ -90,13 +90,13 @@ public class ui_rank : MonoBehaviour
 
         string receiv_text = www.downloadHandler.text;
 
-        string test = string.Empty;
+        string reply = string.Empty;
         for (int i = 2; i < receiv_text.Length; i++)
         {
-            test += receiv_text[i];
+            reply += receiv_text[i];
         }
 
-        string[] value = test.Split('@');
+        string[] value = reply.Split('@');
         // A failed request, or an id with no rank yet, leaves my rank as it is.
         if (www.isNetworkError || www.isHttpError || value.Length < 6)
         {
@@ -175,12 +175,12 @@ public class ui_rank : MonoBehaviour
         WWW www = new WWW("ranking-server.example/tank_clicker.php");
         yield return www;
 
-        string test = string.Empty;
+        string reply = string.Empty;
         for (int i = 2; i < www.text.Length; i++)
         {
-            test += www.text[i];
+            reply += www.text[i];
         }
-        string[] rows = test.Split('$');
+        string[] rows = reply.Split('$');
 
         for (int i = 0; i < rows.Length - 1; i++)
         {
