@@ -302,8 +302,7 @@ public class CloudSaveManager : MonoBehaviour {
 
     public string getMyDeviceId()
     {
-        string _device_id=SystemInfo.deviceUniqueIdentifier;
-        return _device_id;
+        return SystemInfo.deviceUniqueIdentifier;
     }
     byte[] ObjectToByteArray(System.Object obj)
     {
@@ -323,9 +322,7 @@ public class CloudSaveManager : MonoBehaviour {
         BinaryFormatter binForm = new BinaryFormatter();
         memStream.Write(arrBytes, 0, arrBytes.Length);
         memStream.Seek(0, SeekOrigin.Begin);
-        System.Object obj = (System.Object)binForm.Deserialize(memStream);
-
-        return obj;
+        return binForm.Deserialize(memStream);
     }
 
 

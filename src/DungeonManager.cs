@@ -374,9 +374,7 @@ public class DungeonManager : MonoBehaviour
             // missing file; so does a corrupt file.
             try
             {
-                List<dungeonSave> loadGameData = bf.Deserialize(file) as List<dungeonSave>;
-
-                return loadGameData;
+                return bf.Deserialize(file) as List<dungeonSave>;
             }
             catch (SerializationException)
             {

@@ -278,8 +278,7 @@ public class NetworkHttpManager : MonoBehaviour
             FileStream file = File.Open(Application.persistentDataPath + "/networkSaveData.gd", FileMode.Open);
             try
             {
-                NetworkSaveData saveData = bf.Deserialize(file) as NetworkSaveData;
-                return saveData;
+                return bf.Deserialize(file) as NetworkSaveData;
             }
             catch (System.Runtime.Serialization.SerializationException)
             {

@@ -316,8 +316,7 @@ public class QuestManager : MonoBehaviour
 			FileStream _fs = File.Open(Application.persistentDataPath + "/questSaveData.gd", FileMode.Open);
 			try
 			{
-				List<QuestSaveData> _data = _bf.Deserialize(_fs) as List<QuestSaveData>;
-				return _data;
+				return _bf.Deserialize(_fs) as List<QuestSaveData>;
 			}
 			catch (System.Runtime.Serialization.SerializationException)
 			{
@@ -360,8 +359,7 @@ public class QuestManager : MonoBehaviour
 			FileStream _fs = File.Open(Application.persistentDataPath + "/questConditionData.gd", FileMode.Open);
 			try
 			{
-				QuestConditionSaveData _data = _bf.Deserialize(_fs) as QuestConditionSaveData;
-				return _data;
+				return _bf.Deserialize(_fs) as QuestConditionSaveData;
 			}
 			catch (System.Runtime.Serialization.SerializationException)
 			{
@@ -378,8 +376,7 @@ public class QuestManager : MonoBehaviour
 
 	public float getQuestConditionPercent(int conditionNumber)
 	{
-		float _number = 0;
-		return _number;
+		return 0;
 	}
 	public bool Check_ConditionStackStatus(int conditionNumber, int dungeonNumber = 0) {
 		QuestConditionStackState state = GetQuestConditionStackState(conditionNumber, dungeonNumber);

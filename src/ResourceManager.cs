@@ -198,8 +198,7 @@ public class ResourceManager : MonoBehaviour
 		  FileStream _fs = File.Open(Application.persistentDataPath + "/moneySave.gd", FileMode.Open);
 		  try
 		  {
-			  GameResourceData _loadData = _bf.Deserialize(_fs) as GameResourceData;
-			  return _loadData;
+			  return _bf.Deserialize(_fs) as GameResourceData;
 		  }
 		  catch (System.Runtime.Serialization.SerializationException)
 		  {
