@@ -28,7 +28,7 @@ public class UI_Shop : MonoBehaviour {
 
 		this.list_ui_JewelShopItems = new List<GameObject> ();
 		for(int i=0; i<GameManager.instance.resourceManager.list_jewel_shop_data.Count; i++){
-			GameObject list_item =  (GameObject)Instantiate (this._prefab_jewel_shopItems, this.panel_shop_list);
+			GameObject list_item =  Instantiate (this._prefab_jewel_shopItems, this.panel_shop_list);
 			list_item.GetComponent<Item_List_Jewl_shop> ().setItem ( GameManager.instance.resourceManager.list_jewel_shop_data[i] );
 			list_ui_JewelShopItems.Add ( list_item );
 		}

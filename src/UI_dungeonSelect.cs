@@ -275,7 +275,7 @@ public class UI_dungeonSelect : MonoBehaviour {
 		
 		// 하단 아이템 띄우기.
 		for( int i=0; i<itemList.Count; i++ ){
-			GameObject p_item = (GameObject)Instantiate( this.prefab_Dungeon_Get_weapone_listItem );
+			GameObject p_item = Instantiate( this.prefab_Dungeon_Get_weapone_listItem );
 			p_item.transform.SetParent(this.panel_weapone_enable_to_get.transform);
 			p_item.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f );
 			

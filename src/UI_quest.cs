@@ -120,7 +120,7 @@ public class UI_quest : MonoBehaviour {
 
 			// Daily Type에서 중복 리스트가 아니라면.
 			if (!exsitList.Contains(data.quest_number) && (data.type == 1)) {
-				GameObject obj = Instantiate(_prefab_ListItem_Quest, _panel) as GameObject;
+				GameObject obj = Instantiate(_prefab_ListItem_Quest, _panel);
 				obj.GetComponent<listItemQuest>().setListItem(data);
 				// Only type 1 entries become daily items.
 				list_DailyQuestObject.Add(obj.GetComponent<listItemQuest>());
@@ -221,7 +221,7 @@ public class UI_quest : MonoBehaviour {
 			QuestData data = GameManager.instance.questManager.list_ActivatedMainQuest[i];
 			// Main Type에서 중복 리스트가 아니라면.
 			if (!IsInMainQuestList(data)) {
-				GameObject obj = Instantiate(_prefab_ListItem_Quest, _panel) as GameObject;
+				GameObject obj = Instantiate(_prefab_ListItem_Quest, _panel);
 				obj.GetComponent<listItemQuest>().setListItem(data);
 
 				list_MainQuestObject.Add(obj.GetComponent<listItemQuest>());

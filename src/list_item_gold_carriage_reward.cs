@@ -49,7 +49,7 @@ public class list_item_gold_carriage_reward : MonoBehaviour
     public float get_GradeUpgradeFee()
     {
         WeaponeData data = GameManager.instance.weaponeManager.GetWeaponeData(_dungeonDropItem.weaponeNumber);
-        return 100f * (float)data.ui_order_number;
+        return 100f * data.ui_order_number;
     }
 
     public void setSpec(DungeonDropItem p_dropData, bool p_premium)
