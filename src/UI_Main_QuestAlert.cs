@@ -61,15 +61,15 @@
 				else if( questData.need_type == 21 ){ // 전설무기 달성
                     // Current and goal values are grade numbers; a missing current grade shows as
                     // none.
-                    WeaponeGradeData p_weaponeGradeData1 = GameManager.instance.weaponeGradeManager.getWeaponeGradeData(curValue);
-                    WeaponeGradeData p_weaponeGradeData = GameManager.instance.weaponeGradeManager.getWeaponeGradeData(goalValue);
-                    if (p_weaponeGradeData1 == null)
+                    WeaponeGradeData curGradeData = GameManager.instance.weaponeGradeManager.getWeaponeGradeData(curValue);
+                    WeaponeGradeData goalGradeData = GameManager.instance.weaponeGradeManager.getWeaponeGradeData(goalValue);
+                    if (curGradeData == null)
                     {
-                        p_text = "없음/" + p_weaponeGradeData.grade_name;
+                        p_text = "없음/" + goalGradeData.grade_name;
                     }
                     else
                     {
-                        p_text = p_weaponeGradeData1.grade_name + "/" + p_weaponeGradeData.grade_name;
+                        p_text = curGradeData.grade_name + "/" + goalGradeData.grade_name;
                     }
 					
 				}

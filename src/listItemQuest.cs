@@ -70,7 +70,7 @@ public class listItemQuest : MonoBehaviour
         int current = GameManager.instance.questManager.get_CurValue(_csvData);
 
 
-        float temp_Successpersent = GameManager.instance.questManager.check_Condition_Complete(_csvData);
+        float progress = GameManager.instance.questManager.check_Condition_Complete(_csvData);
         int need = GameManager.instance.questManager.GetCondition(_csvData);
 
         txt_QuestCondition.text = current + "/" + need;
@@ -78,9 +78,9 @@ public class listItemQuest : MonoBehaviour
         if (_csvData.need_type == 2)
         {
             txt_QuestCondition.text = current + "/" + _csvData.need;
-            if (temp_Successpersent >= 1)
+            if (progress >= 1)
             {
-                temp_Successpersent = 1;
+                progress = 1;
                 CanGet = 1;
             }
             else
@@ -93,10 +93,10 @@ public class listItemQuest : MonoBehaviour
         //다이아 소모 퀘스트
         else if (_csvData.need_type == 20)
         {
-            if (temp_Successpersent >= 1)
+            if (progress >= 1)
             {
                 txt_QuestCondition.text = "1/1";
-                temp_Successpersent = 1;
+                progress = 1;
                 CanGet = 1;
             }
             else
@@ -119,9 +119,9 @@ public class listItemQuest : MonoBehaviour
                 txt_QuestCondition.text = _data.grade_name + "/" + _goaldata.grade_name;
             }
 
-            if (temp_Successpersent >= 1)
+            if (progress >= 1)
             {
-                temp_Successpersent = 1;
+                progress = 1;
                 CanGet = 1;
             }
             else
@@ -131,9 +131,9 @@ public class listItemQuest : MonoBehaviour
         }
         else if (_csvData.need_type == 10)
         {
-            int need_count = GameManager.instance.weaponeManager.GetComponent<WeaponeSetManager>().check_HaveSetCount(_csvData.need);
-            temp_Successpersent = (float)need_count / (float)_csvData.need_sub;
-            if (temp_Successpersent >= 1)
+            int have_count = GameManager.instance.weaponeManager.GetComponent<WeaponeSetManager>().check_HaveSetCount(_csvData.need);
+            progress = (float)have_count / (float)_csvData.need_sub;
+            if (progress >= 1)
             {
                 CanGet = 1;
             }
@@ -141,20 +141,20 @@ public class listItemQuest : MonoBehaviour
             {
                 CanGet = 0;
             }
-            txt_QuestCondition.text = need_count + "/" + _csvData.need_sub;
+            txt_QuestCondition.text = have_count + "/" + _csvData.need_sub;
 
         }
 
-        if (temp_Successpersent >= 1)
+        if (progress >= 1)
         {
             CanGet = 1;
-            temp_Successpersent = 1;
+            progress = 1;
         }
         else
         {
             CanGet = 0;
         }
-        slider_QuestProgressBar.value = temp_Successpersent;
+        slider_QuestProgressBar.value = progress;
 
         txt_QuestReward_name.gameObject.SetActive(false);
 
