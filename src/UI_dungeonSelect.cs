@@ -250,9 +250,9 @@ public class UI_dungeonSelect : MonoBehaviour {
 
 		this.Load_Level_FromDungeonSaveData ();
 
-		DungeonManager clearData = GameManager.instance.GetComponent<DungeonManager>();
+		DungeonManager dungeonManager = GameManager.instance.GetComponent<DungeonManager>();
 
-		this.dungeon_data = clearData.getDungeonData(dungeonNumber);		
+		this.dungeon_data = dungeonManager.getDungeonData(dungeonNumber);		
 		string p_spriteName = "BossSprite/" + dungeonNumber;
 		Sprite p_spr = Resources.Load(p_spriteName, typeof(Sprite)) as Sprite;
 		this.img_boss.sprite = p_spr;
@@ -265,7 +265,7 @@ public class UI_dungeonSelect : MonoBehaviour {
         this.txt_need_ticket_amount.text = dungeon_data.ticket + "장";
         this.txt_reward_gold.text = NumberChanger.Get_ABC_number(dungeon_data.reward_gold * this.CurDungeonLevel);
 		
-		List<DungeonDropItem> itemList = clearData.getDungeonDropItems (dungeonNumber); // 나오는 웨폰의 리스트
+		List<DungeonDropItem> itemList = dungeonManager.getDungeonDropItems (dungeonNumber); // 나오는 웨폰의 리스트
 		
 		// reset
 		for( int i=0; i<weapone_list_items.Count; i++ ){
@@ -288,10 +288,10 @@ public class UI_dungeonSelect : MonoBehaviour {
         
         // The level check runs only when unlocked, so a locked dungeon stays grey whatever its
         // level.
-        bool flag = this.Update_StageCanChallenge();
+        bool canChallenge = this.Update_StageCanChallenge();
         this.setRankPanel(dungeonNumber);
 
-        if (flag)
+        if (canChallenge)
         {
             this.Update_DungeonEnterStateBy_Level(dungeonNumber);
         }

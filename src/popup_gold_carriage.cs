@@ -31,20 +31,20 @@ public class popup_gold_carriage : MonoBehaviour
 
     	List<DungeonDropItem> _list = GameManager.instance.GetComponent<DungeonManager>().getDungeonDropItems(GameManager.instance.GetComponent<DungeonManager>().dungeon_number);
 
-    	List<DungeonDropItem> temp_list = new List<DungeonDropItem>();
+    	List<DungeonDropItem> unlocked_drops = new List<DungeonDropItem>();
     	for (int i = 0; i < _list.Count; i++)
         {
-            DungeonDropItem _csv = _list[i];
-            if (_csv.level_limit <= GameManager.instance.GetComponent<DungeonManager>().dungeon_level)
-                temp_list.Add(_csv);
+            DungeonDropItem _drop = _list[i];
+            if (_drop.level_limit <= GameManager.instance.GetComponent<DungeonManager>().dungeon_level)
+                unlocked_drops.Add(_drop);
         }
-        if (temp_list.Count > 3)
+        if (unlocked_drops.Count > 3)
         {
-            SpriteManager.ShuffleList(temp_list);
+            SpriteManager.ShuffleList(unlocked_drops);
         }
 
         int row_count = 0;
-    	for (int i = 0; i < temp_list.Count; i++)
+    	for (int i = 0; i < unlocked_drops.Count; i++)
     	{
             if (row_count == 3)
                 break;
@@ -52,10 +52,10 @@ public class popup_gold_carriage : MonoBehaviour
             for (int j = 0; j < 2; j++)
             {
                 GameObject _obj = Instantiate(prefab_weapone_reward_item, parent_ui_reward_weapone_list);
-                bool _grade = true;
+                bool _premium = true;
                 if (j == 0)
-                    _grade = false;
-                _obj.GetComponent<list_item_gold_carriage_reward>().setSpec(temp_list[i], _grade);
+                    _premium = false;
+                _obj.GetComponent<list_item_gold_carriage_reward>().setSpec(unlocked_drops[i], _premium);
                 list_weapone_reward_item.Add(_obj);
             }
             row_count++;
