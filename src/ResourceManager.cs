@@ -145,8 +145,8 @@ public class ResourceManager : MonoBehaviour
 	  }
 	  else
 	  {
-		  double _temp = this._SaveData.jewel - fee;
-		  if (_temp >= 0)
+		  double _remain = this._SaveData.jewel - fee;
+		  if (_remain >= 0)
 		  {
 			  this._SaveData.jewel -= fee;
 			  updateTextDisplay(this._SaveData.jewel, text_jewel_displays, false);                  
@@ -165,9 +165,9 @@ public class ResourceManager : MonoBehaviour
 		  updateTextDisplay(this._SaveData.gold, text_gold_displays, true);
 	  }
 	  else {
-		  double _temp = this._SaveData.gold - fee;
+		  double _remain = this._SaveData.gold - fee;
 
-		  if(_temp >= 0) {
+		  if(_remain >= 0) {
 			  this._SaveData.gold -= fee;
 			  updateTextDisplay(this._SaveData.gold, text_gold_displays, true);
 		  }

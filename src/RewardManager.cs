@@ -79,9 +79,9 @@ public class RewardManager : MonoBehaviour {
         dungeon _DungeonData = GameManager.instance.GetComponent<DungeonManager>().getDungeonData(_dungeon_number);
 
         // Gold is the dungeon's base reward times the current dungeon level.
-        float temp_reward_gold = _DungeonData.reward_gold * GameManager.instance.GetComponent<DungeonManager>().dungeon_level;
+        float reward_gold = _DungeonData.reward_gold * GameManager.instance.GetComponent<DungeonManager>().dungeon_level;
 
-        GameManager.instance.resourceManager.updateGold(temp_reward_gold, true);                  //던전 보상 골드 지급
+        GameManager.instance.resourceManager.updateGold(reward_gold, true);                  //던전 보상 골드 지급
         GameManager.instance.questManager.GetComponent<QuestManager>().UpdateQuestCondition(9, _dungeon_number, true); //퀘스트 - 현재 진행중인 던전 레벨
 
         int weaponeNumber = 0;
@@ -93,7 +93,7 @@ public class RewardManager : MonoBehaviour {
         if (premium || p_weaponeNumber != 0) {
             weaponeNumber = p_weaponeNumber;
         }
-        int temp_grade = 1;
+        int grade = 1;
         Weapone_SavedGameData _data = GameManager.instance.weaponeManager.getWeaponeSavedGameDataByWeaponeNumber(weaponeNumber);
         // Weapon number 0 means no weapon, so inventory and the weapon quest are left untouched,
         // but the gold popup still shows.
@@ -101,20 +101,20 @@ public class RewardManager : MonoBehaviour {
         { // 던전에서 합성 무기는 나오지 않아서 0으로 처리
             // The weapon starts at its saved grade and goes up one at the carriage's chance.
             if (_data != null)
-                temp_grade = _data.weapone_grade_number;
-            if (randomValue < Get_Upgrade_Grade_Percent(temp_grade, premium))
-                temp_grade++;
+                grade = _data.weapone_grade_number;
+            if (randomValue < Get_Upgrade_Grade_Percent(grade, premium))
+                grade++;
 
             //퀘스트 - 무기 획득
-            GameManager.instance.questManager.GetComponent<QuestManager>().UpdateQuestCondition(3, temp_grade, true);
+            GameManager.instance.questManager.GetComponent<QuestManager>().UpdateQuestCondition(3, grade, true);
 
             GameManager.instance.weaponeManager.addWeaponeSaveGameData(
-                            weaponeNumber, temp_grade);
+                            weaponeNumber, grade);
             //새로운 것으로 설정.
             GameManager.instance.weaponeManager.Update_WeaponeAmount(weaponeNumber);
 
         }
-         Get_Weapone_Reward_animation(temp_reward_gold, weaponeNumber, temp_grade);
+         Get_Weapone_Reward_animation(reward_gold, weaponeNumber, grade);
     }
     public void getDungeonReward() {
         if (Random.Range(0.0f, 1.0f) < get_GoldCarriagePercent()) {

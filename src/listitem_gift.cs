@@ -64,11 +64,11 @@ public class listitem_gift : MonoBehaviour
         }
         else if (_data.type == 3)
         {
-            GameObject popUp_WeaponeReinforce = GameManager.instance.popupManager.setPopup(0);
+            GameObject popup_NewWeapone = GameManager.instance.popupManager.setPopup(0);
             Vector3 popup_position = new Vector3(0f, 0f, 0f);
-            popUp_WeaponeReinforce.transform.position = popup_position;
+            popup_NewWeapone.transform.position = popup_position;
             Weapone_SavedGameData data = GameManager.instance.weaponeManager.getWeaponeSavedGameDataByWeaponeNumber(_data.spec_main);
-            popUp_WeaponeReinforce.GetComponent<popup_NewWeaponeGet>().start_NewWeaponeGetAnimation(0, _data.spec_main);
+            popup_NewWeapone.GetComponent<popup_NewWeaponeGet>().start_NewWeaponeGetAnimation(0, _data.spec_main);
             GameManager.instance.weaponeManager.addWeaponeSaveGameData(_data.spec_main, _data.spec_sub);
             GameManager.instance.weaponeManager.Update_WeaponeAmount(_data.spec_main);
             GameManager.instance.weaponeManager.Save_WeaponeSavedGameData();
