@@ -167,7 +167,7 @@ public class QuestManager : MonoBehaviour
 		}
 		return null;
 	}
-	public int Get_QuestionConditionData(QuestConditionStackState state)
+	public int Get_QuestConditionData(QuestConditionStackState state)
 	{
 		switch(state.condition_number)
 		{
@@ -384,7 +384,7 @@ public class QuestManager : MonoBehaviour
 			return false;
 		}
 
-		int value = Get_QuestionConditionData(state);
+		int value = Get_QuestConditionData(state);
 		//던전 클리어 횟수의 경우는 서브 넘버 기준으로 진행
 		if (conditionNumber == 9)
 		{
@@ -535,14 +535,14 @@ public class QuestManager : MonoBehaviour
 			if (_csvData.need_type == 7)
 			{
 				_state.condition_number = 17;
-				_curValue = GameManager.instance.questManager.Get_QuestionConditionData(_state);
+				_curValue = GameManager.instance.questManager.Get_QuestConditionData(_state);
 				return _curValue;
 			}
 			//반복 mkc
 			else if (_csvData.need_type == 4)
 			{
 				_state.condition_number = 18;
-				_curValue = GameManager.instance.questManager.Get_QuestionConditionData(_state);
+				_curValue = GameManager.instance.questManager.Get_QuestConditionData(_state);
 				return _curValue;
 			}
 		}
@@ -580,7 +580,7 @@ public class QuestManager : MonoBehaviour
 		}
 		else
 		{
-			_curValue = Get_QuestionConditionData(_state);
+			_curValue = Get_QuestConditionData(_state);
 		}
 		return _curValue;
 	}

@@ -47,7 +47,7 @@ public class listitem_gift : MonoBehaviour
 
 	public void OnClick_GetReward()
     {
-		StartCoroutine(Get_MyPresentlist());
+		StartCoroutine(Post_ClaimPresent());
     }
 
 	public void GetReward()
@@ -103,7 +103,7 @@ public class listitem_gift : MonoBehaviour
 
 
     #region 서버로 선물 보내는 코드.
-    public IEnumerator Get_MyPresentlist()
+    public IEnumerator Post_ClaimPresent()
     {
 		WWWForm form = new WWWForm();
 		form.AddField("no",_data.no);
