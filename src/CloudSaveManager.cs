@@ -90,7 +90,7 @@ public class CloudSaveManager : MonoBehaviour {
 
             GameManager.instance.uiManager.UI_Option.GetComponent<UI_Option>()
                  .panel_save_and_load.GetComponent<panel_option_save_load>().
-                 SetWarningSign(2);
+                 SetWarningSign((int)option_warning_tag.no_exist_id);
         }      
     }
     public void DeleteAllData()
@@ -157,13 +157,13 @@ public class CloudSaveManager : MonoBehaviour {
         {
             GameManager.instance.uiManager.UI_Option.GetComponent<UI_Option>()
                  .panel_save_and_load.GetComponent<panel_option_save_load>().
-                 SetWarningSign(0);
+                 SetWarningSign((int)option_warning_tag.using_device);
 
         }else if (reply.Contains("fail"))
         {
             GameManager.instance.uiManager.UI_Option.GetComponent<UI_Option>()
                  .panel_save_and_load.GetComponent<panel_option_save_load>().
-                 SetWarningSign(2);
+                 SetWarningSign((int)option_warning_tag.no_exist_id);
         }
         isLoad_Progress = false;
     }

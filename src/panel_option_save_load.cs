@@ -46,7 +46,7 @@ public class panel_option_save_load : MonoBehaviour
         string save_code = _Input_field_save_code.text;
         if (id == string.Empty || save_code == string.Empty)
         {
-            SetWarningSign(2);
+            SetWarningSign((int)option_warning_tag.no_exist_id);
             return;
         }
         GameManager.instance.GetComponent<CloudSaveManager>().Check_Id_And_Save_Code(id, save_code);
@@ -58,13 +58,13 @@ public class panel_option_save_load : MonoBehaviour
         string text = string.Empty;
         switch (tag)
         {
-            case 2:
+            case (int)option_warning_tag.no_exist_id:
                 text = "존재하지 않는 아이디 입니다.";
                 break;
-            case 1:
+            case (int)option_warning_tag.not_code_match:
                 text = "ID와 SaveCode가 올바르지 않습니다.";
                 break;
-            case 0:
+            case (int)option_warning_tag.using_device:
                 text = "사용중인 아이디 입니다. 기기초기화 이후에 불러오기 가능합니다.";
                 break;
             default:
