@@ -165,19 +165,19 @@ public class RewardManager : MonoBehaviour {
             }
 
             //보상 받게 하기
-            if (_csvData.reward_type == 1)
+            if (_csvData.reward_type == (int)quest_reward_type.jewel)
             {
                 GameManager.instance.resourceManager.updateJewel(_csvData.reward, true);
             }
-            else if (_csvData.reward_type == 6)
+            else if (_csvData.reward_type == (int)quest_reward_type.gold)
             {
                 GameManager.instance.resourceManager.updateGold(_csvData.reward, true);
-            }else if (_csvData.reward_type == 7)
+            }else if (_csvData.reward_type == (int)quest_reward_type.ticket)
             {
                 // use=false adds tickets, capped at MAX_dungeon_ticket.
                 GameManager.instance.stageManager.GetSaveData.Update_DungeonTicket(_csvData.reward, false);
             }
-            else if (_csvData.reward_type == 2)
+            else if (_csvData.reward_type == (int)quest_reward_type.weapone)
             {
                 GameObject _npop = GameManager.instance.popupManager.setPopup(0);
                 Vector3 temp_pos = new Vector3(0f, 0f, 0f);
@@ -194,12 +194,12 @@ public class RewardManager : MonoBehaviour {
                 GameManager.instance.weaponeManager.Update_WeaponeAmount(_csvData.reward);
                 GameManager.instance.weaponeManager.Save_WeaponeSavedGameData();
             }
-            else if (_csvData.reward_type == 3)
+            else if (_csvData.reward_type == (int)quest_reward_type.potion)
             {
                 // Potion ids are zero-based here, so reward 1 is potion 0.
                 GameManager.instance.potionManager.updatePotion(_csvData.reward - 1, true);
             }
-            else if (_csvData.reward_type == 5)
+            else if (_csvData.reward_type == (int)quest_reward_type.gear)
             {
                 bool getNewGear = GameManager.instance.GetComponent<GearManager>().GetGearSave.Update_GearAmount(_csvData.reward, true);  //기어 획득
                 if (getNewGear)

@@ -27,11 +27,11 @@ public class listItemQuest : MonoBehaviour
         txt_QuestRewardPrice.text = _csvData.reward.ToString();
 
 
-        if (P_csvData.reward_type == 1)
+        if (P_csvData.reward_type == (int)quest_reward_type.jewel)
         {
             txt_QuestRewardPrice.text = NumberChanger.Get_ABC_number_no_Point(_csvData.reward);
         }
-        else if (P_csvData.reward_type == 6)
+        else if (P_csvData.reward_type == (int)quest_reward_type.gold)
         {
             txt_QuestRewardPrice.text = NumberChanger.Get_ABC_number(_csvData.reward);
         }
@@ -53,13 +53,13 @@ public class listItemQuest : MonoBehaviour
     }
     public void OnClick_WeaponeItem()
     {
-        if (_csvData.reward_type == 2)
+        if (_csvData.reward_type == (int)quest_reward_type.weapone)
         {
             GameManager.instance.uiManager.ShowSubPopup(GameManager.instance.uiManager.Popup_WeaponeInfoNormal);
             GameManager.instance.uiManager.Popup_WeaponeInfoNormal.GetComponent<popup_weapone_info>().SetWeaponeDataToUi(_csvData.reward);
             GameManager.instance.uiManager.Popup_WeaponeInfoNormal.GetComponent<popup_weapone_info>().ShowButton(false);
         }
-        else if (_csvData.reward_type == 5)
+        else if (_csvData.reward_type == (int)quest_reward_type.gear)
         {
             GameManager.instance.uiManager.ShowSubPopup(GameManager.instance.uiManager.Popup_GearInfoPopup);
             GameManager.instance.uiManager.Popup_GearInfoPopup.GetComponent<ui_Gear_GetInfoPopup>().setGearSpec(_csvData.reward);
@@ -158,7 +158,7 @@ public class listItemQuest : MonoBehaviour
 
         txt_QuestReward_name.gameObject.SetActive(false);
 
-        if (_csvData.reward_type == 2)
+        if (_csvData.reward_type == (int)quest_reward_type.weapone)
         {
             icon_jewel.gameObject.SetActive(false);
             txt_QuestRewardPrice.gameObject.SetActive(false);
@@ -166,25 +166,25 @@ public class listItemQuest : MonoBehaviour
             txt_QuestReward_name.text = GameManager.instance.weaponeManager.GetWeaponeData(_csvData.reward).weapone_name;
             img_QuestIcon.sprite = SpriteManager.getWeaponeThumbNailSprite(_csvData.reward);
         }
-        else if (_csvData.reward_type == 6)
+        else if (_csvData.reward_type == (int)quest_reward_type.gold)
         {
             img_QuestIcon.gameObject.SetActive(false);
             icon_jewel.sprite = SpriteManager.getEtc_ItemSprite(1);
             txt_QuestRewardPrice.color = Color.yellow;
         }
-        else if (_csvData.reward_type == 7)
+        else if (_csvData.reward_type == (int)quest_reward_type.ticket)
         {
             img_QuestIcon.gameObject.SetActive(false);
             icon_jewel.sprite = SpriteManager.getEtc_ItemSprite(3);
             txt_QuestRewardPrice.color = Color.white;
         }
-        else if (_csvData.reward_type == 3)
+        else if (_csvData.reward_type == (int)quest_reward_type.potion)
         {
             icon_jewel.gameObject.SetActive(false);
             img_QuestIcon.sprite = SpriteManager.getPotionSprite(_csvData.reward);
             txt_QuestRewardPrice.gameObject.SetActive(false);
         }
-        else if (_csvData.reward_type == 5)
+        else if (_csvData.reward_type == (int)quest_reward_type.gear)
         {
             icon_jewel.gameObject.SetActive(false);
             img_QuestIcon.sprite = SpriteManager.getGearSprite(_csvData.reward);

@@ -31,32 +31,32 @@ public class popup_Alert_QuestComplete : MonoBehaviour
         txt_Quest_Content.text = _csvData.name;
         txt_Reward_Amount.text = NumberChanger.Get_ABC_number(_csvData.reward);
         
-        if (_csvData.reward_type == 2)
+        if (_csvData.reward_type == (int)quest_reward_type.weapone)
         {
             img_Reward_Icon.sprite = SpriteManager.getWeaponeThumbNailSprite(_csvData.reward);
             txt_Reward_Amount.gameObject.SetActive(false);
         }
-        else if (_csvData.reward_type == 1)
+        else if (_csvData.reward_type == (int)quest_reward_type.jewel)
         {
             img_Reward_Icon.sprite = SpriteManager.getEtc_ItemSprite(2);
             txt_Reward_Amount.text = NumberChanger.Get_ABC_number(_csvData.reward);
         }
-        else if (_csvData.reward_type == 6)
+        else if (_csvData.reward_type == (int)quest_reward_type.gold)
         {
             img_Reward_Icon.sprite = SpriteManager.getEtc_ItemSprite(1);
             txt_Reward_Amount.text = NumberChanger.Get_ABC_number(_csvData.reward);
         }
-        else if (_csvData.reward_type == 7)
+        else if (_csvData.reward_type == (int)quest_reward_type.ticket)
         {
             img_Reward_Icon.sprite = SpriteManager.getEtc_ItemSprite(3);
             txt_Reward_Amount.text = _csvData.reward.ToString() + "장";
         }
-        else if (_csvData.reward_type == 3)
+        else if (_csvData.reward_type == (int)quest_reward_type.potion)
         {
             img_Reward_Icon.sprite = SpriteManager.getPotionSprite(_csvData.reward);
             txt_Reward_Amount.gameObject.SetActive(false);
         }
-        else if (_csvData.reward_type == 5)
+        else if (_csvData.reward_type == (int)quest_reward_type.gear)
         {
             img_Reward_Icon.sprite = SpriteManager.getGearSprite(_csvData.reward);
             txt_Reward_Amount.gameObject.SetActive(false);
