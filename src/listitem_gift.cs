@@ -19,27 +19,27 @@ public class listitem_gift : MonoBehaviour
     {
 		_data = p_data;
 		txt_explain.text = _data.explain;
-		if (_data.type == 1)
+		if (_data.type == (int)gift_type.gold)
         {
 			img_present_icon.sprite = SpriteManager.getEtc_ItemSprite(1);
         }
-		else if (_data.type == 2)
+		else if (_data.type == (int)gift_type.jewel)
 		{
 			img_present_icon.sprite = SpriteManager.getEtc_ItemSprite(2);
 		}
-		else if(_data.type ==3)
+		else if(_data.type ==(int)gift_type.weapone)
         {
 			img_present_icon.sprite = SpriteManager.getWeaponeThumbNailSprite(_data.spec_main);
         }
-		else if(_data.type==4)
+		else if(_data.type==(int)gift_type.gear)
         {
 			img_present_icon.sprite = SpriteManager.getGearSprite(_data.spec_main);
         }
-		else if(_data.type==5)
+		else if(_data.type==(int)gift_type.potion)
         {
 			img_present_icon.sprite = SpriteManager.getPotionSprite(_data.spec_main);
         }
-		else if(_data.type==6)
+		else if(_data.type==(int)gift_type.drilldrone)
         {
 			img_present_icon.sprite = SpriteManager.getDrillDroneThumbnail();
         }
@@ -53,16 +53,16 @@ public class listitem_gift : MonoBehaviour
 	public void GetReward()
     {
 
-		if(_data.type == 2)
+		if(_data.type == (int)gift_type.jewel)
         {
 			GameManager.instance.resourceManager.updateJewel(_data.spec_main, true);
         }
-        else if (_data.type == 1)
+        else if (_data.type == (int)gift_type.gold)
         {
 
             GameManager.instance.resourceManager.updateGold(_data.spec_main, true);
         }
-        else if (_data.type == 3)
+        else if (_data.type == (int)gift_type.weapone)
         {
             GameObject popup_NewWeapone = GameManager.instance.popupManager.setPopup(0);
             Vector3 popup_position = new Vector3(0f, 0f, 0f);
@@ -73,21 +73,21 @@ public class listitem_gift : MonoBehaviour
             GameManager.instance.weaponeManager.Update_WeaponeAmount(_data.spec_main);
             GameManager.instance.weaponeManager.Save_WeaponeSavedGameData();
         }
-        else if(_data.type==5)
+        else if(_data.type==(int)gift_type.potion)
         {
 			for(int i=0;i<_data.spec_sub;i++)
             {
 				GameManager.instance.potionManager.updatePotion(_data.spec_main - 1,true);
             }
         }
-        else if(_data.type==6)
+        else if(_data.type==(int)gift_type.drilldrone)
         {
 			if(GameManager.instance.GetComponent<DrillDroneManager>()._saveData.drillDrone_Level==0)
             {
 				GameManager.instance.GetComponent<DrillDroneManager>().updateDrillDroneLevel();
             }
         }
-        else if (_data.type == 4)
+        else if (_data.type == (int)gift_type.gear)
         {
 			bool new_add =GameManager.instance.GetComponent<GearManager>().GetGearSave.Update_GearAmount(_data.spec_main,true);
 			if(new_add)
