@@ -106,7 +106,7 @@ public class RewardManager : MonoBehaviour {
                 grade++;
 
             //퀘스트 - 무기 획득
-            GameManager.instance.questManager.GetComponent<QuestManager>().UpdateQuestCondition(3, grade, true);
+            GameManager.instance.questManager.GetComponent<QuestManager>().UpdateQuestCondition((int)quest_condition_type.WeaponeGradeGet, grade, true);
 
             GameManager.instance.weaponeManager.addWeaponeSaveGameData(
                             weaponeNumber, grade);
@@ -125,7 +125,7 @@ public class RewardManager : MonoBehaviour {
     }
     public void Get_Weapone_Reward_animation(float p_gold, int p_weapone_number, int p_future_grade) {
 
-        GameObject _npop = GameManager.instance.popupManager.setPopup(0);
+        GameObject _npop = GameManager.instance.popupManager.setPopup((int)enum_popup_tags.popup_NewWeaponeGet);
         Vector3 temp_pos = new Vector3(0f, 0f, 0f);
         _npop.transform.position = temp_pos;
         _npop.GetComponent<popup_NewWeaponeGet>().start_NewWeaponeGetAnimation(p_gold, p_weapone_number);
@@ -141,11 +141,11 @@ public class RewardManager : MonoBehaviour {
                 // Daily need types 7 and 4 are recorded under quest conditions 17 and 18.
                 if (_csvData.need_type == 7)
                 {
-                    GameManager.instance.questManager.UpdateQuestCondition(17, _csvData.need, false);
+                    GameManager.instance.questManager.UpdateQuestCondition((int)quest_condition_type.TouchCountForRepeat, _csvData.need, false);
                 }
                 else if (_csvData.need_type == 4)
                 {
-                    GameManager.instance.questManager.UpdateQuestCondition(18, _csvData.need, false);
+                    GameManager.instance.questManager.UpdateQuestCondition((int)quest_condition_type.MonsterKillCountForRepeat, _csvData.need, false);
                 }
                 else
                 {
@@ -179,7 +179,7 @@ public class RewardManager : MonoBehaviour {
             }
             else if (_csvData.reward_type == (int)quest_reward_type.weapone)
             {
-                GameObject _npop = GameManager.instance.popupManager.setPopup(0);
+                GameObject _npop = GameManager.instance.popupManager.setPopup((int)enum_popup_tags.popup_NewWeaponeGet);
                 Vector3 temp_pos = new Vector3(0f, 0f, 0f);
                 _npop.transform.position = temp_pos;
 
@@ -221,7 +221,7 @@ public class RewardManager : MonoBehaviour {
                 }
                 else
                 {
-                    GameManager.instance.questManager.UpdateQuestCondition(15, 1, true); //업적 - 에포급 획득
+                    GameManager.instance.questManager.UpdateQuestCondition((int)quest_condition_type.NormalQuestClearCount, 1, true); //업적 - 에포급 획득
                 }
                 GameManager.instance.questManager.Update_SetActiveMainQuestList();
             }

@@ -64,7 +64,7 @@ public class listitem_gift : MonoBehaviour
         }
         else if (_data.type == (int)gift_type.weapone)
         {
-            GameObject popup_NewWeapone = GameManager.instance.popupManager.setPopup(0);
+            GameObject popup_NewWeapone = GameManager.instance.popupManager.setPopup((int)enum_popup_tags.popup_NewWeaponeGet);
             Vector3 popup_position = new Vector3(0f, 0f, 0f);
             popup_NewWeapone.transform.position = popup_position;
             Weapone_SavedGameData data = GameManager.instance.weaponeManager.getWeaponeSavedGameDataByWeaponeNumber(_data.spec_main);
