@@ -16,8 +16,8 @@ public class CloudSaveManager : MonoBehaviour {
 
     #region variable
 
-    string _temp_id=string.Empty;
-    string _temp_save_code=string.Empty;
+    string _load_id=string.Empty;
+    string _load_save_code=string.Empty;
     bool isSave_Progress=false;
     bool isLoad_Progress=false;
 
@@ -113,8 +113,8 @@ public class CloudSaveManager : MonoBehaviour {
     {
         if (isLoad_Progress == false)
         {
-            _temp_id = id;
-            _temp_save_code = save_code;
+            _load_id = id;
+            _load_save_code = save_code;
             StartCoroutine(Check_Load_SaveCode());
         }
 
@@ -124,8 +124,8 @@ public class CloudSaveManager : MonoBehaviour {
     {
         isLoad_Progress = true;
 
-        string _id = _temp_id;
-        string _save_code = _temp_save_code;
+        string _id = _load_id;
+        string _save_code = _load_save_code;
 
         WWWForm form = new WWWForm();
         form.AddField("id", _id);
@@ -185,10 +185,10 @@ public class CloudSaveManager : MonoBehaviour {
 
     IEnumerator Download_Data_From_Server(string file_name)
     {
-        string _id = _temp_id;
-        string _save_code = _temp_save_code;
+        string _id = _load_id;
+        string _save_code = _load_save_code;
 
-        string _str_address = "https://game-server.example/shiptank_save_file/" + _temp_save_code + "/" + file_name;
+        string _str_address = "https://game-server.example/shiptank_save_file/" + _load_save_code + "/" + file_name;
         WWW www = new WWW(_str_address);
 
         yield return www;
