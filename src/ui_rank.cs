@@ -96,19 +96,19 @@ public class ui_rank : MonoBehaviour
             reply += receiv_text[i];
         }
 
-        string[] value = reply.Split('@');
+        string[] fields = reply.Split('@');
         // A failed request, or an id with no rank yet, leaves my rank as it is.
-        if (www.isNetworkError || www.isHttpError || value.Length < 6)
+        if (www.isNetworkError || www.isHttpError || fields.Length < 6)
         {
             Debug.Log(www.error);
             yield break;
         }
-        string id = value[0];
-        float attack_percent = float.Parse(value[1], CultureInfo.InvariantCulture);
-        string gear = value[2];
-        string grade = value[3];
-        double honor_score = double.Parse(value[4], CultureInfo.InvariantCulture);
-        int rank = int.Parse(value[5]);
+        string id = fields[0];
+        float attack_percent = float.Parse(fields[1], CultureInfo.InvariantCulture);
+        string gear = fields[2];
+        string grade = fields[3];
+        double honor_score = double.Parse(fields[4], CultureInfo.InvariantCulture);
+        int rank = int.Parse(fields[5]);
 
         set_MyRankUi(rank, attack_percent, gear, honor_score, false);
     }
