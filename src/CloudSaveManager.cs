@@ -16,8 +16,8 @@ public class CloudSaveManager : MonoBehaviour {
 
     #region variable
 
-    string _temp_id=string.Empty;
-    string _temp_save_code=string.Empty;
+    string _load_id=string.Empty;
+    string _load_save_code=string.Empty;
     bool isSave_Progress=false;
     bool isLoad_Progress=false;
 
@@ -71,18 +71,18 @@ public class CloudSaveManager : MonoBehaviour {
         {
             Debug.Log("Form upload complete!");
         }
-        string test=string.Empty;
+        string reply=string.Empty;
         for (int a = 2; a < receive_text.Length; a++)
         {
-            test = test + receive_text[a];
+            reply = reply + receive_text[a];
         }
-        if (test.Contains("complete"))
+        if (reply.Contains("complete"))
         {
             DeleteFile();
             GameManager.instance.uiManager.UI_Option.GetComponent<UI_Option>()
                  .panel_save_and_load.GetComponent<panel_option_save_load>().SetForceRestartPop();
 
-        }else if (test.Contains("no_id"))
+        }else if (reply.Contains("no_id"))
         {
             GameManager.instance.uiManager.UI_Option.GetComponent<UI_Option>()
                  .panel_save_and_load.GetComponent<panel_option_save_load>().ReturnTo_SaveLoadPanel();
@@ -90,7 +90,7 @@ public class CloudSaveManager : MonoBehaviour {
 
             GameManager.instance.uiManager.UI_Option.GetComponent<UI_Option>()
                  .panel_save_and_load.GetComponent<panel_option_save_load>().
-                 SetWarningSign(2);
+                 SetWarningSign((int)option_warning_tag.no_exist_id);
         }      
     }
     public void DeleteAllData()
@@ -113,8 +113,8 @@ public class CloudSaveManager : MonoBehaviour {
     {
         if (isLoad_Progress == false)
         {
-            _temp_id = id;
-            _temp_save_code = save_code;
+            _load_id = id;
+            _load_save_code = save_code;
             StartCoroutine(Check_Load_SaveCode());
         }
 
@@ -124,8 +124,8 @@ public class CloudSaveManager : MonoBehaviour {
     {
         isLoad_Progress = true;
 
-        string _id = _temp_id;
-        string _save_code = _temp_save_code;
+        string _id = _load_id;
+        string _save_code = _load_save_code;
 
         WWWForm form = new WWWForm();
         form.AddField("id", _id);
@@ -142,28 +142,28 @@ public class CloudSaveManager : MonoBehaviour {
         {
             Debug.Log("Form upload complete!");
         }
-        string test=string.Empty;
+        string reply=string.Empty;
         for (int a = 2; a < receive_text.Length; a++)
         {
-            test = test + receive_text[a];
+            reply = reply + receive_text[a];
         }
-        if (test.Contains("success"))
+        if (reply.Contains("success"))
         {
             GameManager.instance.uiManager.UI_Option.GetComponent<UI_Option>()
                  .panel_save_and_load.GetComponent<panel_option_save_load>().SetLoadPop();
             GetMySaveData();
         }
-        else if (test.Contains("exist"))
+        else if (reply.Contains("exist"))
         {
             GameManager.instance.uiManager.UI_Option.GetComponent<UI_Option>()
                  .panel_save_and_load.GetComponent<panel_option_save_load>().
-                 SetWarningSign(0);
+                 SetWarningSign((int)option_warning_tag.using_device);
 
-        }else if (test.Contains("fail"))
+        }else if (reply.Contains("fail"))
         {
             GameManager.instance.uiManager.UI_Option.GetComponent<UI_Option>()
                  .panel_save_and_load.GetComponent<panel_option_save_load>().
-                 SetWarningSign(2);
+                 SetWarningSign((int)option_warning_tag.no_exist_id);
         }
         isLoad_Progress = false;
     }
@@ -185,10 +185,10 @@ public class CloudSaveManager : MonoBehaviour {
 
     IEnumerator Download_Data_From_Server(string file_name)
     {
-        string _id = _temp_id;
-        string _save_code = _temp_save_code;
+        string _id = _load_id;
+        string _save_code = _load_save_code;
 
-        string _str_address = "https://game-server.example/shiptank_save_file/" + _temp_save_code + "/" + file_name;
+        string _str_address = "https://game-server.example/shiptank_save_file/" + _load_save_code + "/" + file_name;
         WWW www = new WWW(_str_address);
 
         yield return www;
@@ -245,14 +245,14 @@ public class CloudSaveManager : MonoBehaviour {
             UnityWebRequest www = UnityWebRequest.Post("game-server.example/tank_clicker_save_data_to_server.php", form);
             yield return www.SendWebRequest();
             string receiv_text = www.downloadHandler.text;
-            string test=string.Empty;
+            string reply=string.Empty;
 
             for (int a = 1; a < receiv_text.Length; a++)
             {
-                test = test + receiv_text[a];
+                reply = reply + receiv_text[a];
             }
             GameManager.instance.uiManager.UI_Option.GetComponent<UI_Option>()
-                .panel_save_and_load.GetComponent<panel_option_save_load>().SetEnable_Button(test);
+                .panel_save_and_load.GetComponent<panel_option_save_load>().SetEnable_Button(reply);
             isSave_Progress = false;
         }
     }
@@ -302,8 +302,7 @@ public class CloudSaveManager : MonoBehaviour {
 
     public string getMyDeviceId()
     {
-        string _device_id=SystemInfo.deviceUniqueIdentifier;
-        return _device_id;
+        return SystemInfo.deviceUniqueIdentifier;
     }
     byte[] ObjectToByteArray(System.Object obj)
     {
@@ -323,9 +322,7 @@ public class CloudSaveManager : MonoBehaviour {
         BinaryFormatter binForm = new BinaryFormatter();
         memStream.Write(arrBytes, 0, arrBytes.Length);
         memStream.Seek(0, SeekOrigin.Begin);
-        System.Object obj = (System.Object)binForm.Deserialize(memStream);
-
-        return obj;
+        return binForm.Deserialize(memStream);
     }
 
 

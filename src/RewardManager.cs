@@ -79,9 +79,9 @@ public class RewardManager : MonoBehaviour {
         dungeon _DungeonData = GameManager.instance.GetComponent<DungeonManager>().getDungeonData(_dungeon_number);
 
         // Gold is the dungeon's base reward times the current dungeon level.
-        float temp_reward_gold = _DungeonData.reward_gold * GameManager.instance.GetComponent<DungeonManager>().dungeon_level;
+        float reward_gold = _DungeonData.reward_gold * GameManager.instance.GetComponent<DungeonManager>().dungeon_level;
 
-        GameManager.instance.resourceManager.updateGold(temp_reward_gold, true);                  //던전 보상 골드 지급
+        GameManager.instance.resourceManager.updateGold(reward_gold, true);                  //던전 보상 골드 지급
         GameManager.instance.questManager.GetComponent<QuestManager>().UpdateQuestCondition(9, _dungeon_number, true); //퀘스트 - 현재 진행중인 던전 레벨
 
         int weaponeNumber = 0;
@@ -93,7 +93,7 @@ public class RewardManager : MonoBehaviour {
         if (premium || p_weaponeNumber != 0) {
             weaponeNumber = p_weaponeNumber;
         }
-        int temp_grade = 1;
+        int grade = 1;
         Weapone_SavedGameData _data = GameManager.instance.weaponeManager.getWeaponeSavedGameDataByWeaponeNumber(weaponeNumber);
         // Weapon number 0 means no weapon, so inventory and the weapon quest are left untouched,
         // but the gold popup still shows.
@@ -101,20 +101,20 @@ public class RewardManager : MonoBehaviour {
         { // 던전에서 합성 무기는 나오지 않아서 0으로 처리
             // The weapon starts at its saved grade and goes up one at the carriage's chance.
             if (_data != null)
-                temp_grade = _data.weapone_grade_number;
-            if (randomValue < Get_Upgrade_Grade_Percent(temp_grade, premium))
-                temp_grade++;
+                grade = _data.weapone_grade_number;
+            if (randomValue < Get_Upgrade_Grade_Percent(grade, premium))
+                grade++;
 
             //퀘스트 - 무기 획득
-            GameManager.instance.questManager.GetComponent<QuestManager>().UpdateQuestCondition(3, temp_grade, true);
+            GameManager.instance.questManager.GetComponent<QuestManager>().UpdateQuestCondition((int)quest_condition_type.WeaponeGradeGet, grade, true);
 
             GameManager.instance.weaponeManager.addWeaponeSaveGameData(
-                            weaponeNumber, temp_grade);
+                            weaponeNumber, grade);
             //새로운 것으로 설정.
             GameManager.instance.weaponeManager.Update_WeaponeAmount(weaponeNumber);
 
         }
-         Get_Weapone_Reward_animation(temp_reward_gold, weaponeNumber, temp_grade);
+         Get_Weapone_Reward_animation(reward_gold, weaponeNumber, grade);
     }
     public void getDungeonReward() {
         if (Random.Range(0.0f, 1.0f) < get_GoldCarriagePercent()) {
@@ -125,7 +125,7 @@ public class RewardManager : MonoBehaviour {
     }
     public void Get_Weapone_Reward_animation(float p_gold, int p_weapone_number, int p_future_grade) {
 
-        GameObject _npop = GameManager.instance.popupManager.setPopup(0);
+        GameObject _npop = GameManager.instance.popupManager.setPopup((int)enum_popup_tags.popup_NewWeaponeGet);
         Vector3 temp_pos = new Vector3(0f, 0f, 0f);
         _npop.transform.position = temp_pos;
         _npop.GetComponent<popup_NewWeaponeGet>().start_NewWeaponeGetAnimation(p_gold, p_weapone_number);
@@ -141,11 +141,11 @@ public class RewardManager : MonoBehaviour {
                 // Daily need types 7 and 4 are recorded under quest conditions 17 and 18.
                 if (_csvData.need_type == 7)
                 {
-                    GameManager.instance.questManager.UpdateQuestCondition(17, _csvData.need, false);
+                    GameManager.instance.questManager.UpdateQuestCondition((int)quest_condition_type.TouchCountForRepeat, _csvData.need, false);
                 }
                 else if (_csvData.need_type == 4)
                 {
-                    GameManager.instance.questManager.UpdateQuestCondition(18, _csvData.need, false);
+                    GameManager.instance.questManager.UpdateQuestCondition((int)quest_condition_type.MonsterKillCountForRepeat, _csvData.need, false);
                 }
                 else
                 {
@@ -165,21 +165,21 @@ public class RewardManager : MonoBehaviour {
             }
 
             //보상 받게 하기
-            if (_csvData.reward_type == 1)
+            if (_csvData.reward_type == (int)quest_reward_type.jewel)
             {
                 GameManager.instance.resourceManager.updateJewel(_csvData.reward, true);
             }
-            else if (_csvData.reward_type == 6)
+            else if (_csvData.reward_type == (int)quest_reward_type.gold)
             {
                 GameManager.instance.resourceManager.updateGold(_csvData.reward, true);
-            }else if (_csvData.reward_type == 7)
+            }else if (_csvData.reward_type == (int)quest_reward_type.ticket)
             {
                 // use=false adds tickets, capped at MAX_dungeon_ticket.
                 GameManager.instance.stageManager.GetSaveData.Update_DungeonTicket(_csvData.reward, false);
             }
-            else if (_csvData.reward_type == 2)
+            else if (_csvData.reward_type == (int)quest_reward_type.weapone)
             {
-                GameObject _npop = GameManager.instance.popupManager.setPopup(0);
+                GameObject _npop = GameManager.instance.popupManager.setPopup((int)enum_popup_tags.popup_NewWeaponeGet);
                 Vector3 temp_pos = new Vector3(0f, 0f, 0f);
                 _npop.transform.position = temp_pos;
 
@@ -194,12 +194,12 @@ public class RewardManager : MonoBehaviour {
                 GameManager.instance.weaponeManager.Update_WeaponeAmount(_csvData.reward);
                 GameManager.instance.weaponeManager.Save_WeaponeSavedGameData();
             }
-            else if (_csvData.reward_type == 3)
+            else if (_csvData.reward_type == (int)quest_reward_type.potion)
             {
                 // Potion ids are zero-based here, so reward 1 is potion 0.
                 GameManager.instance.potionManager.updatePotion(_csvData.reward - 1, true);
             }
-            else if (_csvData.reward_type == 5)
+            else if (_csvData.reward_type == (int)quest_reward_type.gear)
             {
                 bool getNewGear = GameManager.instance.GetComponent<GearManager>().GetGearSave.Update_GearAmount(_csvData.reward, true);  //기어 획득
                 if (getNewGear)
@@ -221,7 +221,7 @@ public class RewardManager : MonoBehaviour {
                 }
                 else
                 {
-                    GameManager.instance.questManager.UpdateQuestCondition(15, 1, true); //업적 - 에포급 획득
+                    GameManager.instance.questManager.UpdateQuestCondition((int)quest_condition_type.NormalQuestClearCount, 1, true); //업적 - 에포급 획득
                 }
                 GameManager.instance.questManager.Update_SetActiveMainQuestList();
             }

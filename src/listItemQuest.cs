@@ -27,11 +27,11 @@ public class listItemQuest : MonoBehaviour
         txt_QuestRewardPrice.text = _csvData.reward.ToString();
 
 
-        if (P_csvData.reward_type == 1)
+        if (P_csvData.reward_type == (int)quest_reward_type.jewel)
         {
             txt_QuestRewardPrice.text = NumberChanger.Get_ABC_number_no_Point(_csvData.reward);
         }
-        else if (P_csvData.reward_type == 6)
+        else if (P_csvData.reward_type == (int)quest_reward_type.gold)
         {
             txt_QuestRewardPrice.text = NumberChanger.Get_ABC_number(_csvData.reward);
         }
@@ -53,13 +53,13 @@ public class listItemQuest : MonoBehaviour
     }
     public void OnClick_WeaponeItem()
     {
-        if (_csvData.reward_type == 2)
+        if (_csvData.reward_type == (int)quest_reward_type.weapone)
         {
             GameManager.instance.uiManager.ShowSubPopup(GameManager.instance.uiManager.Popup_WeaponeInfoNormal);
             GameManager.instance.uiManager.Popup_WeaponeInfoNormal.GetComponent<popup_weapone_info>().SetWeaponeDataToUi(_csvData.reward);
             GameManager.instance.uiManager.Popup_WeaponeInfoNormal.GetComponent<popup_weapone_info>().ShowButton(false);
         }
-        else if (_csvData.reward_type == 5)
+        else if (_csvData.reward_type == (int)quest_reward_type.gear)
         {
             GameManager.instance.uiManager.ShowSubPopup(GameManager.instance.uiManager.Popup_GearInfoPopup);
             GameManager.instance.uiManager.Popup_GearInfoPopup.GetComponent<ui_Gear_GetInfoPopup>().setGearSpec(_csvData.reward);
@@ -70,7 +70,7 @@ public class listItemQuest : MonoBehaviour
         int current = GameManager.instance.questManager.get_CurValue(_csvData);
 
 
-        float temp_Successpersent = GameManager.instance.questManager.check_Condition_Complete(_csvData);
+        float progress = GameManager.instance.questManager.check_Condition_Complete(_csvData);
         int need = GameManager.instance.questManager.GetCondition(_csvData);
 
         txt_QuestCondition.text = current + "/" + need;
@@ -78,9 +78,9 @@ public class listItemQuest : MonoBehaviour
         if (_csvData.need_type == 2)
         {
             txt_QuestCondition.text = current + "/" + _csvData.need;
-            if (temp_Successpersent >= 1)
+            if (progress >= 1)
             {
-                temp_Successpersent = 1;
+                progress = 1;
                 CanGet = 1;
             }
             else
@@ -93,10 +93,10 @@ public class listItemQuest : MonoBehaviour
         //다이아 소모 퀘스트
         else if (_csvData.need_type == 20)
         {
-            if (temp_Successpersent >= 1)
+            if (progress >= 1)
             {
                 txt_QuestCondition.text = "1/1";
-                temp_Successpersent = 1;
+                progress = 1;
                 CanGet = 1;
             }
             else
@@ -119,9 +119,9 @@ public class listItemQuest : MonoBehaviour
                 txt_QuestCondition.text = _data.grade_name + "/" + _goaldata.grade_name;
             }
 
-            if (temp_Successpersent >= 1)
+            if (progress >= 1)
             {
-                temp_Successpersent = 1;
+                progress = 1;
                 CanGet = 1;
             }
             else
@@ -131,9 +131,9 @@ public class listItemQuest : MonoBehaviour
         }
         else if (_csvData.need_type == 10)
         {
-            int need_count = GameManager.instance.weaponeManager.GetComponent<WeaponeSetManager>().check_HaveSetCount(_csvData.need);
-            temp_Successpersent = (float)need_count / (float)_csvData.need_sub;
-            if (temp_Successpersent >= 1)
+            int have_count = GameManager.instance.weaponeManager.GetComponent<WeaponeSetManager>().check_HaveSetCount(_csvData.need);
+            progress = (float)have_count / (float)_csvData.need_sub;
+            if (progress >= 1)
             {
                 CanGet = 1;
             }
@@ -141,24 +141,24 @@ public class listItemQuest : MonoBehaviour
             {
                 CanGet = 0;
             }
-            txt_QuestCondition.text = need_count + "/" + _csvData.need_sub;
+            txt_QuestCondition.text = have_count + "/" + _csvData.need_sub;
 
         }
 
-        if (temp_Successpersent >= 1)
+        if (progress >= 1)
         {
             CanGet = 1;
-            temp_Successpersent = 1;
+            progress = 1;
         }
         else
         {
             CanGet = 0;
         }
-        slider_QuestProgressBar.value = temp_Successpersent;
+        slider_QuestProgressBar.value = progress;
 
         txt_QuestReward_name.gameObject.SetActive(false);
 
-        if (_csvData.reward_type == 2)
+        if (_csvData.reward_type == (int)quest_reward_type.weapone)
         {
             icon_jewel.gameObject.SetActive(false);
             txt_QuestRewardPrice.gameObject.SetActive(false);
@@ -166,25 +166,25 @@ public class listItemQuest : MonoBehaviour
             txt_QuestReward_name.text = GameManager.instance.weaponeManager.GetWeaponeData(_csvData.reward).weapone_name;
             img_QuestIcon.sprite = SpriteManager.getWeaponeThumbNailSprite(_csvData.reward);
         }
-        else if (_csvData.reward_type == 6)
+        else if (_csvData.reward_type == (int)quest_reward_type.gold)
         {
             img_QuestIcon.gameObject.SetActive(false);
             icon_jewel.sprite = SpriteManager.getEtc_ItemSprite(1);
             txt_QuestRewardPrice.color = Color.yellow;
         }
-        else if (_csvData.reward_type == 7)
+        else if (_csvData.reward_type == (int)quest_reward_type.ticket)
         {
             img_QuestIcon.gameObject.SetActive(false);
             icon_jewel.sprite = SpriteManager.getEtc_ItemSprite(3);
             txt_QuestRewardPrice.color = Color.white;
         }
-        else if (_csvData.reward_type == 3)
+        else if (_csvData.reward_type == (int)quest_reward_type.potion)
         {
             icon_jewel.gameObject.SetActive(false);
             img_QuestIcon.sprite = SpriteManager.getPotionSprite(_csvData.reward);
             txt_QuestRewardPrice.gameObject.SetActive(false);
         }
-        else if (_csvData.reward_type == 5)
+        else if (_csvData.reward_type == (int)quest_reward_type.gear)
         {
             icon_jewel.gameObject.SetActive(false);
             img_QuestIcon.sprite = SpriteManager.getGearSprite(_csvData.reward);

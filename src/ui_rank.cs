@@ -90,25 +90,25 @@ public class ui_rank : MonoBehaviour
 
         string receiv_text = www.downloadHandler.text;
 
-        string test = string.Empty;
+        string reply = string.Empty;
         for (int i = 2; i < receiv_text.Length; i++)
         {
-            test += receiv_text[i];
+            reply += receiv_text[i];
         }
 
-        string[] value = test.Split('@');
+        string[] fields = reply.Split('@');
         // A failed request, or an id with no rank yet, leaves my rank as it is.
-        if (www.isNetworkError || www.isHttpError || value.Length < 6)
+        if (www.isNetworkError || www.isHttpError || fields.Length < 6)
         {
             Debug.Log(www.error);
             yield break;
         }
-        string id = value[0];
-        float attack_percent = float.Parse(value[1], CultureInfo.InvariantCulture);
-        string gear = value[2];
-        string grade = value[3];
-        double honor_score = double.Parse(value[4], CultureInfo.InvariantCulture);
-        int rank = int.Parse(value[5]);
+        string id = fields[0];
+        float attack_percent = float.Parse(fields[1], CultureInfo.InvariantCulture);
+        string gear = fields[2];
+        string grade = fields[3];
+        double honor_score = double.Parse(fields[4], CultureInfo.InvariantCulture);
+        int rank = int.Parse(fields[5]);
 
         set_MyRankUi(rank, attack_percent, gear, honor_score, false);
     }
@@ -144,9 +144,9 @@ public class ui_rank : MonoBehaviour
                     string[] value = gear.Split('a');
                     for (int i = 0; i < value.Length - 1; i++)
                     {
-                        int temp_num = int.Parse(value[i]);
-                        if (temp_num != 0)
-                            _list.Add(temp_num);
+                        int gear_number = int.Parse(value[i]);
+                        if (gear_number != 0)
+                            _list.Add(gear_number);
                     }
 
                     for (int i = 0; i < _list.Count; i++)
@@ -175,25 +175,25 @@ public class ui_rank : MonoBehaviour
         WWW www = new WWW("ranking-server.example/tank_clicker.php");
         yield return www;
 
-        string test = string.Empty;
+        string reply = string.Empty;
         for (int i = 2; i < www.text.Length; i++)
         {
-            test += www.text[i];
+            reply += www.text[i];
         }
-        string[] value = test.Split('$');
+        string[] rows = reply.Split('$');
 
-        for (int i = 0; i < value.Length - 1; i++)
+        for (int i = 0; i < rows.Length - 1; i++)
         {
-            string[] value_2 = value[i].Split('@');
+            string[] fields = rows[i].Split('@');
 
-            int _no = int.Parse(value_2[0]);
-            string _id = value_2[1];
-            int _weapone_no = int.Parse(value_2[2]);
-            string _gear_numbers = value_2[3];
-            int _grade = int.Parse(value_2[4]);
-            float _attack_percent = float.Parse(value_2[5], CultureInfo.InvariantCulture);
-            double _honor_score = double.Parse(value_2[6], CultureInfo.InvariantCulture);
-            int _stage = int.Parse(value_2[7]);
+            int _no = int.Parse(fields[0]);
+            string _id = fields[1];
+            int _weapone_no = int.Parse(fields[2]);
+            string _gear_numbers = fields[3];
+            int _grade = int.Parse(fields[4]);
+            float _attack_percent = float.Parse(fields[5], CultureInfo.InvariantCulture);
+            double _honor_score = double.Parse(fields[6], CultureInfo.InvariantCulture);
+            int _stage = int.Parse(fields[7]);
 
 
             rank_data _data = new rank_data();
