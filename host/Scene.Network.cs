@@ -1,4 +1,4 @@
-// The network part of the main scene (jobs 15-18, 23): dungeon select, ranking, id registration, gifts,
+// The network part of the main scene: dungeon select, ranking, id registration, gifts,
 // cloud save and load, the ban screen and the gold carriage. It sets what the filler can't tell: the
 // rows that these screens instantiate, the boss status pattern icons and attack pattern values, the id
 // input field, the option popups that stand beside the save panel (it hides itself when they open), and

@@ -1,4 +1,4 @@
-// The weapon and gear part of the scene (jobs 8-10): the weapon setting screen with its five equip
+// The weapon and gear part of the scene: the weapon setting screen with its five equip
 // slots, the weapon list, the gear tab with its 12 gear slots and 2 fusion slots, the loadout A/B
 // buttons, and the row prefabs that the lists instantiate. The filler gives every element of an array
 // the one object carrying its type, so the slots are made here, each its own object.

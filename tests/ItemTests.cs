@@ -5,7 +5,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 11-14: the drill drone, potions, quests and the tutorial, and the rules they rest on.</summary>
+/// <summary>The drill drone, potions, quests and the tutorial, and the rules they rest on.</summary>
 public class ItemTests : GameTest
 {
     void StartAndCloseComment()
@@ -156,7 +156,7 @@ public class ItemTests : GameTest
         Assert.Equal("기어 탭을 누르세요", GM.uiManager.UI_Tutor_Screen_Black.GetComponent<ui_tutor_screen_black>()._object_FingerPointer.GetComponentInChildren<Text>(true).text);
     }
 
-    // Rules the jobs rest on.
+    // The rules they rest on.
 
     [Fact]
     public void TutorialRewardAddsToTheJewelsHeldAndAClearedTutorialIsNotReplayed()

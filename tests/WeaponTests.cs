@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 8-10: weapons, weapon grade-up, gear; and the rules under them.</summary>
+/// <summary>Weapons, weapon grade-up, gear; and the rules under them.</summary>
 public class WeaponTests : GameTest
 {
     void StartAndOpenWeapons()
