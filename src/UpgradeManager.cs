@@ -66,13 +66,11 @@ public class UpgradeManager : MonoBehaviour {
     public int getMaxLevel(int upgradeTag) { return m_ListEnhance_Upgrade[upgradeTag].max; }
 
     public double getSpec(int upgradeTag) {
-        double returnVal = calSpec(upgradeTag, getLevel(upgradeTag));
-        return returnVal;
+        return calSpec(upgradeTag, getLevel(upgradeTag));
     }
 
     public double getFutureSpec(int upgradeTag) {
-        double returnVal = calSpec(upgradeTag, getLevel(upgradeTag) + 1);
-        return returnVal;
+        return calSpec(upgradeTag, getLevel(upgradeTag) + 1);
     }
 
     /// <summary>
@@ -117,10 +115,10 @@ public class UpgradeManager : MonoBehaviour {
     /// True while another level can still be bought, that is, while the current level is below max.
     /// </summary>
     public bool CheckMaxLevel(int upgradeTag) {
-        int _checkNum = getMaxLevel(upgradeTag);
+        int _maxLevel = getMaxLevel(upgradeTag);
         int _upgradeLevel = getLevel(upgradeTag);
 
-        if (_checkNum > _upgradeLevel) {
+        if (_maxLevel > _upgradeLevel) {
             return true;
         }
 
@@ -136,7 +134,7 @@ public class UpgradeManager : MonoBehaviour {
             if (GameManager.instance.resourceManager.updateGold(calUpgradeMoney(upgradeTag), false)) {
                 _upgradeSaveData.upgradeWeaponeEnhanceLevel(upgradeTag);
                 
-                Invoke_Save_After_3Seconds_With_Enhance();
+                Invoke_Delayed_Save_With_Enhance();
                 return true;
             }
         }
@@ -177,7 +175,7 @@ public class UpgradeManager : MonoBehaviour {
     /// <summary>
     /// Cancelling first means rapid upgrades produce one save, 1.5 seconds after the last one.
     /// </summary>
-    public void Invoke_Save_After_3Seconds_With_Enhance() {
+    public void Invoke_Delayed_Save_With_Enhance() {
         CancelInvoke("Save_UpgradeSaveData");
         Invoke("Save_UpgradeSaveData", 1.5f);
     }
