@@ -42,7 +42,7 @@ public class EnhanceItemPanel : MonoBehaviour
         {
 			if(enhanceItemNumber ==0)
             {
-				GameManager.instance.questManager.UpdateQuestCondition(11, 1, true);
+				GameManager.instance.questManager.UpdateQuestCondition((int)quest_condition_type.AttackUpgradeLevel, 1, true);
 			}
 			update_EnhanceItemSpec();
 			GameManager.instance.player.update_my_Spec(enhanceItemNumber);

@@ -277,7 +277,7 @@ public class PotionManager : MonoBehaviour
 
         if (updatePotion(potion_name, false))
         {
-            GameManager.instance.questManager.UpdateQuestCondition(8, 1, true);
+            GameManager.instance.questManager.UpdateQuestCondition((int)quest_condition_type.PotionUseCount, 1, true);
             potion_value.isActive = true;
             active_PotionSpec(potion_name);
             // The coroutine is given CSV no - 1, so no must equal list index + 1 for the matching

@@ -89,7 +89,7 @@ public class UI_PlayerEnhance : MonoBehaviour {
 			Update_CurPlayerSpec();
 
 			// Mission -> Engine LVL.
-			GameManager.instance.questManager.UpdateQuestCondition(12, GameManager.instance.GetComponent<EngineManager>().SaveData.engineNumber, true);
+			GameManager.instance.questManager.UpdateQuestCondition((int)quest_condition_type.PlayerEngineLevel, GameManager.instance.GetComponent<EngineManager>().SaveData.engineNumber, true);
 
 			Update_All_FeeText();
 		}

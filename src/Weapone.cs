@@ -55,7 +55,7 @@ public class Weapone : MonoBehaviour {
     }
 
     /// <summary>
-    /// Test loop at 0.09 s per tap that also reports quest condition 7 for each simulated tap.
+    /// Test loop at 0.09 s per tap that also reports each simulated tap to the touch-count quest.
     /// </summary>
     IEnumerator TestAutoTouch() {
         while(true) {
@@ -63,7 +63,7 @@ public class Weapone : MonoBehaviour {
             if( !GameManager.instance.uiManager.POPUP_ON && !GameManager.instance.player._stunState)
             {
                 UpdateTouchCount();
-                GameManager.instance.questManager.UpdateQuestCondition(7, 1, true);
+                GameManager.instance.questManager.UpdateQuestCondition((int)quest_condition_type.TouchCount, 1, true);
             }
         }
     }

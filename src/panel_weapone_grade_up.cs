@@ -303,7 +303,7 @@ public class panel_weapone_grade_up : MonoBehaviour {
 		{
 			// The failure quest is updated at roll time. The success quest is updated only once
 			// the animation has finished.
-			GameManager.instance.questManager.UpdateQuestCondition (20, _curGradeData.no,true);
+			GameManager.instance.questManager.UpdateQuestCondition ((int)quest_condition_type.Weapone_Grade_Up_Fail, _curGradeData.no,true);
 
 
 			//합성 실패
@@ -336,7 +336,7 @@ public class panel_weapone_grade_up : MonoBehaviour {
 					{
 						//성공시 로직
 						// 퀘스트 업뎃 부분
-						GameManager.instance.questManager.GetComponent<QuestManager> ().UpdateQuestCondition (3, (_curGradeData.no + 1) , true);
+						GameManager.instance.questManager.GetComponent<QuestManager> ().UpdateQuestCondition ((int)quest_condition_type.WeaponeGradeGet, (_curGradeData.no + 1) , true);
 						// 등급 업뎃 부분
 						GameManager.instance.weaponeManager.addWeaponeSaveGameData (m_weaponeNumber, _curGradeData.no + 1);
 						GameManager.instance.networkManager.update_WeaponeGrade_ToServer (m_weaponeNumber, _curGradeData.no + 1);
