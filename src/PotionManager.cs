@@ -319,18 +319,15 @@ public class PotionManager : MonoBehaviour
         // 업그레이드 확인
         if (potion_name == 0)
         {
-            float upgrade_spec_potion = (float)GameManager.instance.upgradeManager.getSpec(7);
-            return upgrade_spec_potion;
+            return (float)GameManager.instance.upgradeManager.getSpec((int)UpgradeTag.potion_attack);
         }
         else if (potion_name == 1)
         {
-            float upgrade_spec_potion = (float)GameManager.instance.upgradeManager.getSpec(9);
-            return upgrade_spec_potion;
+            return (float)GameManager.instance.upgradeManager.getSpec((int)UpgradeTag.potion_gold);
         }
         else if (potion_name == 2)
         {
-            float upgrade_spec_potion = (float)GameManager.instance.upgradeManager.getSpec(8);
-            return upgrade_spec_potion;
+            return (float)GameManager.instance.upgradeManager.getSpec((int)UpgradeTag.potion_hyper);
         }
         else
         {
