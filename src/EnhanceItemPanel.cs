@@ -58,31 +58,31 @@ public class EnhanceItemPanel : MonoBehaviour
 		double cur_spec = upgrade_manager.getSpec(enhanceItemNumber);
 		double future_spec = upgrade_manager.getFutureSpec(enhanceItemNumber);
 
-		double legendproperty = 1.0f;
-		double premiumproperty = 1.0f;
+		double cur_spec_pumping = 1.0f;
+		double future_spec_pumping = 1.0f;
 		
 		if (enhanceItemNumber == 0)
         {
-			legendproperty *= GameManager.instance.player.get_Level_up_pumping();
-			premiumproperty *= GameManager.instance.player.get_Level_up_pumping();
-			EngineCSV_Data temp = GameManager.instance.GetComponent<EngineManager>().getCurEngineData();
-			if(temp != null)
+			cur_spec_pumping *= GameManager.instance.player.get_Level_up_pumping();
+			future_spec_pumping *= GameManager.instance.player.get_Level_up_pumping();
+			EngineCSV_Data engine_data = GameManager.instance.GetComponent<EngineManager>().getCurEngineData();
+			if(engine_data != null)
             {
-				legendproperty *= (1f + temp.attack_percent);
-				premiumproperty *= (1f + temp.attack_percent);
+				cur_spec_pumping *= (1f + engine_data.attack_percent);
+				future_spec_pumping *= (1f + engine_data.attack_percent);
 			}
 
-			int x = GameManager.instance.player.get_Cur_LevelUpPumping_GoalLevel(false);
-			int y = GameManager.instance.player.get_Cur_LevelUpPumping_GoalLevel(true);
-			int z = GameManager.instance.upgradeManager.getLevel(0);
-			float r = ((float)(z - x) / (float)(y - x));
-			txt_Enhance_Limit.text = (z-x) + "/" + (y - x);
-			txt_Level_Goal.text = (y - x)+"회 강화시 공격력 X 2";
-			slider_Enhance_Limit.value = r;
+			int last_goal = GameManager.instance.player.get_Cur_LevelUpPumping_GoalLevel(false);
+			int next_goal = GameManager.instance.player.get_Cur_LevelUpPumping_GoalLevel(true);
+			int attack_level = GameManager.instance.upgradeManager.getLevel(0);
+			float progress = ((float)(attack_level - last_goal) / (float)(next_goal - last_goal));
+			txt_Enhance_Limit.text = (attack_level-last_goal) + "/" + (next_goal - last_goal);
+			txt_Level_Goal.text = (next_goal - last_goal)+"회 강화시 공격력 X 2";
+			slider_Enhance_Limit.value = progress;
 		}
 
-		cur_spec = cur_spec * legendproperty;
-		future_spec = future_spec * premiumproperty;
+		cur_spec = cur_spec * cur_spec_pumping;
+		future_spec = future_spec * future_spec_pumping;
 
 		double spec = future_spec - cur_spec;
 
