@@ -268,8 +268,8 @@ public class panel_weapone_grade_up : MonoBehaviour {
 	{
 		for (int i = 0; i < btn_Must_Locking.Length; i++)
 		{
-			UnityEngine.UI.Button bt = btn_Must_Locking [i];
-			bt.interactable = Locking;
+			UnityEngine.UI.Button button = btn_Must_Locking [i];
+			button.interactable = Locking;
 		}
 	}
 
@@ -289,9 +289,9 @@ public class panel_weapone_grade_up : MonoBehaviour {
 		ParentButtonLocking(false);
 
 		//합성 성공확률에 따른 승급 하락 결정
-		float cp = UnityEngine.Random.Range(0.0f,1.0f);
+		float roll = UnityEngine.Random.Range(0.0f,1.0f);
 
-		if (cp <= _suc_percent) 
+		if (roll <= _suc_percent) 
 		{
 			//합성 성공
 			//애니 메이션 실행 
@@ -343,9 +343,9 @@ public class panel_weapone_grade_up : MonoBehaviour {
 
 						// SetWeaponeDataToUi may change whether the set-effect panel is visible,
 						// so its previous visibility is saved and put back.
-						bool fineee = GameManager.instance.uiManager.Popup_WeaponeInfoNormal.GetComponent<popup_weapone_info>().Panel_SetEffect.activeSelf;
+						bool setEffectShown = GameManager.instance.uiManager.Popup_WeaponeInfoNormal.GetComponent<popup_weapone_info>().Panel_SetEffect.activeSelf;
 						GameManager.instance.uiManager.Popup_WeaponeInfoNormal.GetComponent<popup_weapone_info>().SetWeaponeDataToUi(m_weaponeNumber);
-						GameManager.instance.uiManager.Popup_WeaponeInfoNormal.GetComponent<popup_weapone_info>().Panel_SetEffect.SetActive(fineee);
+						GameManager.instance.uiManager.Popup_WeaponeInfoNormal.GetComponent<popup_weapone_info>().Panel_SetEffect.SetActive(setEffectShown);
 
 						Update_WeaponePopup ();
 					} 
