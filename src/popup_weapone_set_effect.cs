@@ -137,70 +137,70 @@ public class popup_weapone_set_effect : MonoBehaviour
 
 		if (weaponeSetEffectData.set_attack_damage != 0)
 		{
-			GameObject obj2 = Instantiate (prefab_object_setWeaponeListItem);
+			GameObject attackItem = Instantiate (prefab_object_setWeaponeListItem);
 			// The value is a fraction. For example, 0.15 * 100 formatted with F0 shows "15% 증가".
-			obj2.GetComponent<Text> ().text = "공격력" + (weaponeSetEffectData.set_attack_damage*100 ).ToString("F0") + "% 증가";
-			obj2.transform.SetParent (panel_set_effect_text_list);
-			obj2.transform.localScale = new Vector3(-1,1,1);
+			attackItem.GetComponent<Text> ().text = "공격력" + (weaponeSetEffectData.set_attack_damage*100 ).ToString("F0") + "% 증가";
+			attackItem.transform.SetParent (panel_set_effect_text_list);
+			attackItem.transform.localScale = new Vector3(-1,1,1);
 
 
             if (isColor)
             {
-                obj2.GetComponent<Text>().color = Color.red;
+                attackItem.GetComponent<Text>().color = Color.red;
             }
 
-			list_setEffect_ExplainTextItem.Add (obj2);
+			list_setEffect_ExplainTextItem.Add (attackItem);
 		}
 
 
 		if (weaponeSetEffectData.set_crt_percent != 0)
 		{
-			GameObject obj3 = Instantiate (prefab_object_setWeaponeListItem);
-			obj3.GetComponent<Text> ().text = "크리티컬 확률" + (weaponeSetEffectData.set_crt_percent*100).ToString("F0") + "% 증가";
-			obj3.transform.SetParent (panel_set_effect_text_list);
-			obj3.transform.localScale = new Vector3(-1,1,1);
+			GameObject criPercentItem = Instantiate (prefab_object_setWeaponeListItem);
+			criPercentItem.GetComponent<Text> ().text = "크리티컬 확률" + (weaponeSetEffectData.set_crt_percent*100).ToString("F0") + "% 증가";
+			criPercentItem.transform.SetParent (panel_set_effect_text_list);
+			criPercentItem.transform.localScale = new Vector3(-1,1,1);
 
 
             if (isColor)
             {
-                obj3.GetComponent<Text>().color = Color.red;
+                criPercentItem.GetComponent<Text>().color = Color.red;
             }
 
-			list_setEffect_ExplainTextItem.Add (obj3);
+			list_setEffect_ExplainTextItem.Add (criPercentItem);
 		}
 
 
 		if (weaponeSetEffectData.set_crt_damage != 0)
 		{
-			GameObject obj4 = Instantiate (prefab_object_setWeaponeListItem);
-			obj4.GetComponent<Text> ().text = "크리티컬 데미지" + (weaponeSetEffectData.set_crt_damage * 100).ToString("F0") +"% 증가";
-			obj4.transform.SetParent (panel_set_effect_text_list);
-			obj4.transform.localScale = new Vector3(-1,1,1);
+			GameObject criDamageItem = Instantiate (prefab_object_setWeaponeListItem);
+			criDamageItem.GetComponent<Text> ().text = "크리티컬 데미지" + (weaponeSetEffectData.set_crt_damage * 100).ToString("F0") +"% 증가";
+			criDamageItem.transform.SetParent (panel_set_effect_text_list);
+			criDamageItem.transform.localScale = new Vector3(-1,1,1);
 
 
             if (isColor)
             {
-                obj4.GetComponent<Text>().color = Color.red;
+                criDamageItem.GetComponent<Text>().color = Color.red;
             }
 
-			list_setEffect_ExplainTextItem.Add (obj4);
+			list_setEffect_ExplainTextItem.Add (criDamageItem);
 		}
 
 
 		if (weaponeSetEffectData.multiple_hit != 0)
 		{
-			GameObject obj5 = Instantiate (prefab_object_setWeaponeListItem);
-			obj5.GetComponent<Text> ().text = "다단히트" + weaponeSetEffectData.multiple_hit + "증가";
-			obj5.transform.SetParent (panel_set_effect_text_list);
-			obj5.transform.localScale = new Vector3(-1,1,1);
+			GameObject multiHitItem = Instantiate (prefab_object_setWeaponeListItem);
+			multiHitItem.GetComponent<Text> ().text = "다단히트" + weaponeSetEffectData.multiple_hit + "증가";
+			multiHitItem.transform.SetParent (panel_set_effect_text_list);
+			multiHitItem.transform.localScale = new Vector3(-1,1,1);
 
 
             if (isColor)
             {
-                obj5.GetComponent<Text>().color = Color.red;
+                multiHitItem.GetComponent<Text>().color = Color.red;
             }
 
-			list_setEffect_ExplainTextItem.Add (obj5);
+			list_setEffect_ExplainTextItem.Add (multiHitItem);
 		}
 
 	}
