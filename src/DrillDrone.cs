@@ -60,12 +60,12 @@ public class DrillDrone : MonoBehaviour
             yield return new WaitForSeconds(summon_Term);
             for(int i =0; i < 2; i ++)
             {
-                GameObject dr = Instantiate(prefab_DrillDrone);
-                dr.AddComponent<DrillDrone>();
-                dr.GetComponent<DrillDrone>().setSpec(1);
+                GameObject babyDrone = Instantiate(prefab_DrillDrone);
+                babyDrone.AddComponent<DrillDrone>();
+                babyDrone.GetComponent<DrillDrone>().setSpec(1);
                 // Started by name so the child destroys itself after dieTime; the children never
                 // summon, because level 1 does not start summonBaby.
-                dr.GetComponent<DrillDrone>().StartCoroutine("DieTimer");
+                babyDrone.GetComponent<DrillDrone>().StartCoroutine("DieTimer");
             }
             
         }
