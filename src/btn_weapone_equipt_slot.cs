@@ -35,19 +35,19 @@ public class btn_weapone_equipt_slot : MonoBehaviour
 
     public void UpdateUi(int weaponeNumber)
     {
-        WeaponeData new_wd = GameManager.instance.weaponeManager.GetWeaponeData(weaponeNumber);
+        WeaponeData weaponeData = GameManager.instance.weaponeManager.GetWeaponeData(weaponeNumber);
         m_weaponeNumber = weaponeNumber;
         this.gameObject.GetComponent<Image>().sprite = SpriteManager.getWeaponeThumbNailSprite(m_weaponeNumber);
 
         img_grade.gameObject.SetActive(true);
-        int ws_weapone_grade = GameManager.instance.weaponeManager.getWeaponeGradeInSavedGameData(m_weaponeNumber);
+        int weaponeGrade = GameManager.instance.weaponeManager.getWeaponeGradeInSavedGameData(m_weaponeNumber);
         // The grade icon shows only for grade above 0 and type other than 5, but its sprite is
         // assigned either way.
-        if (ws_weapone_grade == 0 || new_wd.type == 5) // 무색 무기이거나 보조 무기일경우.
+        if (weaponeGrade == 0 || weaponeData.type == 5) // 무색 무기이거나 보조 무기일경우.
         {
             img_grade.gameObject.SetActive(false);
         }
-        img_grade.sprite = SpriteManager.getWeaponeGradeSprite(ws_weapone_grade);
+        img_grade.sprite = SpriteManager.getWeaponeGradeSprite(weaponeGrade);
     }
 
     public void OnSlotTouch()
