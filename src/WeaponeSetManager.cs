@@ -64,34 +64,34 @@ public class WeaponeSetManager : MonoBehaviour
     public void initWeaponeSetMaxConditionData()
     {
         
-        int endSetNumber = 0;//해당세트가 끝났는지 판단하기! 현재 세트번호
-        int setNumber = 0;//실제 보여줄 세트 마지막단계번호
+        int curSetNumber = 0;//해당세트가 끝났는지 판단하기! 현재 세트번호
+        int lastCondition = 0;//실제 보여줄 세트 마지막단계번호
         for (int i = 0; i < list_weaponeSetEffectData.Count; i++)
         {
             WeaponeSetEffectData data = list_weaponeSetEffectData[i];
-            if (endSetNumber != data.set_number)
+            if (curSetNumber != data.set_number)
             {
-                if (setNumber != 0)
+                if (lastCondition != 0)
                 {
                     WeaponeSetMaxConditionData _data = new WeaponeSetMaxConditionData();
-                    _data.setNumber = endSetNumber;
-                    _data.max_SetCondition = setNumber;
+                    _data.setNumber = curSetNumber;
+                    _data.max_SetCondition = lastCondition;
                     this.list_WeaponeSetMaxCondition.Add(_data);
                 }
-                endSetNumber = data.set_number;
-                setNumber = data.set_condition;
+                curSetNumber = data.set_number;
+                lastCondition = data.set_condition;
 
             }
             else
             {
-                setNumber = data.set_condition;
+                lastCondition = data.set_condition;
             }
         }
-        if (setNumber != 0)
+        if (lastCondition != 0)
         {
             WeaponeSetMaxConditionData _data = new WeaponeSetMaxConditionData();
-            _data.setNumber = endSetNumber;
-            _data.max_SetCondition = setNumber;
+            _data.setNumber = curSetNumber;
+            _data.max_SetCondition = lastCondition;
             this.list_WeaponeSetMaxCondition.Add(_data);
         }
    
