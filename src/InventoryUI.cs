@@ -61,7 +61,7 @@ public class InventoryUI : MonoBehaviour {
 	}
 
 	void add_ListItem(int weaponeNumber) {
-		GameObject obj = Instantiate(_prefab_ListItem_Weapone, _panel) as GameObject;
+		GameObject obj = Instantiate(_prefab_ListItem_Weapone, _panel);
 		obj.name = "inventory_item_" + weaponeNumber;
 		obj.GetComponent<listItemWeapone>().setSpec(weaponeNumber, null);
 		list_WeaponeObject.Add(obj.GetComponent<listItemWeapone>());

@@ -38,7 +38,7 @@ public class WeaponeGradeManager : MonoBehaviour
         for (int i = 0; i < list_grade_data.Count; i++)
         {
             // If numbers repeat, the first matching row wins.
-            WeaponeGradeData gradeData = list_grade_data[i] as WeaponeGradeData;
+            WeaponeGradeData gradeData = list_grade_data[i];
             if (gradeData.no == gradeNumber)
             {
                 return gradeData;

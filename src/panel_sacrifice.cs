@@ -28,7 +28,7 @@ public class panel_sacrifice : MonoBehaviour {
 			if (number == weaponeNumber)
 				continue;
 
-			GameObject obj = Instantiate(_prefab_ListItem_Weapone, _panel_List) as GameObject;
+			GameObject obj = Instantiate(_prefab_ListItem_Weapone, _panel_List);
 			obj.name = "sacri_item_" + number;
 			obj.GetComponent<listItemWeapone>().setSpec(number, this);
 			list_ListItem.Add(obj.GetComponent<listItemWeapone>());
