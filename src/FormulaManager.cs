@@ -51,10 +51,10 @@ public class FormulaManager : MonoBehaviour
         }
         else
         {
-            double _temp1 = (double)X_Factor;
+            double n = X_Factor;
             // With n = X+1: init + increase*weight*(1²+…+n²) + increase*(1+…+n) +
             // start_increase*n. For example, n = 2 gives the sums 5 and 3.
-            return_value = formulaData.init_value + (formulaData.increase * formulaData.weight) * ((_temp1 * (_temp1 + 1) * (2 * _temp1 + 1))/ 6) + (formulaData.increase * (_temp1 * (_temp1 + 1)) / 2) + (formulaData.start_increase * _temp1) ;
+            return_value = formulaData.init_value + (formulaData.increase * formulaData.weight) * ((n * (n + 1) * (2 * n + 1))/ 6) + (formulaData.increase * (n * (n + 1)) / 2) + (formulaData.start_increase * n) ;
         }
         return return_value;
     }
