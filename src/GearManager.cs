@@ -363,7 +363,7 @@ public class GearManager : MonoBehaviour
         {
             GearSpecParam temp;
             temp = new GearSpecParam();
-            temp.SpecValueType = 0;
+            temp.SpecValueType = (int)GearSpecType.attack_increase;
             temp.value = _GearData.attack_increase;
             temp.type = "float";
             list_GearSpecParam.Add(temp);
@@ -373,7 +373,7 @@ public class GearManager : MonoBehaviour
         {
             GearSpecParam temp;
             temp = new GearSpecParam();
-            temp.SpecValueType = 1;
+            temp.SpecValueType = (int)GearSpecType.critical_percent_increase;
             temp.value = _GearData.critical_percent_increase;
             temp.type = "float";
             list_GearSpecParam.Add(temp);
@@ -383,7 +383,7 @@ public class GearManager : MonoBehaviour
         {
             GearSpecParam temp;
             temp = new GearSpecParam();
-            temp.SpecValueType = 2;
+            temp.SpecValueType = (int)GearSpecType.critical_damage_increase;
             temp.value = _GearData.critical_damage_increase;
             temp.type = "float";
             list_GearSpecParam.Add(temp);
@@ -393,7 +393,7 @@ public class GearManager : MonoBehaviour
         {
             GearSpecParam temp;
             temp = new GearSpecParam();
-            temp.SpecValueType = 3;
+            temp.SpecValueType = (int)GearSpecType.multi_hit_increase;
             temp.value = _GearData.multi_hit_increase;
             temp.type = "int";
             list_GearSpecParam.Add(temp);
@@ -403,7 +403,7 @@ public class GearManager : MonoBehaviour
         {
             GearSpecParam temp;
             temp = new GearSpecParam();
-            temp.SpecValueType = 4;
+            temp.SpecValueType = (int)GearSpecType.touch_count_decrease;
             temp.value = _GearData.touch_count_decrease;
             temp.type = "int";
             list_GearSpecParam.Add(temp);
@@ -413,7 +413,7 @@ public class GearManager : MonoBehaviour
         {
             GearSpecParam temp;
             temp = new GearSpecParam();
-            temp.SpecValueType = 5;
+            temp.SpecValueType = (int)GearSpecType.bullet_speed_increase;
             temp.value = _GearData.bullet_speed_increase;
             temp.type = "float";
             list_GearSpecParam.Add(temp);
@@ -524,11 +524,11 @@ public class GearManager : MonoBehaviour
                 if (_gearSpecParam.type == "int")
                 {
                     returnString += (int)_gearSpecParam.value;
-                    if(_gearSpecParam.SpecValueType == 4)
+                    if(_gearSpecParam.SpecValueType == (int)GearSpecType.touch_count_decrease)
                     {
                         returnString += "번";
                     }
-                    else if (_gearSpecParam.SpecValueType == 3)
+                    else if (_gearSpecParam.SpecValueType == (int)GearSpecType.multi_hit_increase)
                     {
                         returnString += "회";
                     }
