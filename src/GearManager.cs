@@ -462,7 +462,7 @@ public class GearManager : MonoBehaviour
     }
     public float get_MixingPercent(int GearNumber)
     {
-        float drawing_percent = 0f;
+        float mixing_percent = 0f;
 
         GearCsvData neededData;
         neededData = GetGearCsvData(GearNumber);
@@ -486,17 +486,17 @@ public class GearManager : MonoBehaviour
 
         if (totalIndex == 0 || neededData.value == 0)
         {
-            drawing_percent = 0;
+            mixing_percent = 0;
         }
         else
         {
-            drawing_percent = basePercent * percent;
+            mixing_percent = basePercent * percent;
 
         }
 
 
 
-        return drawing_percent;
+        return mixing_percent;
     }
 
     public string getGearContentString (GearCsvData _data)
@@ -515,9 +515,9 @@ public class GearManager : MonoBehaviour
         int indexNum = 0;
         for (int i = 0; i < content.Length; i++)
         {
-            char num = content[i];
+            char letter = content[i];
 
-            if( num == '@')
+            if( letter == '@')
             {
                 GearSpecParam _gearSpecParam = list_gearSpecParam[indexNum];
 
@@ -546,7 +546,7 @@ public class GearManager : MonoBehaviour
             }
             else
             {
-                returnString += num;
+                returnString += letter;
             }
 
         }
