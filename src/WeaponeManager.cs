@@ -394,17 +394,17 @@ public class WeaponeManager : MonoBehaviour
     /// </summary>
     public List<WeaponeData> getWeaponeDataListBySetNumber(int setNumber)
     {
-        List<WeaponeData> _returnLsit = new List<WeaponeData>();
+        List<WeaponeData> _returnList = new List<WeaponeData>();
 
         for (int i = 0; i < list_weapone_spec_data.Count; i++)
         {
             if (list_weapone_spec_data[i].weapone_set_number == setNumber)
             {
-                _returnLsit.Add(list_weapone_spec_data[i]);
+                _returnList.Add(list_weapone_spec_data[i]);
             }
         }
 
-        return _returnLsit;
+        return _returnList;
     }
 
     /// <summary>
