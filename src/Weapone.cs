@@ -24,11 +24,10 @@ public class Weapone : MonoBehaviour {
 	private Color _fadeOutColor = new Color();
 	bool down = true;
 
-    private Vector3 start_local_position;
+    private Vector3 start_position;
 	// Use this for initialization
 	void Start () {
-        // Despite the name, this stores the world position, not the local one.
-        this.start_local_position = gameObject.transform.position;
+        this.start_position = gameObject.transform.position;
 
         // Type 4 weapons fire on their own timer; any other type gets the fast auto-touch loop
         // only when the test flag is on.
