@@ -42,10 +42,10 @@ public class popup_NewWeaponeGet : MonoBehaviour
             txt_Alert_WeaponeGetFail.gameObject.SetActive(true);
             int _value = Random.Range(1, 5);
 
-            int per = Random.Range(0, 3);
+            int bonusType = Random.Range(0, 3);
 
             img_weapone.gameObject.SetActive(false);
-            if (per == 0) //골드
+            if (bonusType == 0) //골드
             {
                 img_weapone.sprite = SpriteManager.getEtc_ItemSprite(1);
                 img_weapone.SetNativeSize();
@@ -54,7 +54,7 @@ public class popup_NewWeaponeGet : MonoBehaviour
                 setBonusPanel(1, reward_gold);
                 GameManager.instance.resourceManager.updateGold(reward_gold, true);
             }
-            else if (per == 1)//보석
+            else if (bonusType == 1)//보석
             {
                 img_weapone.sprite = SpriteManager.getEtc_ItemSprite(2);
                 img_weapone.SetNativeSize();
