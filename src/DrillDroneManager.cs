@@ -179,8 +179,7 @@ public class DrillDroneManager : MonoBehaviour {
         {
             try
             {
-                DrillDroneSaveData saveData = JsonUtility.FromJson<DrillDroneSaveData>(File.ReadAllText(Application.persistentDataPath + "/drillDroneSaveData.gd"));
-                return saveData;
+                return JsonUtility.FromJson<DrillDroneSaveData>(File.ReadAllText(Application.persistentDataPath + "/drillDroneSaveData.gd"));
             }
             catch (System.ArgumentException)
             {

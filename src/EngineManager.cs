@@ -53,8 +53,7 @@ public class EngineManager : MonoBehaviour
 
     public EngineCSV_Data getCurEngineData()
     {
-        EngineCSV_Data _engine_data = getEngineData(SaveData.engineNumber);
-         return _engine_data;
+        return getEngineData(SaveData.engineNumber);
     }
     public EngineCSV_Data getEngineData(int engineNumber)
     {
@@ -124,8 +123,7 @@ public class EngineManager : MonoBehaviour
             FileStream file = File.Open(Application.persistentDataPath + "/engineSaveData.gd", FileMode.Open);
             try
             {
-                EngineSaveData saveData = bf.Deserialize(file) as EngineSaveData;
-                return saveData;
+                return bf.Deserialize(file) as EngineSaveData;
             }
             catch (System.Runtime.Serialization.SerializationException)
             {

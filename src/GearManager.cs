@@ -312,9 +312,7 @@ public class GearManager : MonoBehaviour
                            + "/gearSaveData.gd", FileMode.Open);
             try
             {
-                GearSave data = bf.Deserialize(file) as GearSave;
-
-                return data;
+                return bf.Deserialize(file) as GearSave;
             }
             catch (System.Runtime.Serialization.SerializationException)
             {
@@ -501,11 +499,7 @@ public class GearManager : MonoBehaviour
 
     public string getGearContentString (GearCsvData _data)
     {
-        string modifiedString = string.Empty;
-
-        modifiedString = getModifiedExplain(_data.content, GetSpecParams(_data));
-
-        return modifiedString;
+        return getModifiedExplain(_data.content, GetSpecParams(_data));
     }
 
     public string getModifiedExplain (string content, List<GearSpecParam> list_gearSpecParam)

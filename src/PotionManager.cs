@@ -402,8 +402,7 @@ public class PotionManager : MonoBehaviour
         {
             try
             {
-                PotionSaveData saveData = JsonUtility.FromJson<PotionSaveData>(File.ReadAllText(Application.persistentDataPath + "/loadPotionSaveData.gd"));
-                return saveData;
+                return JsonUtility.FromJson<PotionSaveData>(File.ReadAllText(Application.persistentDataPath + "/loadPotionSaveData.gd"));
             }
             catch (System.ArgumentException)
             {

@@ -161,8 +161,7 @@ public class UpgradeManager : MonoBehaviour {
             // The binder accepts only UpgradeSaveData and int[]. Any other type in the file throws
             // SerializationException; then, as for a corrupt file, it loads as no save.
             try {
-                UpgradeSaveData _save = bin.Deserialize(file) as UpgradeSaveData;
-                return _save;
+                return bin.Deserialize(file) as UpgradeSaveData;
             } catch (System.Runtime.Serialization.SerializationException) {
                 return null;
             } finally {

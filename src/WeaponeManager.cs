@@ -516,8 +516,7 @@ public class WeaponeManager : MonoBehaviour
             FileStream file = File.Open(Application.persistentDataPath + "/weaponeSaveGameData.gd", FileMode.Open);
             try
             {
-                List<Weapone_SavedGameData> return_data = bf.Deserialize(file) as List<Weapone_SavedGameData>;
-                return return_data;
+                return bf.Deserialize(file) as List<Weapone_SavedGameData>;
             }
             catch (SerializationException)
             {
@@ -562,8 +561,7 @@ public class WeaponeManager : MonoBehaviour
             FileStream file = File.Open(Application.persistentDataPath + "/weaponeSlotData.gd", FileMode.Open);
             try
             {
-                WeaponeSlotParentData return_data = bf.Deserialize(file) as WeaponeSlotParentData;
-                return return_data;
+                return bf.Deserialize(file) as WeaponeSlotParentData;
             }
             catch (SerializationException)
             {

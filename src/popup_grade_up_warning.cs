@@ -37,12 +37,9 @@ public class popup_grade_up_warning : MonoBehaviour
 
 	public float Get_SucPercent()
 	{
-		float result = 0;
 		// The bonus multiplies the base chance; it is not added to it. For example, a base of 0.3
 		// with a 0.5 bonus gives 0.3 + 0.15 = 0.45.
-		result = ori_percent + ((ori_percent) * buff_percent);
-
-		return result;
+		return ori_percent + ((ori_percent) * buff_percent);
 	}
 
 	public void Update_Suc_PercentText(float p_buff_percent)
