@@ -157,10 +157,10 @@ public class DrillDroneManager : MonoBehaviour {
         
         _drillDrone = Instantiate(_prefabDrillDrones[_saveData.drillDrone_Level - 1]);
         _drillDrone.AddComponent<DrillDrone>();
-        DrillDrone tempDrill = _drillDrone.GetComponent<DrillDrone>();
-        tempDrill.setSpec(_saveData.drillDrone_Level);
+        DrillDrone mainDrone = _drillDrone.GetComponent<DrillDrone>();
+        mainDrone.setSpec(_saveData.drillDrone_Level);
         // Summoned helpers always use the level-1 prefab, whatever the current level is.
-        tempDrill.prefab_DrillDrone = _prefabDrillDrones[0];
+        mainDrone.prefab_DrillDrone = _prefabDrillDrones[0];
 
     }
 

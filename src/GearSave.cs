@@ -263,11 +263,11 @@ public class GearSave
 
         for (int index = StartGearSlotNumber; index < StartGearSlotNumber + 3; index++)
         {
-            GearSlotData temp = GetGearSlotData(index + 1);
+            GearSlotData slotData = GetGearSlotData(index + 1);
 
-            if (temp != null)
+            if (slotData != null)
             {
-                p_list.Add(temp);
+                p_list.Add(slotData);
             }
         }
 

@@ -105,10 +105,10 @@ public class UI_weaponeSetting : MonoBehaviour {
 
 		// Slot -  Uppdate Tutorial Button.
 		for (int i = 0; i < weapone_equipt_slots.Length; i++) {
-			Button_Tutor_SetUp set = weapone_equipt_slots[i].GetComponent<Button_Tutor_SetUp>();
+			Button_Tutor_SetUp tutorSetUp = weapone_equipt_slots[i].GetComponent<Button_Tutor_SetUp>();
 			// Not every slot button has a tutorial setup component, so missing ones are skipped.
-			if (set != null)
-				set.UpdateDataToTutorialManager();
+			if (tutorSetUp != null)
+				tutorSetUp.UpdateDataToTutorialManager();
 		}
 
 

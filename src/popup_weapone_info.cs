@@ -165,9 +165,9 @@ public class popup_weapone_info : MonoBehaviour
             ShowSubExit(false);
         }
         ui_panel_grade_enhance.gameObject.GetComponent<panel_weapone_grade_up>().setGradePanel(weaponeNumber);
-        Button[] bts = { btn_Equipt, btn_Exit, btn_Release };
+        Button[] lockButtons = { btn_Equipt, btn_Exit, btn_Release };
         // These buttons are handed to the upgrade panel as the ones it must lock.
-        ui_panel_grade_enhance.gameObject.GetComponent<panel_weapone_grade_up>().btn_Must_Locking = bts;
+        ui_panel_grade_enhance.gameObject.GetComponent<panel_weapone_grade_up>().btn_Must_Locking = lockButtons;
 
 
     }
