@@ -97,7 +97,7 @@ public class List_Item_Gear : MonoBehaviour {
     GearAmountData _gearAmountData = GameManager.instance.GetComponent<GearManager>().GetGearSave.GetGearAmountData(GearNumber);
     if(_gearAmountData != null) {
       //장착된 기어 개수를 뺀다.
-      int curEquiptAmount = _gearAmountData.amount - GameManager.instance.GetComponent<GearManager>().GetGearSave.get_CurEquiptedGearAmount(_GearData.no);
+      int freeAmount = _gearAmountData.amount - GameManager.instance.GetComponent<GearManager>().GetGearSave.get_CurEquiptedGearAmount(_GearData.no);
 
       //합성슬롯일때
       if (GameManager.instance.uiManager.Ui_WeaponeSetting.GetComponent<UI_weaponeSetting>().ui_gear_setting.GetComponent<UI_Gear_Setting>()._SlotMode == false) {
@@ -120,7 +120,7 @@ public class List_Item_Gear : MonoBehaviour {
         // In equip mode the row stays usable while owned, showing copies left after equipped ones
         // over the total.
         setEnableButton(true);
-        txt_amount.text = curEquiptAmount + "/" + _gearAmountData.amount.ToString();
+        txt_amount.text = freeAmount + "/" + _gearAmountData.amount.ToString();
       }
 
       // Runs after both branches, so a zero amount always disables the row.
