@@ -1,173 +1,256 @@
-using UnityEngine;
 using System.Collections.Generic;
+using UnityEngine;
+using System;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.IO;
+using System.Globalization;
+using System.Security.Cryptography;
 
-[System.Serializable]
-public class LuckyGearSpec
+public class GearManager : MonoBehaviour
 {
-    public float _activePercent;
-    public float _min_damagePercent;  
-    public float _max_damagePercent;  
+    [HideInInspector]
+    public List<GearCsvData> list_GearData;
+    public List<Dictionary<string, object>> gear_csv_data;
+    private GearSave _gearSaveData;
+    private bool first = false;
 
-    public LuckyGearSpec()
+    public float GearFee = 200;
+
+    public GearSave GetGearSave
     {
-        _activePercent = 0f;
-        _min_damagePercent = 0f;
-        _max_damagePercent = 0f;
-    }
-    
-}
-[System.Serializable]
-public class ElecGearSpec
-{
-    public float _activePercent;
-    public float _elec_Pumping_Dmg_Percent;  
-
-    public ElecGearSpec()
-    {
-        _activePercent = 0f;
-        _elec_Pumping_Dmg_Percent = 0f;
-    }
-    
-}
-/// <summary>
-/// How many copies of gear Number are owned.
-/// </summary>
-[System.Serializable]
-public class GearAmountData
-{
-    public int Number;
-    public int amount;
-}
-
-/// <summary>
-/// GearNumber 0 marks a slot emptied by RemoveGearInSlot. The entry itself stays in the list.
-/// </summary>
-[System.Serializable]
-public class GearSlotData
-{
-    public int SlotNumber;
-    public int GearNumber;
-}
-
-/// <summary>
-/// Owned gear counts plus two slot layouts. The active layout is A when the weapon slot parent
-/// reports 1, otherwise B.
-/// </summary>
-[System.Serializable]
-public class GearSave
-{
-
-    public List<GearAmountData> list_GearAmountData ;
-
-
-    public List<GearSlotData> list_gear_slot_status_A ;
-    public List<GearSlotData> list_gear_slot_status_B ;
-
-
-
-    public GearSave()
-    {
-        list_GearAmountData = new List<GearAmountData>();
-
-        list_gear_slot_status_A = new List<GearSlotData>();
-        list_gear_slot_status_B = new List<GearSlotData>();
-    }
-
-    public List<GearSlotData> getListGearSlotData()
-    {
-        // Needs GameManager.instance and its weaponeManager to be set.
-        if (GameManager.instance.weaponeManager._slotParentData.getSlotNumber() == 1)
+        get
         {
-            return list_gear_slot_status_A;
-        }
-        else
-        {
-            return list_gear_slot_status_B;
+            return _gearSaveData;
         }
     }
 
-
-    /// <summary>
-    /// Largest count of this gear equipped in either layout, e.g. 2 in A and 1 in B gives 2.
-    /// </summary>
-    public int GetMaxAlreadyEquiptAmount_InBothSlot(int GearNumber)
+    private void Awake()
     {
-        int A = get_CurEquiptedGearAmount(list_gear_slot_status_A , GearNumber);
-        int B = get_CurEquiptedGearAmount(list_gear_slot_status_B, GearNumber);
-
-        if (A > B)
+        setGearData();
+        _gearSaveData = LoadGearSaveData();
+        if ( _gearSaveData == null)
         {
-            return A;
-        }else
-        {
-            return B;
+            _gearSaveData = new GearSave();
+            first = true;
         }
-
-
+        
     }
 
-    public int get_CurEquiptedGearAmount(List<GearSlotData> p_list, int gearNumber)
+    private void Start()
     {
-        int amount = 0;
-        for (int index = 0; index < p_list.Count; index++)
+        if (first)
         {
-            GearSlotData gearSlotData = p_list[index];
-            if (gearSlotData.GearNumber == gearNumber)
+            _gearSaveData.Update_GearAmount(1, true);
+            _gearSaveData.Update_GearAmount(1, true);
+            _gearSaveData.Update_GearAmount(2, true);
+            _gearSaveData.Update_GearAmount(2, true);
+            InvokeStart_SaveGearData();
+        }
+    }
+
+    public void setGearData()
+    {
+        gear_csv_data = CSVReader.Read("gear");
+        list_GearData = new List<GearCsvData>();
+
+        for (int i = 0; i < gear_csv_data.Count; i++)
+        {
+
+            Dictionary<string, object> now_gear_csv_data = gear_csv_data[i];
+
+            GearCsvData now_gear_data = new GearCsvData();
+
+            now_gear_data.no = int.Parse(now_gear_csv_data["no"].ToString());
+            now_gear_data.name = now_gear_csv_data["name"].ToString();
+            now_gear_data.grade = int.Parse(now_gear_csv_data["grade"].ToString());
+            now_gear_data.value = float.Parse(now_gear_csv_data["value"].ToString(), CultureInfo.InvariantCulture);
+            now_gear_data.content = now_gear_csv_data["content"].ToString();
+            now_gear_data.weapone_number = now_gear_csv_data["weapone_number"].ToString();
+            now_gear_data.attack_increase = float.Parse(now_gear_csv_data["attack_increase"].ToString(), CultureInfo.InvariantCulture);
+            now_gear_data.critical_percent_increase = float.Parse(now_gear_csv_data["critical_percent_increase"].ToString(), CultureInfo.InvariantCulture);
+            now_gear_data.critical_damage_increase = float.Parse(now_gear_csv_data["critical_damage_increase"].ToString(), CultureInfo.InvariantCulture);
+            now_gear_data.multi_hit_increase = int.Parse(now_gear_csv_data["multi_hit_increase"].ToString());
+            now_gear_data.touch_count_decrease = int.Parse(now_gear_csv_data["touch_count_decrease"].ToString());
+            now_gear_data.bullet_speed_increase = float.Parse(now_gear_csv_data["bullet_speed_increase"].ToString(), CultureInfo.InvariantCulture);
+            now_gear_data.attack_type_plus = int.Parse(now_gear_csv_data["attack_type_plus"].ToString());
+            now_gear_data.attack_type_plus_ability = float.Parse(now_gear_csv_data["attack_type_plus_ability"].ToString(), CultureInfo.InvariantCulture);
+            now_gear_data.special_type = int.Parse(now_gear_csv_data["special_type"].ToString());
+            now_gear_data.special_ability = int.Parse(now_gear_csv_data["special_ability"].ToString());
+            
+        
+            list_GearData.Add(now_gear_data);
+
+        }
+    }    
+
+    public GearCsvData GetGearCsvData(int gearNumber)
+    {
+        for (int i = 0; i < list_GearData.Count; i++)
+        {
+            GearCsvData _gearCsvData = list_GearData[i];
+            if (_gearCsvData.no == gearNumber)
             {
-                amount++;
+                return _gearCsvData;
             }
         }
-        return amount;
+        return null;
     }
 
-
-    /// <summary>
-    /// Returns null for gear that was never owned.
-    /// </summary>
-    public GearAmountData GetGearAmountData(int GearNumber)
+    //일반 티어 등급별 확률
+    public float get_BuyGearPercentByGrade(int Grade)
     {
-        for (int index = 0; index < list_GearAmountData.Count; index++)
+        float[] grade_Percent = new[] { 0.001f, 0.005f, 0.03f, 0.11f, 0.85f , 0.004f };
+
+
+        return grade_Percent[Grade - 1];
+    }
+
+    //일반 유물 구매로 나올 유물 등급 뽑기
+    public int getBuyGradeNumber()
+    {
+        int buyGradeNumber = 5;
+        float basePoint = UnityEngine.Random.Range(0f, 1f);
+        float pickPoint = 0f;
+
+        for (int i = 0; i < 6; i++)
         {
-            GearAmountData gearAmountData = list_GearAmountData[index];
-            if (gearAmountData.Number == GearNumber)
+            pickPoint += get_BuyGearPercentByGrade(i + 1);
+            if (basePoint < pickPoint)
             {
-                return gearAmountData;
+                buyGradeNumber = i + 1;
+                break;
+            }
+        }
+
+        return buyGradeNumber;
+    }
+
+    // 유물 구매시 확률 공식 따름
+    public GearCsvData pickGearByGradeNumber(int gradeNumber)
+    {
+        List<GearCsvData> list_ByGrade = new List<GearCsvData>();
+        int totalIndex = 0;
+        for (int i = 0; i < list_GearData.Count; i++)
+        {
+            GearCsvData _gearData = list_GearData[i];
+            if (_gearData.grade == gradeNumber)
+            {
+                totalIndex += (int)_gearData.value;
+                list_ByGrade.Add(_gearData);
+            }
+        }
+
+        float basePoint = UnityEngine.Random.Range(0f, 1f);
+        float pickPoint = 0f;
+
+        for (int i = 0; i < list_ByGrade.Count; i++)
+        {
+            GearCsvData _gearData = list_ByGrade[i];
+            pickPoint += (_gearData.value / totalIndex);
+            if (basePoint < pickPoint)
+            {
+                return _gearData;
             }
         }
 
         return null;
+
     }
 
-    /// <summary>
-    /// Counts only the active layout.
-    /// </summary>
-    public int get_CurEquiptedGearAmount(int GearNumber)
+    //유물 구매
+    public int buyNewGear()
     {
-        int amount = 0;
-        for (int index = 0; index < getListGearSlotData().Count; index++)
+        if (GameManager.instance.resourceManager.updateJewel(GearFee, false))
         {
-            GearSlotData gearSlotData = getListGearSlotData()[index];
-            if (gearSlotData.GearNumber == GearNumber)
+            int gradeNumber = getBuyGradeNumber();
+            GearCsvData gearData = pickGearByGradeNumber(gradeNumber);
+
+            if (gearData != null)
             {
-                amount++;
+                if (!_gearSaveData.Update_GearAmount(gearData.no, true))
+                {
+                    _gearSaveData.Update_GearAmount(1, true);
+                    InvokeStart_SaveGearData();
+                    return 1;
+                }
+                else
+                {
+                    InvokeStart_SaveGearData();
+                    return gearData.no;
+                }
+ 
             }
+            GameManager.instance.resourceManager.updateJewel(GearFee, true);
+        }
+        return 0;
+    }
+
+    //유물 합성
+    public int Mixed_NewGearByGradeNumber(int gradeNumber)
+    {
+        GearCsvData gearData = pickGearByGradeNumber(gradeNumber);
+
+        if (gearData != null)
+        {
+            _gearSaveData.Update_GearAmount(gearData.no, true);
+            InvokeStart_SaveGearData();
+            return gearData.no;
         }
 
-        return amount;
+        _gearSaveData.Update_GearAmount(1, true);
+        InvokeStart_SaveGearData();
+        return 1;
+    }
+
+    // 합성시에 사용될 확률
+    public float get_MixPercentByGrade(int grade)
+    {
+        float[] grade_Percent = new[] { 0f, 1f, 0.15f, 0.25f, 0.5f , 0.8f , 0f };
+
+        return grade_Percent[grade];
+    }
+
+    public int GetWeaponeSlotNumber(int GearSlotNumber)
+    {
+        if (GearSlotNumber >= 1 && GearSlotNumber <= 3)
+        {
+            return 5;
+        }
+        else if (GearSlotNumber >= 4 && GearSlotNumber <= 6)
+        {
+            return 2;
+        }
+        else if (GearSlotNumber >= 7 && GearSlotNumber <= 9)
+        {
+            return 1;
+        }
+        else if (GearSlotNumber >= 10 && GearSlotNumber <= 12)
+        {
+            return 3;
+        }
+
+
+        return 0;
     }
 
 
-    /// <summary>
-    /// True only when the gear is owned and fewer copies are equipped in the active layout than
-    /// owned, e.g. owning 2 with 2 equipped gives false.
-    /// </summary>
-    public bool Check_CanEquiptThisGear(int GearNumber)
+    public bool Check_Is_Overlap_SpecialGear(int slotNumber, int gearNumber)
     {
-        GearAmountData gearAmountData = GetGearAmountData(GearNumber);
+        GearCsvData gearData = GetGearCsvData(gearNumber);
 
-        if (gearAmountData != null)
+        if (gearData.weapone_number == "0")
         {
-            if (get_CurEquiptedGearAmount(GearNumber) < gearAmountData.amount)
+            return false;
+        }
+        // 해당 슬롯의 레어유물을 찾는다
+        List<GearSlotData> gearSlotDatas_ByWeaponeSlotNumber;
+        gearSlotDatas_ByWeaponeSlotNumber = _gearSaveData.GetGearSlotDatasByWeaponeSlotNumber(GetWeaponeSlotNumber(slotNumber));
+
+        for (int i = 0; i < gearSlotDatas_ByWeaponeSlotNumber.Count; i++)
+        {
+            GearSlotData _gearSlotData = gearSlotDatas_ByWeaponeSlotNumber[i];
+
+            if (_gearSlotData.GearNumber == gearNumber)
             {
                 return true;
             }
@@ -176,153 +259,296 @@ public class GearSave
         return false;
     }
 
-    /// <summary>
-    /// up adds one copy and down removes one; every change schedules a save. Down fails at 0 and
-    /// leaves the entry in place with amount 0.
-    /// </summary>
-    public bool Update_GearAmount(int GearNumber, bool up)
+    public bool EquiptGear(int slotNumber, int gearNumber)
     {
-        GearAmountData gearAmountData = GetGearAmountData(GearNumber);
-
-
-
-        if (up)
+        if (GetGearSave.Check_CanEquiptThisGear(gearNumber))
         {
-            if (gearAmountData == null)
+            if (Check_Is_Overlap_SpecialGear (slotNumber, gearNumber))
             {
-                gearAmountData = new GearAmountData();
-                gearAmountData.Number = GearNumber;
-                gearAmountData.amount = 1;
-                list_GearAmountData.Add(gearAmountData);
-            }
-            else
-            {
-                // Grade 6 gear is capped at one owned copy, and adding another returns false. A
-                // first copy enters through the null branch with amount 1.
-                if (GameManager.instance.GetComponent<GearManager>().GetGearCsvData(GearNumber).grade == 6)
-                {
-                    if (gearAmountData.amount >= 1)
-                    {
-                        return false;
-                    }
-                    else
-                    {
-                        gearAmountData.amount++;
-                    }
-                }
-                else
-                {
-                    gearAmountData.amount++;
-                }
+                GameManager.instance.uiManager.Ui_WeaponeSetting.GetComponent<UI_weaponeSetting>().ui_gear_setting.GetComponent<UI_Gear_Setting>().Show_Alert_No_Overlap_Special_Gear();
+                return false;
             }
 
+            GearSlotData _data = GetGearSave.GetGearSlotData(slotNumber);
+            GetGearSave.AddGearToSlot(slotNumber, gearNumber);
 
-            GameManager.instance.GetComponent<GearManager>().InvokeStart_SaveGearData();
+            InvokeStart_SaveGearData();
+
             return true;
-        }
-        else
-        {
-            if (gearAmountData != null)
-            {
-                if (gearAmountData.amount > 0)
-                {
-                    gearAmountData.amount--;
-                    GameManager.instance.GetComponent<GearManager>().InvokeStart_SaveGearData();
 
-                    return true;
-                }
-            }
-            return false;
         }
-
+        return false;
     }
 
-    /// <summary>
-    /// Maps a weapon slot to gear slots: 4 → 1–3, 2 → 4–6, 1 → 7–9, 3 → 10–12. Any other value uses
-    /// 1–3. Slots with no entry are skipped, so the list can hold fewer than 3.
-    /// </summary>
-    public List<GearSlotData> GetGearSlotDatasByWeaponeSlotNumber(int p_weaponeSlotNumber)
+    public void InvokeStart_SaveGearData()
     {
-        List<GearSlotData> p_list = new List<GearSlotData>();
-        int StartGearSlotNumber = 0;
-
-        if (p_weaponeSlotNumber == 4)
-        {
-            StartGearSlotNumber = 0;
-        }else if(p_weaponeSlotNumber == 2)
-        {
-            StartGearSlotNumber = 3;
-        }else if(p_weaponeSlotNumber == 1)
-        {
-            StartGearSlotNumber = 6;
-        }else if(p_weaponeSlotNumber == 3)
-        {
-            StartGearSlotNumber = 9;
-        }
-
-
-        for (int index = StartGearSlotNumber; index < StartGearSlotNumber + 3; index++)
-        {
-            GearSlotData temp = GetGearSlotData(index + 1);
-
-            if (temp != null)
-            {
-                p_list.Add(temp);
-            }
-        }
-
-        return p_list;
+        CancelInvoke("Save_GearData");
+        Invoke("Save_GearData", 1f);
     }
 
-    public GearSlotData GetGearSlotData(int p_SlotNumber)
+    public void Save_GearData()
     {
-        for (int index = 0; index < getListGearSlotData().Count; index++)
+        if (GameManager.instance.SaveLock)
         {
-            GearSlotData gearSlotData = getListGearSlotData()[index];
-            if (gearSlotData.SlotNumber == p_SlotNumber)
+            return;
+        }
+        BinaryFormatter bf = new BinaryFormatter();
+        FileStream file = File.Create(Application.persistentDataPath
+                            + "/gearSaveData.gd");
+
+        bf.Serialize(file, _gearSaveData);
+        file.Close();
+    }
+
+
+    //저장 된 유물 데이터
+    public GearSave LoadGearSaveData()
+    {
+        if (File.Exists(Application.persistentDataPath
+           + "/gearSaveData.gd"))
+        {
+            BinaryFormatter bf = new BinaryFormatter();
+            FileStream file = File.Open(Application.persistentDataPath
+                           + "/gearSaveData.gd", FileMode.Open);
+            try
             {
-                return gearSlotData;
+                return bf.Deserialize(file) as GearSave;
+            }
+            catch (System.Runtime.Serialization.SerializationException)
+            {
+                return null;
+            }
+            finally
+            {
+                file.Close();
             }
         }
-
         return null;
     }
 
-    /// <summary>
-    /// Creates the slot entry in the active layout or overwrites its gear. Owned counts are not
-    /// checked here.
-    /// </summary>
-    public void AddGearToSlot(int p_SlotNumber, int p_GearNumber)
-    {
-        GearSlotData gearSlotData = GetGearSlotData(p_SlotNumber);
 
-        if (gearSlotData == null)
+    //유물 슬롯넘버로 무기설정 슬롯넘버 반환
+    public int GearSlotToWeaponeSlot(int slotNumber)
+    {
+        if (slotNumber >= 1 && slotNumber <= 3)
         {
-            gearSlotData = new GearSlotData();
-            gearSlotData.SlotNumber = p_SlotNumber;
-            gearSlotData.GearNumber = p_GearNumber;
-            getListGearSlotData().Add(gearSlotData);
+            return 4;
+        }
+        else if (slotNumber >= 4 && slotNumber <= 6)
+        {
+            return 2;
+        }
+        else if (slotNumber >= 7 && slotNumber <= 9)
+        {
+            return 1;
+        }
+        else if (slotNumber >= 10 && slotNumber <= 12)
+        {
+            return 3;
         }
         else
         {
-            gearSlotData.GearNumber = p_GearNumber;
+            return 0;
         }
-
-    
-        GameManager.instance.GetComponent<GearManager>().InvokeStart_SaveGearData();
     }
 
-    public void RemoveGearInSlot(int SlotNumber)
+    //해당 유물의 스펙 수치들 반환
+    public List<GearSpecParam> GetSpecParams (GearCsvData _GearData)
     {
-        GearSlotData gearSlotData = GetGearSlotData(SlotNumber);
+        List<GearSpecParam> list_GearSpecParam = new List<GearSpecParam>();
 
-        if (gearSlotData != null)
+        if (_GearData.attack_increase != 0f)
         {
-            // Clears to 0 rather than removing the entry, so the slot number stays recorded.
-            gearSlotData.GearNumber = 0;
+            GearSpecParam temp;
+            temp = new GearSpecParam();
+            temp.SpecValueType = (int)GearSpecType.attack_increase;
+            temp.value = _GearData.attack_increase;
+            temp.type = "float";
+            list_GearSpecParam.Add(temp);
         }
 
-        // The save is scheduled even when no slot matched.
-        GameManager.instance.GetComponent<GearManager>().InvokeStart_SaveGearData();
+        if (_GearData.critical_percent_increase != 0f)
+        {
+            GearSpecParam temp;
+            temp = new GearSpecParam();
+            temp.SpecValueType = (int)GearSpecType.critical_percent_increase;
+            temp.value = _GearData.critical_percent_increase;
+            temp.type = "float";
+            list_GearSpecParam.Add(temp);
+        }
+
+        if (_GearData.critical_damage_increase != 0f)
+        {
+            GearSpecParam temp;
+            temp = new GearSpecParam();
+            temp.SpecValueType = (int)GearSpecType.critical_damage_increase;
+            temp.value = _GearData.critical_damage_increase;
+            temp.type = "float";
+            list_GearSpecParam.Add(temp);
+        }
+
+        if(_GearData.multi_hit_increase != 0)
+        {
+            GearSpecParam temp;
+            temp = new GearSpecParam();
+            temp.SpecValueType = (int)GearSpecType.multi_hit_increase;
+            temp.value = _GearData.multi_hit_increase;
+            temp.type = "int";
+            list_GearSpecParam.Add(temp);
+        }
+
+        if (_GearData.touch_count_decrease != 0)
+        {
+            GearSpecParam temp;
+            temp = new GearSpecParam();
+            temp.SpecValueType = (int)GearSpecType.touch_count_decrease;
+            temp.value = _GearData.touch_count_decrease;
+            temp.type = "int";
+            list_GearSpecParam.Add(temp);
+        }
+
+        if (_GearData.bullet_speed_increase != 0f)
+        {
+            GearSpecParam temp;
+            temp = new GearSpecParam();
+            temp.SpecValueType = (int)GearSpecType.bullet_speed_increase;
+            temp.value = _GearData.bullet_speed_increase;
+            temp.type = "float";
+            list_GearSpecParam.Add(temp);
+        }
+
+        return list_GearSpecParam;
     }
+
+    public float get_DrawingPercent(int GearNumber)
+    {
+        float drawing_percent = 0f;
+
+        GearCsvData neededData;
+        neededData = GetGearCsvData(GearNumber);
+
+        float basePercent = get_BuyGearPercentByGrade(neededData.grade);
+
+        List<GearCsvData> list_ByGrade = new List<GearCsvData>();
+        int totalIndex = 0;
+        for (int i = 0; i < list_GearData.Count; i++)
+        {
+            GearCsvData _gearData = list_GearData[i];
+            if (_gearData.grade == neededData.grade)
+            {
+                totalIndex += (int)_gearData.value;
+                list_ByGrade.Add(_gearData);
+            }
+        }
+
+
+        float percent = (neededData.value / totalIndex);
+
+        if (totalIndex == 0 || neededData.value == 0)
+        {
+            drawing_percent = 0;
+        }
+        else
+        {
+            drawing_percent = basePercent * percent;
+
+        }
+
+
+
+        return drawing_percent;
+    }
+    public float get_MixingPercent(int GearNumber)
+    {
+        float mixing_percent = 0f;
+
+        GearCsvData neededData;
+        neededData = GetGearCsvData(GearNumber);
+
+        float basePercent = get_MixPercentByGrade(neededData.grade);
+
+        List<GearCsvData> list_ByGrade = new List<GearCsvData>();
+        int totalIndex = 0;
+        for (int i = 0; i < list_GearData.Count; i++)
+        {
+            GearCsvData _gearData = list_GearData[i];
+            if (_gearData.grade == neededData.grade)
+            {
+                totalIndex += (int)_gearData.value;
+                list_ByGrade.Add(_gearData);
+            }
+        }
+
+
+        float percent = (neededData.value / totalIndex);
+
+        if (totalIndex == 0 || neededData.value == 0)
+        {
+            mixing_percent = 0;
+        }
+        else
+        {
+            mixing_percent = basePercent * percent;
+
+        }
+
+
+
+        return mixing_percent;
+    }
+
+    public string getGearContentString (GearCsvData _data)
+    {
+        return getModifiedExplain(_data.content, GetSpecParams(_data));
+    }
+
+    public string getModifiedExplain (string content, List<GearSpecParam> list_gearSpecParam)
+    {
+        string returnString = string.Empty;
+
+        int indexNum = 0;
+        for (int i = 0; i < content.Length; i++)
+        {
+            char letter = content[i];
+
+            if( letter == '@')
+            {
+                GearSpecParam _gearSpecParam = list_gearSpecParam[indexNum];
+
+                if (_gearSpecParam.type == "int")
+                {
+                    returnString += (int)_gearSpecParam.value;
+                    if(_gearSpecParam.SpecValueType == (int)GearSpecType.touch_count_decrease)
+                    {
+                        returnString += "번";
+                    }
+                    else if (_gearSpecParam.SpecValueType == (int)GearSpecType.multi_hit_increase)
+                    {
+                        returnString += "회";
+                    }
+                }
+                else if (_gearSpecParam.type == "float")
+                {
+                    returnString += (_gearSpecParam.value*100) +"%";
+                }
+
+                if (indexNum < list_gearSpecParam.Count - 1)
+                {
+                    indexNum++;
+                }
+
+            }
+            else
+            {
+                returnString += letter;
+            }
+
+        }
+
+
+        return returnString;
+    }
+
+
+
 }

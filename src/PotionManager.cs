@@ -277,7 +277,7 @@ public class PotionManager : MonoBehaviour
 
         if (updatePotion(potion_name, false))
         {
-            GameManager.instance.questManager.UpdateQuestCondition(8, 1, true);
+            GameManager.instance.questManager.UpdateQuestCondition((int)quest_condition_type.PotionUseCount, 1, true);
             potion_value.isActive = true;
             active_PotionSpec(potion_name);
             // The coroutine is given CSV no - 1, so no must equal list index + 1 for the matching
@@ -319,18 +319,15 @@ public class PotionManager : MonoBehaviour
         // 업그레이드 확인
         if (potion_name == 0)
         {
-            float upgrade_spec_potion = (float)GameManager.instance.upgradeManager.getSpec(7);
-            return upgrade_spec_potion;
+            return (float)GameManager.instance.upgradeManager.getSpec((int)UpgradeTag.potion_attack);
         }
         else if (potion_name == 1)
         {
-            float upgrade_spec_potion = (float)GameManager.instance.upgradeManager.getSpec(9);
-            return upgrade_spec_potion;
+            return (float)GameManager.instance.upgradeManager.getSpec((int)UpgradeTag.potion_gold);
         }
         else if (potion_name == 2)
         {
-            float upgrade_spec_potion = (float)GameManager.instance.upgradeManager.getSpec(8);
-            return upgrade_spec_potion;
+            return (float)GameManager.instance.upgradeManager.getSpec((int)UpgradeTag.potion_hyper);
         }
         else
         {
@@ -405,8 +402,7 @@ public class PotionManager : MonoBehaviour
         {
             try
             {
-                PotionSaveData saveData = JsonUtility.FromJson<PotionSaveData>(File.ReadAllText(Application.persistentDataPath + "/loadPotionSaveData.gd"));
-                return saveData;
+                return JsonUtility.FromJson<PotionSaveData>(File.ReadAllText(Application.persistentDataPath + "/loadPotionSaveData.gd"));
             }
             catch (System.ArgumentException)
             {

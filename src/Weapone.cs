@@ -24,11 +24,10 @@ public class Weapone : MonoBehaviour {
 	private Color _fadeOutColor = new Color();
 	bool down = true;
 
-    private Vector3 start_local_position;
+    private Vector3 start_position;
 	// Use this for initialization
 	void Start () {
-        // Despite the name, this stores the world position, not the local one.
-        this.start_local_position = gameObject.transform.position;
+        this.start_position = gameObject.transform.position;
 
         // Type 4 weapons fire on their own timer; any other type gets the fast auto-touch loop
         // only when the test flag is on.
@@ -55,7 +54,7 @@ public class Weapone : MonoBehaviour {
     }
 
     /// <summary>
-    /// Test loop at 0.09 s per tap that also reports quest condition 7 for each simulated tap.
+    /// Test loop at 0.09 s per tap that also reports each simulated tap to the touch-count quest.
     /// </summary>
     IEnumerator TestAutoTouch() {
         while(true) {
@@ -63,7 +62,7 @@ public class Weapone : MonoBehaviour {
             if( !GameManager.instance.uiManager.POPUP_ON && !GameManager.instance.player._stunState)
             {
                 UpdateTouchCount();
-                GameManager.instance.questManager.UpdateQuestCondition(7, 1, true);
+                GameManager.instance.questManager.UpdateQuestCondition((int)quest_condition_type.TouchCount, 1, true);
             }
         }
     }

@@ -394,17 +394,17 @@ public class WeaponeManager : MonoBehaviour
     /// </summary>
     public List<WeaponeData> getWeaponeDataListBySetNumber(int setNumber)
     {
-        List<WeaponeData> _returnLsit = new List<WeaponeData>();
+        List<WeaponeData> _returnList = new List<WeaponeData>();
 
         for (int i = 0; i < list_weapone_spec_data.Count; i++)
         {
             if (list_weapone_spec_data[i].weapone_set_number == setNumber)
             {
-                _returnLsit.Add(list_weapone_spec_data[i]);
+                _returnList.Add(list_weapone_spec_data[i]);
             }
         }
 
-        return _returnLsit;
+        return _returnList;
     }
 
     /// <summary>
@@ -516,8 +516,7 @@ public class WeaponeManager : MonoBehaviour
             FileStream file = File.Open(Application.persistentDataPath + "/weaponeSaveGameData.gd", FileMode.Open);
             try
             {
-                List<Weapone_SavedGameData> return_data = bf.Deserialize(file) as List<Weapone_SavedGameData>;
-                return return_data;
+                return bf.Deserialize(file) as List<Weapone_SavedGameData>;
             }
             catch (SerializationException)
             {
@@ -562,8 +561,7 @@ public class WeaponeManager : MonoBehaviour
             FileStream file = File.Open(Application.persistentDataPath + "/weaponeSlotData.gd", FileMode.Open);
             try
             {
-                WeaponeSlotParentData return_data = bf.Deserialize(file) as WeaponeSlotParentData;
-                return return_data;
+                return bf.Deserialize(file) as WeaponeSlotParentData;
             }
             catch (SerializationException)
             {
