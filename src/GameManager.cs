@@ -112,14 +112,14 @@ public class GameManager : MonoBehaviour
 
     public void Update()
     {
-        // Escape (the Android back key) opens popup 1 only when no popup is already shown.
+        // Escape (the Android back key) opens the exit popup only when no popup is already shown.
         if (Input.GetKeyDown(KeyCode.Escape)) {
 
             if (instance.uiManager.IsPopupOn())
             {
                 return;
             }
-            instance.popupManager.setPopup(1);
+            instance.popupManager.setPopup((int)enum_popup_tags.popup_Exit);
         }
     }
 }
