@@ -30,12 +30,12 @@ public class popup_epic_tutor : MonoBehaviour
         for (int i = 0; i < p_text.Length; i++)
         {
             yield return new WaitForSeconds(0.01f);
-            string null_text = string.Empty;
+            string shown_text = string.Empty;
             for (int x = 0; x <= i; x++)
             {
-                null_text += p_text[x];
+                shown_text += p_text[x];
             }
-            txt_tutor_content.text = null_text;
+            txt_tutor_content.text = shown_text;
         }
     }
 
