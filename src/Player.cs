@@ -364,12 +364,12 @@ public class Player : MonoBehaviour {
     }
 
     public float Cal_SumOfAllWeapones() {
-        float tempVar = 0.0f;
+        float sumOfDamage = 0.0f;
         for (int i = 0; i < list_weapone.Count; i++) {
             Weapone _tempWeapone = list_weapone[i].GetComponent<Weapone>();
-            tempVar += _tempWeapone.weapone_data.damage;
+            sumOfDamage += _tempWeapone.weapone_data.damage;
         }
-        return tempVar;
+        return sumOfDamage;
     }
 
     /* 
