@@ -138,8 +138,8 @@ public class Monster : PooledObject
     {
         gameObject.GetComponent<FontTargetObject>().Die();
 
-        GameManager.instance.questManager.UpdateQuestCondition(4, 1, true); // 몬스터 잡기
-        GameManager.instance.questManager.UpdateQuestCondition(18, 1, true); // 몬스터 잡기
+        GameManager.instance.questManager.UpdateQuestCondition((int)quest_condition_type.MonsterKillCount, 1, true); // 몬스터 잡기
+        GameManager.instance.questManager.UpdateQuestCondition((int)quest_condition_type.MonsterKillCountForRepeat, 1, true); // 몬스터 잡기
         GameManager.instance.resourceManager.updateGold(GameManager.instance.stageManager.calStageGetGold(), true);
         GameManager.instance.effectManager.setRewardEffect(this.transform.position, GameManager.instance.effectManager.Money_ReturnPos.transform.position, GameManager.instance.stageManager.calStageGetGold(), 1);
         _die = true;

@@ -145,8 +145,8 @@ public class Player : MonoBehaviour {
                     // double touch check!
                     if (touch_lock == false) {
                         StartCoroutine(nameof(Start_LockTimer));
-                        GameManager.instance.questManager.UpdateQuestCondition(7, 1, true);
-                        GameManager.instance.questManager.UpdateQuestCondition(17, 1, true);
+                        GameManager.instance.questManager.UpdateQuestCondition((int)quest_condition_type.TouchCount, 1, true);
+                        GameManager.instance.questManager.UpdateQuestCondition((int)quest_condition_type.TouchCountForRepeat, 1, true);
                         // Tap firing checks only the managed screen flag, whereas the timer also
                         // stops for sub popups.
                         if (GameManager.instance.uiManager.POPUP_ON == false && GameManager.instance.player._stunState == false) {

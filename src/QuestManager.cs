@@ -336,7 +336,7 @@ public class QuestManager : MonoBehaviour
 		while (true)
 		{
 			yield return new WaitForSeconds(3);
-			UpdateQuestCondition(1, 3, true);
+			UpdateQuestCondition((int)quest_condition_type.playTime, 3, true);
 			SaveQuestConditionData();
 		}
 	}

@@ -231,7 +231,7 @@ public class StageManager : MonoBehaviour {
 		{
 			GameManager.instance.GetComponent<DungeonManager>().SuccessDungeonClear();
 
-			GameManager.instance.questManager.UpdateQuestCondition(6, 1, true);
+			GameManager.instance.questManager.UpdateQuestCondition((int)quest_condition_type.DungeonClearCount, 1, true);
 
 
 			if(GameManager.instance.GetComponent<DungeonManager>().stage_up_flag)
@@ -272,7 +272,7 @@ public class StageManager : MonoBehaviour {
 
 		this.init_MonsterHealthPumpingSpec(this.GetSaveData.CurStage);
 
-		GameManager.instance.questManager.UpdateQuestCondition(5, _saveData.CurStage - 1, true);
+		GameManager.instance.questManager.UpdateQuestCondition((int)quest_condition_type.StageClear, _saveData.CurStage - 1, true);
 	}
 
 	public void Update_BossStackDamage(double stack_damage)
